@@ -1,0 +1,53 @@
+using System;
+using System.Windows.Forms;
+using CPDev.Public;
+using CPDev.STComp04;
+using CPDev.TreeItems;
+
+namespace CPDev.CPD_Objects
+{
+	/// <summary>
+	/// Represents CPDevelop user's type declaration section
+	/// </summary>
+	public class CPD_TypeSection : STIdentificator
+	{
+		public CPD_TypeSection()
+		{
+			TypeCat = STTypeCat.tcCustomTypes;
+		}
+
+		public override void Assign(CPD_Objs src, int Flags)
+		{
+			CPD_TypeSection src_TypeSections = src as CPD_TypeSection;
+			if (!(src_TypeSections is CPD_TypeSection))
+				throw new Exception("Try to assign non CPD_TypeSection to CPD_TypeSection");
+			
+			base.Assign(src, Flags);
+		}
+		
+
+		public override int ReturnClassID()
+		{
+			return 7;
+		}
+
+		public override void UpdateNodes(TreeNodeCollection Kolekcja, TreeNode Parent, bool IsUpdate)
+		{
+			SetIconsForNode(Parent, 7);
+			Parent.Text = CPD_Project.DefaultTypesName;
+		}
+
+
+		public override DialogResult ShowPropPage(Form parent)
+		{
+			CPD_ProgramForm cf = new CPD_ProgramForm();
+			cf.Item = this;
+			return cf.ShowDialog(parent);
+		}
+
+		public override ContextMenuStrip ReturnPopupMenu()
+		{
+			return Program.MainForm.pmPropertyCtx;
+		}
+	}
+}
