@@ -329,12 +329,14 @@ namespace CPDev.STComp04
 				{
 					case "PROGRAM":
 						STProgram pra = new STProgram();
+						pra.PNazwa = chn.GetAttribute("PName");
 						pra.GetDataFromXmlSrc(doc, chn, -1);
 						newd = pra;
 						break;
 
 					case "VARIABLE":
 						STVariable va = new STVariable();
+						va.PNazwa = chn.GetAttribute("PName");
 						va.GetDataFromXmlSrc(doc, chn, -1);
 						newd = va;
 						break;

@@ -57,10 +57,6 @@ namespace CPDev.TreeItems
 
         public override bool HasErrors(bool hide_err)
         {
-            if (EnableAutoUpdatePropName)
-            {
-                return base.HasErrors(hide_err);
-            }
             CPDev.STComp04.STProgram myItem = base.Item as CPDev.STComp04.STProgram;
             if (myItem == null)
             {
@@ -82,7 +78,7 @@ namespace CPDev.TreeItems
                 if (!hide_err) MessageBox.Show(String.Format(CPDevShared.msg_c125, this.ProgrName.Text), CPDevShared.gCPDevUserError, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return true;
             }
-            CPDev.STComp04.STIdentifier testIdent = this.my_parent.POU.QueryLIdentifier(this.ProgrName.Text, myItem);
+            CPDev.STComp04.STIdentificator testIdent = this.my_parent.POU.QueryLIdentifier(this.ProgrName.Text, myItem);
             if (testIdent != null)
             {
                 if (!hide_err) MessageBox.Show(String.Format(CPDevShared.msg_c126, this.ProgrName.Text), CPDevShared.gCPDevUserError, MessageBoxButtons.OK, MessageBoxIcon.Hand);

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using PelleRa.CPD_Objects;
-using PelleRa.TreeItems;
-using PelleRa;
-using PelleRa.STComp05;
+using CPDev.CPD_Objects;
+using CPDev.TreeItems;
+using CPDev;
+using CPDev.STComp05;
 
-namespace PelleRa.STComp04
+namespace CPDev.STComp04
 {
 
     public class STFunction:STBinder
@@ -531,6 +531,7 @@ namespace PelleRa.STComp04
             : base(Nazwa, MaxLengthBytes + InternalStringSize, InitValue )
         {
             SpaceSize      = MaxLengthBytes;
+            TypeCat = STTypeCat.tcStringType;
         }
 
         public void SetStringMaxLength(int newLen)
@@ -595,6 +596,7 @@ namespace PelleRa.STComp04
             : base()
         {
             CallProgram = new List<STProgram>(2);
+            CallPrgData = new List<STVarLocale>();
             TypeCat = STTypeCat.tcTask;
             TaskType = 0;
             TimeInterval = 200;

@@ -7,7 +7,7 @@ using CPDev.ConfigManager;
 using CPDev.STComp04;
 using CPDev.STComp05;
 using System.Text;
-using UserControlsCPDev;
+using STVariable = CPDev.STComp04.STVariable;
 
 namespace CPDev.TreeItems
 {
@@ -84,7 +84,7 @@ namespace CPDev.TreeItems
 			CPD_Project Project = my_parent as CPD_Project;
          if (Project != null)
          {
-            if (Project.ProjectParsed == null) return;
+            if (Project.ProjectParsed != null)
             foreach (SCPDev_TypeInfo oneTypeInfo in Project.ProjectParsed.GetAllUserTypeInfo())
 				{
                if (oneTypeInfo.UserTypeName.IndexOf('?') != -1 || oneTypeInfo.UserTypeName.IndexOf('$') != -1) continue;
@@ -182,6 +182,7 @@ namespace CPDev.TreeItems
 			{
 				MyItem.InitValue = null;
 			}
+         base.StoreDataFromWindow();
       }
       public override bool HasErrors(bool hide_err)
       {

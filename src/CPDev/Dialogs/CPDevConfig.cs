@@ -131,9 +131,9 @@ namespace CPDev
       }
 
       DisplayColorNames = CPDevShared.CPDevConfigRegionalStdColors.Split(new char[] { ',' });
-      DisplayArgbColors = new uint[] { 0xFF000000, 0xFF000080, 0xFF008000, 0xFF008080, 0xFF800000, 
-                                       0xFF800080, 0xFF808000, 0xFF808080, 0xFFC0C0C0, 0xFF0000ff,
-                                       0xFF00ff00, 0xFF00ffff, 0xFFff0000, 0xFFff00ff, 0xFFffff00,
+      DisplayArgbColors = new uint[] { 0xFF000000, 0xFF800000, 0xFF008000, 0xFF808000, 0xFF000080, 
+                                       0xFF800080, 0xFF008080, 0xFF808080, 0xFFC0C0C0, 0xFFff0000,
+                                       0xFF00ff00, 0xFFffff00, 0xFF0000ff, 0xFFff00ff, 0xFF00ffff,
                                        0xFFC0C0C0, 0xFF808080, 0xFFFFFFFF, 0xFF404040
                                      };
 

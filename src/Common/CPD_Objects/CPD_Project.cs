@@ -16,6 +16,9 @@ using CPDev.TreeItems;
 
 using STVariable = CPDev.STComp04.STVariable;
 using STTypeCat = CPDev.STComp04.STTypeCat;
+using STTokenType = CPDev.STComp05.STTokenType;
+using STArrayType = CPDev.STComp05.STArrayType;
+using STBIStringType = CPDev.STComp05.STBIStringType;
 
 namespace CPDev.CPD_Objects
 {
@@ -465,6 +468,7 @@ namespace CPDev.CPD_Objects
                 if (findIndex != -1)
                 {
                     POU.Lista.RemoveAt(findIndex);
+                    foreach (STIdentificator tsk in Tasks.Lista) (tsk as STTask).CallProgram.Remove(STident as STProgram);
                     bRebuildNeed = true;
                 }
                 // 2.
@@ -629,6 +633,7 @@ namespace CPDev.CPD_Objects
         {
             #region Project Verify
             bool bLStop = false;
+            if (FNameConvert != null && !string.IsNullOrEmpty(FileLocation)) FNameConvert.ProjectDir = Path.GetDirectoryName(Path.GetFullPath(FileLocation));
             if (xmlElement == null)
             {
                 xmlElement = th_doc.SelectSingleNode(ConfigManager.ConfigManager.ROM.gCPDevRootConst + "/PROJECT") as XmlElement;
@@ -1814,7 +1819,8 @@ namespace CPDev.CPD_Objects
         /// <param name="parent">XML parent element</param>
         public void SaveAppDocument(XmlDocument doc, XmlElement parent, FileNameConvert FNameConvert)
         {
-            string FileDir = Directory.GetCurrentDirectory();
+            string FileDir = string.IsNullOrEmpty(FileLocation) ? Directory.GetCurrentDirectory() : Path.GetDirectoryName(Path.GetFullPath(FileLocation));
+            if (FNameConvert != null) FNameConvert.ProjectDir = FileDir;
             XmlElement Current = doc.CreateElement("PROJECT");
             XmlAttribute CurrentAttr = doc.CreateAttribute("name");
             CurrentAttr.Value = NazwaProjektu;
@@ -1879,10 +1885,10 @@ namespace CPDev.CPD_Objects
             if (FNameConvert != null)
             {
                 Blok3 = doc.CreateElement("APPVARS");
-                Blok3.InnerText = GetRelativePath(VMachineFileDescription, FileDir);
+                Blok3.InnerText = FNameConvert.FoldApplicationVariable(VMachineFileDescription);
                 Blok2.AppendChild(Blok3);
                 Blok3 = doc.CreateElement("ENVVARS");
-                Blok3.InnerText = GetRelativePath(VMachineFileDescription, FileDir);
+                Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(VMachineFileDescription);
                 Blok2.AppendChild(Blok3);
             }
             Blok1.AppendChild(Blok2);
@@ -1906,10 +1912,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = GetRelativePath(DCPFileLocation, FileLocation);
+                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(DCPFileLocation);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = GetRelativePath(DCPFileLocation, FileLocation);
+                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(DCPFileLocation);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -1923,10 +1929,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = GetRelativePath(XCPFileLocation, FileLocation);
+                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(XCPFileLocation);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = GetRelativePath(XCPFileLocation, FileLocation);
+                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(XCPFileLocation);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -1940,10 +1946,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = GetRelativePath(HCPFileLocation, FileLocation);
+                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(HCPFileLocation);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = GetRelativePath(HCPFileLocation, FileLocation);
+                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(HCPFileLocation);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -1957,10 +1963,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = GetRelativePath(CSTFileLocation, FileLocation);
+                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(CSTFileLocation);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = GetRelativePath(CSTFileLocation, FileLocation);
+                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(CSTFileLocation);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -2046,15 +2052,15 @@ namespace CPDev.CPD_Objects
                 Blok2b.Attributes.Append(CurrentAttr);
 
                 CurrentAttr = doc.CreateAttribute("filename");
-                CurrentAttr.Value = Path.GetFileName(pkg.Lib_DiskFileName);
+                CurrentAttr.Value = pkg.Lib_DiskFileName;
                 Blok2b.Attributes.Append(CurrentAttr);
                 if (FNameConvert != null)
                 {
                     Blok3lc = doc.CreateElement("APPVARS");
-                    Blok3lc.InnerText = GetRelativePath(pkg.Lib_DiskFileName, FileDir);
+                    Blok3lc.InnerText = FNameConvert.FoldApplicationVariable(pkg.Lib_DiskFileName);
                     Blok2b.AppendChild(Blok3lc);
                     Blok3lc = doc.CreateElement("ENVVARS");
-                    Blok3lc.InnerText = GetRelativePath(pkg.Lib_DiskFileName, FileDir);
+                    Blok3lc.InnerText = FNameConvert.FoldEnvironmentVariable(pkg.Lib_DiskFileName);
                     Blok2b.AppendChild(Blok3lc);
                 }
 

@@ -27,6 +27,7 @@ namespace CPDev
         }
         public DialogResult ShowDialogWithGlobals()
         {
+            frm.MoveDataToWindow();
             DialogResult ret = frm.ShowDialog();
             if (ret == DialogResult.OK)
             {
@@ -58,7 +59,7 @@ namespace CPDev
 
         public SCPDev_VarInfo[] GetSelectedLocalVars()
         {
-            return new SCPDev_VarInfo[0];
+            return frm.GetSelectedLocalVars();
         }
 
         IEnumerable<SCPDev_VarInfo> IFormVariableList.GetSelectedLocalVars()

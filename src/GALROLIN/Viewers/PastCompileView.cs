@@ -8,7 +8,7 @@ using System.Drawing;
 using System.Drawing.Printing;
 
 using CPDev.CPD_Objects;
-using CPDev.STComp04;
+using STIdentificator = CPDev.STComp04.STIdentificator;
 using CPDev.ConfigManager;
 using CPDev.Public;
 using CPDev.STComp05;
@@ -98,6 +98,7 @@ namespace CPDev.Viewers
             this.dgvVariablesList.Rows.Clear();
             this.dgvTaskView.Rows.Clear();
             this.lvProjectInfo.Items.Clear();
+            this.CodeAreaUsedValue.Text = this.DataAreaUsedValue.Text = this.PercCodeAreaUsedValue.Text = this.PercDataAreaUsedValue.Text = String.Empty;
 
             if (MasterDocument == null)
                 return;
@@ -517,6 +518,7 @@ namespace CPDev.Viewers
             ssb.Append('[');
             for (int i = 0; i < IteratorValues.Length; i++)
                 ssb.AppendFormat("{0}, ", IteratorValues[i]);
+            if (IteratorValues.Length > 0)
             ssb.Remove(ssb.Length - 2, 2); //Remove: [comma][space]
             ssb.Append(']');
 
@@ -527,8 +529,8 @@ namespace CPDev.Viewers
         {
             if (DimenNo == -1)
             {
-                foreach (STArrayLevel Elem in list)
-                    IteratorValues[Elem.LevelNo] = Elem.LowBoundAsInt;
+                for (int i = 0; i < list.Count; i++)
+                    IteratorValues[i] = list[i].LowBoundAsInt;
                 return true;
             }
             else
@@ -828,11 +830,11 @@ namespace CPDev.Viewers
             if (e.Column == this.dgvcVarLocIndex || e.Column == this.dgvcModbusSMC || e.Column == this.dgvcModbusIntouch)
             {
                 Int32 st;
-                if (!Int32.TryParse(e.CellValue1.ToString(), out st))
-                    st = -2;
+                if (!Int32.TryParse(LeadingNumber(e.CellValue1), out st))
+                    st = -1;
 
                 Int32 nd;
-                if (!Int32.TryParse(e.CellValue2.ToString(), out nd))
+                if (!Int32.TryParse(LeadingNumber(e.CellValue2), out nd))
                     nd = -1;
 
                 if (st < nd)
@@ -847,6 +849,11 @@ namespace CPDev.Viewers
             }
             else
                 e.Handled = false;
+        }
+
+        static String LeadingNumber(Object CellValue)
+        {
+            return System.Text.RegularExpressions.Regex.Match(Convert.ToString(CellValue), @"\d+").Value;
         }
 
         public Boolean CalcVariableAddresses(Int32 Address, Int32 Size, out String SMCAdress, out String MBAdress)
@@ -1315,6 +1322,7 @@ namespace CPDev.Viewers
             this.dgvVariablesList.Size = new System.Drawing.Size(597, 117);
             this.dgvVariablesList.StandardTab = true;
             this.dgvVariablesList.TabIndex = 1;
+            this.dgvVariablesList.SortCompare += new System.Windows.Forms.DataGridViewSortCompareEventHandler(this.dgvVariablesList_SortCompare);
             // 
             // dgvcVarName
             // 

@@ -14,7 +14,7 @@ namespace CPDev.STComp04
     {
         private static NumberFormatInfo fnfiSTUniv;
         
-        public static string STTypeCatToString(STTypeCat t) {
+        public static string STTypeCatToString(this STTypeCat t) {
           switch (t) {
             case STTypeCat.tcAliasType: return CPDevShared.msg_c229;
             case STTypeCat.tcArrayType: return CPDevShared.msg_c230;
@@ -221,7 +221,7 @@ namespace CPDev.STComp04
 
         //this methods translates object names produced previously by custom compiler only 
         //must be used only if dealing with objects created by STComp05
-        public static string FromSTComp05TypeCompability(String NewName)
+        public static string FromSTComp05TypeCompability(this String NewName)
         {
             string[] Sgmts = NewName.Split('.');
             //if normal name in plc1131 (TypeName.ObjName)than return as is
@@ -236,13 +236,16 @@ namespace CPDev.STComp04
         /// </summary>
         /// <param name="iter"></param>
         /// <returns></returns>
-        public static string GetCommentValue(XmlElement iter)
+        public static string GetCommentValue(this XmlElement iter)
         {
           XmlNode CommentNode = iter.SelectSingleNode("./COMMENT");
           if (CommentNode == null)
               return null;
           return CPDev.CPD_Objects.CPD_Objs.ExtractTextContentEx(CommentNode);
         }
+        public static string ExtractTextContentEx(this XmlNode xnod) { return CPD_Objs.ExtractTextContentEx(xnod); }
+        public static string DateTimeToString(DateTime dt) { return STComp05.STUtils.DateTimeToString(dt); }
+        public static string IntValToVerStrig(int v) { return string.Format("{0}.{1}.{2}.{3}", (v >> 24) & 0xFF, (v >> 16) & 0xFF, (v >> 8) & 0xFF, v & 0xFF); }
         public static int ClassToIntNum(STIdentificator CreatedItem)
         {
           switch (CreatedItem.TypeCat){

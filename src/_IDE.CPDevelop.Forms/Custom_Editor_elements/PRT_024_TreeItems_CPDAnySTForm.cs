@@ -31,6 +31,22 @@ namespace CPDev.TreeItems
 			this.Text = CPDevShared.CPD_PropPageTitle;
 			label1.Text = CPDevShared.CPD_STDeclaration;
 		}
+		public override void MoveDataToWindow()
+		{
+			STIdentificator myItem = Item as STIdentificator;
+			if (myItem == null) return;
+			STCodeDeclare.ShowText = myItem.PhysCodeKbd;
+			base.MoveDataToWindow();
+		}
+		
+		public override void StoreDataFromWindow()
+		{
+			STIdentificator myItem = Item as STIdentificator;
+			if (myItem == null) return;
+			myItem.PhysCodeKbd = STCodeDeclare.ShowText;
+			base.StoreDataFromWindow();
+		}
+		
 		void CPD_AnySTForm_Load(object sender, EventArgs e)
 		{
 			LoadLanguageStrings();

@@ -282,7 +282,7 @@ namespace CPDev
                 } else {
                     // the value after "$00" is in BGR order: swap red and blue
                     // and make the color opaque
-                    uint argbcolor = (uint)int.Parse(NameCols[0].Substring(3),
+                    uint argbcolor = (uint)int.Parse(NameCols[0].Substring(1),
                         System.Globalization.NumberStyles.HexNumber);
                     uint OldBlue = (argbcolor >> (2 * 8)) & 0xFF;
                     uint OldRed = (argbcolor >> (0 * 8)) & 0xFF;
@@ -299,7 +299,7 @@ namespace CPDev
                 } else if (NameCols[1].StartsWith("cl")) {
                     myColors[i].Background = Color.FromName(NameCols[1].Substring(2));
                 } else {
-                    uint argbcolor = (uint)int.Parse(NameCols[1].Substring(3),
+                    uint argbcolor = (uint)int.Parse(NameCols[1].Substring(1),
                         System.Globalization.NumberStyles.HexNumber);
                     uint OldBlue = (argbcolor >> (2 * 8)) & 0xFF;
                     uint OldRed = (argbcolor >> (0 * 8)) & 0xFF;

@@ -6,6 +6,7 @@ using CPDev.STComp05;
 using CPDev.CPD_Objects;
 using CPDev.ConfigManager;
 using CPDev.Public;
+using STUtils = CPDev.STComp05.STUtils;
 
 namespace CPDev
 {
@@ -19,6 +20,7 @@ namespace CPDev
         
         public CPD_Project MasterDocument;
         public CPD_Objs ShowingElement;
+        public override bool Modified { get { return richTextBox1.Modified || richTextBox2.Modified; } set { richTextBox1.Modified = richTextBox2.Modified = value; } }
         
         public STEditor()
         {
@@ -27,9 +29,9 @@ namespace CPDev
     		//
 			// prepare dynamic html files to display .ST
     		//
-            LocalVarHTMLFileName = Program.MakeFileName(Environment.GetEnvironmentVariable("TEMP"), "dvar$"+Environment.TickCount+".html");
+            LocalVarHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dvar$"+Environment.TickCount+".html");
             NavigateVarURL = "file://"+LocalVarHTMLFileName.Replace(':','|');
-            LocalCodeHTMLFileName = Program.MakeFileName(Environment.GetEnvironmentVariable("TEMP"), "dcode$"+Environment.TickCount+".html");
+            LocalCodeHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dcode$"+Environment.TickCount+".html");
             NavigateCodeURL = "file://"+LocalCodeHTMLFileName.Replace(':','|');
             UserIntializeComponents();
         }

@@ -207,6 +207,7 @@ namespace CPDev.TreeItems
             {
                 if (!hide_err)
                     MessageBox.Show(this, CPDevShared.CPD_ProjectItem_InternalNoMaster, CPDevShared.gCPDevInternalError, MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                return true;
             }
 
 

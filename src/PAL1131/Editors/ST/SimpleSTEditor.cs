@@ -23,7 +23,7 @@ namespace CPDev
 
     public CPDev.CPD_Objects.CPD_Project MasterDocument;
 
-    public CPDev.CPD_Objects.CPD_Objs ShowingElement;
+    public CPDev.CPD_Objects.CPD_Objs ShowingElement { get { return ShowingElementIdentificator; } set { ShowingElementIdentificator = value as STIdentificator; } }
 
     public STIdentificator ShowingElementIdentificator;
 
@@ -41,7 +41,7 @@ namespace CPDev
 
       IsContentLocked = true;
 
-      LocalCodeHTMLFileName = Program.MakeFileName(Environment.GetEnvironmentVariable("TEMP"), "dcode$" + Environment.TickCount + ".html");
+      LocalCodeHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dcode$" + Environment.TickCount + ".html");
 
       NavigateCodeURL = "file://" + LocalCodeHTMLFileName.Replace(':', '|');
 
@@ -217,7 +217,7 @@ namespace CPDev
                 }
               }
 
-              if (RBody.Equals(ShowingElementIdentificator.Nazwa))
+              if (string.IsNullOrEmpty(RBody) || RBody.Equals(ShowingElementIdentificator.Nazwa))
               {
                 break;
               }
@@ -258,7 +258,7 @@ namespace CPDev
                 (ShowingElementIdentificator as STFunction).ReturnTypeAsString = ReturnType;
               }
               
-              if (RBody.Equals(ShowingElementIdentificator.Nazwa))
+              if (string.IsNullOrEmpty(RBody) || RBody.Equals(ShowingElementIdentificator.Nazwa))
               {
                 break;
               }
@@ -294,7 +294,7 @@ namespace CPDev
                 }
               }
               
-              if (RBody.Equals(ShowingElementIdentificator.Nazwa))
+              if (string.IsNullOrEmpty(RBody) || RBody.Equals(ShowingElementIdentificator.Nazwa))
               {
                 break;
               }

@@ -47,7 +47,7 @@ namespace CPDev.TreeItems
             TreeNode wantedNode = null;
             foreach (TreeNode node in nodes)
             {
-                if(string.Compare(node.Text, text.ToUpper(), StringComparison.OrdinalIgnoreCase) == 0)
+                if(node.Tag is VirtualFolder && string.Compare(node.Text, text.ToUpper(), StringComparison.OrdinalIgnoreCase) == 0)
                 {
                     wantedNode = node;
                 }
@@ -56,7 +56,7 @@ namespace CPDev.TreeItems
             return wantedNode;
         }
 
-        public static TreeNode CreateVirtualFolderPath(TreeNode parent, STIdentificator id)
+        public static TreeNode CreateVirtualFolderPath(this TreeNode parent, STIdentificator id)
         {
             if(!string.IsNullOrEmpty(id.VirtualFolder))
             {
@@ -67,7 +67,7 @@ namespace CPDev.TreeItems
 
         public static TreeNode CreateVirtualFolderPath(TreeNode parent, string path)
         {
-            string[] folders = path.Split(new char[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
+            string[] folders = path.Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
             foreach(var s in folders)
             {
                   TreeNode node  = GetNodeWithText(parent.Nodes, s);
@@ -130,7 +130,7 @@ namespace CPDev.TreeItems
             {
                 VirtualFolder vf = node.Tag as VirtualFolder;
                 sb.Insert(0, vf.Name);
-                sb.Insert(0, Path.DirectorySeparatorChar);
+                sb.Insert(0, '\\');
                 node = node.Parent;
             }
             return sb.ToString();

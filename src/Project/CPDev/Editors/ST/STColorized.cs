@@ -14,6 +14,7 @@ using CPDev.HelpDispatcher;
 using CPSim;
 using CPDev.STComp05;
 using CPDev.STComp04;
+using STTypeCat = CPDev.STComp04.STTypeCat;
 
 namespace CPDev.Editors.ST
 {
@@ -243,7 +244,7 @@ namespace CPDev.Editors.ST
                                     String.Format(CPDevShared.msg_a103, ShowingElementIdentificator.Nazwa, kSufx)));
 
                             }
-                            if (!kSufx.Equals(ShowingElementIdentificator.Nazwa))
+                            if (!String.IsNullOrEmpty(kSufx) && !kSufx.Equals(ShowingElementIdentificator.Nazwa))
                             {
                                 ShowingElementIdentificator.LNazwa = kSufx;
                                 ShowingElementIdentificator.PhysCodeKbd = STComp04.STUtils.StrMergeNotNull(kPrfx, kSufx, kCode);
@@ -308,7 +309,7 @@ namespace CPDev.Editors.ST
                                     String.Format(CPDevShared.msg_a103, ShowingElementIdentificator.Nazwa, kSufx)));
 
                             }
-                            if (!kSufx.Equals(ShowingElementIdentificator.Nazwa))
+                            if (!String.IsNullOrEmpty(kSufx) && !kSufx.Equals(ShowingElementIdentificator.Nazwa))
                             {
                                 ShowingElementIdentificator.LNazwa = kSufx;
                                 ShowingElementIdentificator.PhysCodeKbd = STComp04.STUtils.StrMergeNotNull(kPrfx, kSufx, kCode);
@@ -965,6 +966,7 @@ namespace CPDev.Editors.ST
         {
             // zresetuj aktualny stan maszyny
             printState = 0;
+            base.CurrentPOU_PrintSettings(sender, e, pds);
         }
 
         string[] printLines;
@@ -1002,7 +1004,7 @@ namespace CPDev.Editors.ST
 
                 // jezeli po wszystkich ramkach jest jeszcze miejsce 
                 e.Graphics.Clip = new Region(pds.content);
-                while (pds.yPos < pds.content.Height - 2.0f * pds.printCodeFont.GetHeight(e.Graphics))
+                while (pds.yPos < pds.content.Bottom - 2.0f * pds.printCodeFont.GetHeight(e.Graphics))
                 {
 
                     if (printLinesNum >= printLines.Length) break;
@@ -1190,13 +1192,13 @@ namespace CPDev.Editors.ST
             switch (ShowingElementIdentificator.TypeCat)
             {
                 case STTypeCat.tcFunctionBlock:
-                    this.Text = String.Format(CPDevShared.msg_a017, kBlockId);
+                    this.Text = String.Format(CPDevShared.msg_a019, kBlockId);
                     break;
                 case STTypeCat.tcUserFunction:
                     this.Text = String.Format(CPDevShared.msg_a018, kBlockId);
                     break;
                 case STTypeCat.tcProgram:
-                    this.Text = String.Format(CPDevShared.msg_a019, kBlockId);
+                    this.Text = String.Format(CPDevShared.msg_a017, kBlockId);
                     break;
             }
         }

@@ -325,7 +325,7 @@ namespace CPDev
                 ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("Global.UseSumatraPDFBrowser", procmgr );
                 CPDevHelp.UseSumatraPDFBrowser = procmgr;
 
-                ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("Global.SaveBeforeCompilation", cbAutoSaveDuringCompilation.Checked ? 1 : 1);
+                ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("Global.SaveBeforeCompilation", cbAutoSaveDuringCompilation.Checked ? 1 : 0);
                 ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("Global.AutoSaveAfterTime", cbSaveAllProjectsEveryMin.Checked ? 1 : 0);
                 ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("Global.KeepIdentsInUpCase", cbKeepIdentsInUpperCase.Checked ? 1 : 0);
                 ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("Global.INTLiteralsAreDINT", cbUseDINTinsteadofINT.Checked ? 1 : 0);
@@ -552,6 +552,7 @@ namespace CPDev
 
         private void button2_Click(object sender, System.EventArgs e)
         {
+            ConfigManager.ConfigManager.DefaultUsr.AbortCachedChanges();
             CPDev.Properties.Settings.Default.Reload();
         }
     }

@@ -547,6 +547,7 @@ namespace CPDev.STComp04
         public bool LoadBrowseAppLibrary(string FileName, LocationList Infos, OnMissingLibFile MissingHandle)
         {
             this.Lib_DiskFileName = FileName;
+            int iFirstNewInfo = Infos.Items.Count;
             
             while (!File.Exists(FileName))
             {
@@ -565,7 +566,7 @@ namespace CPDev.STComp04
             }
 
             XmlDocument doc = new XmlDocument();
-            this.Lib_DiskFileName = FileName;
+            this.Lib_DiskFileName = Path.GetFullPath(FileName);
 
             try
             {
@@ -1036,7 +1037,7 @@ namespace CPDev.STComp04
                 }
             }
 
-            return !Infos.HasErrors();
+            return !Infos.Items.Skip(iFirstNewInfo).Any(li => li.Kind == CompilerReport.Error);
         }
 
         public override STIdentificator GetMember(string LName, bool LinkLevel)

@@ -7,13 +7,14 @@ using System.IO;
 
 using CPDev.Public;
 using CPDev.STComp05;
+using STTypeCat = CPDev.STComp04.STTypeCat;
 
 namespace CPDev.CPD_Objects
 {
   /// <summary>
   /// This is a base class for all kinds of objects in the configuration hierarchy.
   /// </summary>
-  public abstract class CPD_Objs : ICPD_Objs
+  public abstract partial class CPD_Objs : ICPD_Objs
   {
 #region Constructors
 #endregion

@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing.Printing;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using CPDev.CPD_Objects;
+using CPDev.Editors.ST;
+using CPDev.Public;
+using CPDev.STComp04;
+using CPDev.TreeItems;
+
+namespace CPDev
+{
+    public partial class MDIForm
+    {
+        readonly List<CPDevLangEditorCompiler> EditorCompilers = new List<CPDevLangEditorCompiler>();
+
+        /// <summary>Collects the editor descriptors: every public static GetEditorProvider() of this program's classes.</summary>
+        public void LoadExternalModules()
+        {
+            EditorCompilers.Clear();
+            foreach (Type t in Assembly.GetExecutingAssembly().GetTypes())
+            {
+                MethodInfo mi = t.GetMethod("GetEditorProvider", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
+                if (mi != null && mi.ReturnType == typeof(CPDevLangEditorCompiler) && typeof(CPDIChild).IsAssignableFrom(t))
+                    EditorCompilers.Add((CPDevLangEditorCompiler)mi.Invoke(null, null));
+            }
+            EditorCompilers.Sort((a, b) => string.CompareOrdinal(a.CPDevEditorGUID, b.CPDevEditorGUID));
+        }
+
+        public IEnumerable<CPDevLangEditorCompiler> CPDevEditorCompilers()
+        {
+            return EditorCompilers;
+        }
+
+        /// <summary>The editor an item's GUID names; for the generic ST ids the one Global.UseColorizedST selects.</summary>
+        CPDevLangEditorCompiler FindEditor(string guid)
+        {
+            if (string.IsNullOrEmpty(guid) || guid == "PAL1131.ST" || guid == "GALROLIN.ST")
+                guid = "-I" + ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseColorizedST", 1);
+            return EditorCompilers.Find(c => c.CPDevEditorGUID == guid) ?? EditorCompilers.Find(c => c.CPDevEditorGUID.EndsWith(guid));
+        }
+
+        void OpenSelectedNode()
+        {
+            STIdentificator sti = SelectedObject as STIdentificator;
+            if (sti is STProgram || sti is STFunctionBlock || sti is STFunction)
+                OpenEditorFor(sti);
+            else if (SelectedObject != null)
+                ShowSelectedProperties();
+        }
+
+        /// <summary>Opens (or activates) the editor of a POU.</summary>
+        CPDIChild OpenEditorFor(STIdentificator sti)
+        {
+            foreach (Form f in MdiChildren)
+                if (f is CPDIChild open && open.DisplayElement == sti)
+                {
+                    open.Activate();
+                    return open;
+                }
+            CPDevLangEditorCompiler ed = FindEditor(sti.EditorCompilerGUID);
+            if (ed == null || !(sti is STProgram || sti is STFunctionBlock || sti is STFunction)) return null;
+            CPDIChild child = (CPDIChild)Activator.CreateInstance(Type.GetType(ed.EditorAssemblyClassName));
+            child.MasterProject = CurrentProject;
+            child.DisplayElement = sti;
+            child.MdiParent = this;
+            child.SetupContent((int)LanguageIDs.LANGUAGE_ID_ST, CurrentProject.NazwaProjektu, sti.Nazwa, sti is STProgram ? 1 : sti is STFunction ? 2 : 3, false);
+            child.LoadDataFromMaster();
+            child.Show();
+            child.Modified = false;
+            child.LockContents(ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseAutoUnlockEdit", 1) == 0);
+            return child;
+        }
+
+        /// <summary>Project > New POU: type, name, language and editor from CPD_ProjectItem, then the POU with its template code.</summary>
+        void NewPOU()
+        {
+            if (CurrentProject == null) return;
+            CPD_ProjectItem dlg = new CPD_ProjectItem();
+            dlg.MasterProject = CurrentProject;
+            dlg.PrepareLists();
+            if (dlg.ShowDialog(this) != DialogResult.OK) return;
+            string name = dlg.ObjectNameText.Text;
+            bool preFill = ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseAutoPreFillST", 1) != 0;
+            STIdentificator pou;
+            switch ((int)dlg.ObjectTypeCombo.SelectedItem)
+            {
+                case 1: pou = new STProgram { PhysCodeKbd = preFill ? InitialCodeValues.PrepareInitialProgramCode(name) : null }; break;
+                case 2: pou = new STFunction { PhysCodeKbd = preFill ? InitialCodeValues.PrepareInitialFunctionCode(name) : null }; break;
+                default: pou = new STFunctionBlock { PhysCodeKbd = preFill ? InitialCodeValues.PrepareInitialFunBlockCode(name) : null }; break;
+            }
+            pou.PNazwa = CurrentProject.NazwaProjektu + "." + name;
+            pou.SetParentCPD_Object(CurrentProject);
+            pou.DefinedSourceLanguage = (int)dlg.LanguageCombo.SelectedItem;
+            pou.EditorCompilerGUID = ((CPDevLangEditorCompiler)dlg.EditorCombo.SelectedItem).CPDevEditorGUID;
+            CurrentProject.POU.Lista.Add(pou);
+            ExecContentChangedForCtrl(pou);
+            OpenEditorFor(pou);
+        }
+
+        Control ActiveControlTarget()
+        {
+            Form f = ActiveMdiChild;
+            if (f != null && f.ContainsFocus) return f.ActiveControl;
+            return tvPOU;
+        }
+
+        /// <summary>Cut, copy or paste on a text control, the editor control, or the project tree (items as XML through the clipboard).</summary>
+        public void DoXCVActionOnObject(object target, XCVAction action)
+        {
+            while (target is ContainerControl cc && cc.ActiveControl != null) target = cc.ActiveControl;
+            if (target is TextBoxBase tb)
+            {
+                if (action == XCVAction.Cut) tb.Cut();
+                else if (action == XCVAction.Copy) tb.Copy();
+                else tb.Paste();
+                return;
+            }
+            if (target != tvPOU || CurrentProject == null) return;
+            if (action == XCVAction.Paste)
+            {
+                string text = Clipboard.GetText();
+                if (string.IsNullOrEmpty(text)) return;
+                try
+                {
+                    XmlDocument doc = new XmlDocument();
+                    doc.LoadXml(text);
+                    DisablePostPaste = false;
+                    if (CurrentProject.GetDataFromXmlSrc(doc, doc.DocumentElement, 0) && !DisablePostPaste)
+                        ExecContentChangedForCtrl(CurrentProject);
+                }
+                catch (XmlException ex)
+                {
+                    ReportMessage(new MessageNotifier(MessageNotifier.mnType.mnError, ex.Message));
+                }
+                return;
+            }
+            CPD_Objs obj = SelectedObject;
+            if (obj == null || obj is CPD_Project) return;
+            XmlDocument xd = new XmlDocument();
+            obj.SetDataToXmlSrc(xd, null);
+            Clipboard.SetText(xd.OuterXml);
+            if (action == XCVAction.Cut) DeleteItem(obj as STIdentificator);
+        }
+
+        void PrintActiveChild()
+        {
+            CPDIChild child = ActiveMdiChild as CPDIChild;
+            if (child == null) return;
+            using (PrintDocument pd = new PrintDocument())
+                child.DoPrintCurrentDocumentEx(true, pd.PrinterSettings, pd);
+        }
+
+        void ShowOptions(string tab)
+        {
+            CPDevConfig dlg = tab == null ? new CPDevConfig() : new CPDevConfig(tab);
+            dlg.CurrentProject = CurrentProject;
+            Program.ConfigForm = dlg;
+            if (dlg.ShowDialog(this) == DialogResult.OK)
+            {
+                if (dlg.cbClearRecentList.Checked) RecentFiles.UnInstall();
+                RecentFiles.MaxEntry = ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.RFL_MaxEntries", 16);
+                DefaultTokenizer.TokenizerOptions = GetScannerFlagsSetting();
+                if (CurrentProject != null) CurrentProject.SetModifiedFlag(true);
+                foreach (Form f in MdiChildren)
+                    if (f is CPDIChild child) child.NotifyUserConfigurationChanged();
+                RefreshProjectTree();
+            }
+            Program.ConfigForm = null;
+            dlg.Dispose();
+        }
+    }
+}
