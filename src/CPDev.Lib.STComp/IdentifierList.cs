@@ -478,7 +478,7 @@ namespace CPDev.STComp04
 				Next = Next.NextNode;
 
 				if (DeleteMe != null)
-					FirstNode.Nodes.Remove(DeleteMe);
+					DeleteMe.Remove();
 			}
 
 			return Next;

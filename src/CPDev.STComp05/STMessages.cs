@@ -15,7 +15,6 @@ namespace CPDev.STComp05
     [Flags]
     public enum DebugContents
     {
-        dc_none = 0,
         dc_remove_vmasm = 1,
         dc_source_info = 4,
         dc_source_quotation = 8,

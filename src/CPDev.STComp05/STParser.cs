@@ -10,8 +10,8 @@ namespace CPDev.STComp05
     public partial class STParser
     {
         public const uint CompilerVersion = 0x05010000;
-        public const int pfCollect = 1, pfResolveTypes = 2, pfPouMembers = 4, pfGlobal = 8;
-        public const int cfNoGlobalAlign = 8, cfAlignLocal = 16;
+        internal const int pfCollect = 1, pfResolveTypes = 2, pfPouMembers = 4, pfGlobal = 8;
+        internal const int cfNoGlobalAlign = 8, cfAlignLocal = 16;
 
         public class CaseSTLangItem
         {
@@ -40,6 +40,7 @@ namespace CPDev.STComp05
             internal List<STPouDef> NewPous = new List<STPouDef>();
             internal List<BasicToken> PendingTasks = new List<BasicToken>();
             internal int LoopDepth, BodyLimit = int.MaxValue;
+            internal bool WholeText;
 
             public int MaxDataAddress { get { return GlobalRoot == null ? 0 : GlobalRoot.MaxDataAddress; } }
             public int MaxCodeAddress { get { return GlobalRoot == null ? 0 : GlobalRoot.MaxCodeAddress; } }
@@ -431,12 +432,13 @@ namespace CPDev.STComp05
             {
                 if (a.GlobalRoot == null)
                 {
-                    a.GlobalRoot = new IdentRoot();
-                    if (!RegisterElementaryTypes(a.GlobalRoot, Err(a)) || !LoadInitialData(a.LcfFile, a.GlobalRoot, Err(a)))
+                    EnsureRoot(a);
+                    if (!LoadInitialData(a.LcfFile, a.GlobalRoot, Err(a)))
                         return false;
                 }
                 a.SourceLines = sourceText.Split('\n');
                 a.Tokens = new STTokenizer(a.TokenizerFlags).TokenizeSTStream(sourceText.ToCharArray(), STTokenizer.TokStreamType.StandAlone);
+                a.WholeText = true;
                 bool ok = PrepareTokensBeforeParsing(a);
                 return AutoTokenDriver(a) && ok;
             }
@@ -444,10 +446,21 @@ namespace CPDev.STComp05
             {
                 return false;
             }
+            finally
+            {
+                a.WholeText = false;
+            }
+        }
+
+        private void EnsureRoot(ParserArguments a)
+        {
+            if (a.GlobalRoot == null)
+                RegisterElementaryTypes(a.GlobalRoot = new IdentRoot(), Err(a));
         }
 
         public bool AutoTokenDriver(ParserArguments a)
         {
+            EnsureRoot(a);
             a.NewPous.Clear();
             a.PendingTasks.Clear();
             TokenList tl = a.Tokens;
@@ -502,7 +515,7 @@ namespace CPDev.STComp05
             STIdentifier old = a.GlobalRoot.Find(id.PNazwa);
             if (old != null)
             {
-                if (a.CurrentPhase != ParserArguments.CompilerPhaseMode.ipExtendedAnyType || old.FromLibrary)
+                if (a.CurrentPhase != ParserArguments.CompilerPhaseMode.ipExtendedAnyType)
                     return Err(a).ReportError(line, string.Format("Duplicate identifier '{0}'", id.Nazwa));
                 a.GlobalRoot.Lista.Remove(old);
             }
@@ -516,9 +529,16 @@ namespace CPDev.STComp05
         {
             string[] rows = DirectiveRest(tk, "IMPORT").Split('\n');
             string lib = rows[0].Trim(), file = null;
-            foreach (string r in rows)
-                if (r.Trim().StartsWith("filename:", StringComparison.OrdinalIgnoreCase))
-                    file = r.Trim().Substring(9).Trim().Trim('\'');
+            HashSet<string> only = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            foreach (string r in rows.Select(r => r.Trim()))
+            {
+                int c = r.IndexOf(':');
+                string key = c < 0 ? string.Empty : r.Substring(0, c).ToLowerInvariant();
+                if (key == "filename")
+                    file = r.Substring(c + 1).Trim().Trim('\'').Replace('\\', Path.DirectorySeparatorChar);
+                else if (key == "vars" || key == "funs" || key == "fblks" || key == "prgs")
+                    only.UnionWith(r.Substring(c + 1).Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries));
+            }
             string dir = a.SourceInfo != null && !string.IsNullOrEmpty(a.SourceInfo.NazwaPliku) ? Path.GetDirectoryName(Path.GetFullPath(a.SourceInfo.NazwaPliku)) : null;
             if (!string.IsNullOrEmpty(file) && !File.Exists(file) && dir != null && File.Exists(Path.Combine(dir, file)))
                 file = Path.Combine(dir, file);
@@ -536,9 +556,12 @@ namespace CPDev.STComp05
                 return;
             }
             string prefix = le.GetAttribute("name");
-            foreach (XmlElement it in le.SelectNodes("CONTENT/ITEM"))
+            foreach (XmlElement it in le.SelectNodes("LIB_HDR/LIB_INFO/CONTENT/ITEM"))
             {
+                if (only.Count > 0 && !only.Contains(it.GetAttribute("name")))
+                    continue;
                 string pname = prefix + "." + it.GetAttribute("name");
+                XmlElement comment = it.SelectSingleNode("COMMENT") as XmlElement;
                 switch (it.GetAttribute("type"))
                 {
                     case "FUN":
@@ -556,6 +579,7 @@ namespace CPDev.STComp05
                             STAbstractType t = LibType(a, par.GetAttribute("type"), tk);
                             p.Members.Add(new STVariable { PNazwa = pname + "." + par.GetAttribute("name"), VarType = t, VarTypeAsString = CPDev.STComp04.STUtils.FromSTComp05TypeCompability(par.GetAttribute("type")), VarVisibility = vis, FromLibrary = true });
                         }
+                        p.UserComment = comment == null ? null : comment.InnerText;
                         LayoutPou(a, p);
                         Register(a, p, tk.Linia);
                         break;
@@ -617,6 +641,7 @@ namespace CPDev.STComp05
         #region Declarations
         public bool ParseVariableBlock_Level1(ParserArguments a, int flags)
         {
+            EnsureRoot(a);
             TokenList tl = a.Tokens;
             int vis, errs = Err(a).Items.Count;
             switch (tl.it.Tekst.ToUpperInvariant())
@@ -658,7 +683,7 @@ namespace CPDev.STComp05
                     tl.NextTo();
                     continue;
                 }
-                List<STVariable> vars = ParseDeclaration(a, vis, (flags & pfResolveTypes) != 0, a.CurrentPou != null && (flags & pfPouMembers) != 0 ? a.CurrentPou.PNazwa : a.CurrentPrefix);
+                List<STVariable> vars = ParseDeclaration(a, vis, (flags & pfResolveTypes) != 0 && a.WholeText, a.CurrentPou != null && (flags & pfPouMembers) != 0 ? a.CurrentPou.PNazwa : a.CurrentPrefix);
                 foreach (STVariable v in vars)
                 {
                     v.OrderNumber = order++;
@@ -978,6 +1003,8 @@ namespace CPDev.STComp05
                 tl.NextTo();
             p.BodyEnd = tl.nit;
             p.LastLine = Line(a);
+            if (p.LastLine < a.SourceLines.Length)
+                p.SourceText = string.Join("\n", a.SourceLines, p.DeclLine, p.LastLine - p.DeclLine + 1);
             if (!tl.it.Is(end))
                 Err(a).ReportError(p.DeclLine, string.Format("'{0}' expected for {1} '{2}'", end, kw.Tekst, p.Nazwa));
             else

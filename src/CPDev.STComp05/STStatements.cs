@@ -42,7 +42,7 @@ namespace CPDev.STComp05
 
         private static STAbstractType StdType(ParserArguments a, string name) { return a.GlobalRoot.Find("$DEFAULT." + name) as STAbstractType; }
 
-        private static string TypeName(STAbstractType t) { return t == null ? "?" : t is STArrayType ? "ARRAY" : t.Nazwa; }
+        private static string TypeName(STAbstractType t) { return t == null ? "?" : !t.PNazwa.StartsWith("$ANON.") ? t.Nazwa : t is STArrayType ? "ARRAY" : "STRING"; }
 
         private void ParsePouBody(ParserArguments a, STPouDef p)
         {

@@ -37,8 +37,6 @@ namespace CPDev.STComp05
             get { return PNazwa == null ? null : PNazwa.Substring(PNazwa.LastIndexOf('.') + 1); }
             set { PNazwa = PNazwa == null || PNazwa.LastIndexOf('.') < 0 ? value : PNazwa.Substring(0, PNazwa.LastIndexOf('.') + 1) + value; }
         }
-
-        public override string ToString() { return PNazwa; }
     }
 
     public abstract class STAbstractType : STIdentifier
@@ -215,6 +213,7 @@ namespace CPDev.STComp05
         public List<STStmt> Code = new List<STStmt>();
         public int BodyStart = -1, BodyEnd = -1;
         public int LastLine = -1;
+        public string SourceText;
         public int CodeAddress = -1, CodeSize;
         public int InstanceAddress = -1;
 
@@ -300,7 +299,8 @@ namespace CPDev.STComp05
             STIdentifier res = null;
             foreach (STIdentifier i in Lista)
             {
-                if (!string.Equals(i.Nazwa, name, StringComparison.OrdinalIgnoreCase) || i.PNazwa.StartsWith("$ANON."))
+                int k = i.PNazwa.Length - name.Length;
+                if (k < 0 || (k > 0 && i.PNazwa[k - 1] != '.') || string.Compare(i.PNazwa, k, name, 0, name.Length, StringComparison.OrdinalIgnoreCase) != 0 || i.PNazwa.StartsWith("$ANON."))
                     continue;
                 if (string.Equals(i.PNazwa, prefix + "." + name, StringComparison.OrdinalIgnoreCase))
                     return i;

@@ -48,8 +48,6 @@ namespace CPDev.STComp05
         {
             return Typ != STTokenType.TypWinDispStrings && string.Equals(Tekst, text, StringComparison.OrdinalIgnoreCase);
         }
-
-        public override string ToString() { return Tekst; }
     }
 
     public class SrcCodeInfo
@@ -114,21 +112,21 @@ namespace CPDev.STComp05
         public string ToTextStr(bool onlyImportant)
         {
             StringBuilder sb = new StringBuilder();
+            BasicToken prev = null;
             foreach (BasicToken tk in Lista)
             {
                 if (!onlyImportant)
                     sb.Append(tk.Tekst);
                 else if (tk.IsImportant)
                 {
-                    if (sb.Length > 0 && STCharConsts.IsWordChar(sb[sb.Length - 1]) && tk.Tekst.Length > 0 && STCharConsts.IsWordChar(tk.Tekst[0]))
+                    if (prev != null && (tk.Pozycja > prev.Pozycja + prev.Tekst.Length || (STCharConsts.IsWordChar(sb[sb.Length - 1]) && tk.Tekst.Length > 0 && STCharConsts.IsWordChar(tk.Tekst[0]))))
                         sb.Append(' ');
                     sb.Append(tk.Tekst);
+                    prev = tk;
                 }
             }
             return sb.ToString();
         }
-
-        public override string ToString() { return ToTextStr(false); }
 
         #region IList<TokenIDStringPair>
         TokenIDStringPair IList<TokenIDStringPair>.this[int index] { get { return Lista[index]; } set { Lista[index] = (BasicToken)value; } }

@@ -126,6 +126,7 @@ namespace CPDev.STComp05
 
         private void Call(string text, byte op, STPouDef target)
         {
+            target = fArgs.GlobalRoot.Find(target.PNazwa) as STPouDef ?? target;
             if (target.FromLibrary)
             {
                 Emit("CALLLIB " + target.PNazwa, 0x33, target.PNazwa);
@@ -636,6 +637,7 @@ namespace CPDev.STComp05
             if (!hide)
             {
                 XmlElement pe = Add(target, "POUS");
+                ILookup<STPouDef, VMInstr> code = GlobalCodeInstr.Where(i => i.Pou != null).ToLookup(i => i.Pou);
                 foreach (STPouDef p in root.Lista.OfType<STPouDef>().Where(p => !p.FromLibrary))
                 {
                     XmlElement x = Add(pe, "POU", "PName", p.PNazwa, "Kind", p.TypeCat.ToString(), "CodeAddr", p.CodeAddress.ToString("X4"), "CodeSize", p.CodeSize.ToString(), "Size", p.fAllocSize.ToString());
@@ -644,10 +646,10 @@ namespace CPDev.STComp05
                         x.SetAttribute("FirstLine", p.DeclLine.ToString());
                         x.SetAttribute("LastLine", p.LastLine.ToString());
                     }
-                    if ((contents & DebugContents.dc_source_quotation) != 0 && p.DeclLine >= 0 && p.LastLine < a.SourceLines.Length)
-                        Add(x, "SOURCE").AppendChild(doc.CreateCDataSection(string.Join("\n", a.SourceLines, p.DeclLine, p.LastLine - p.DeclLine + 1)));
+                    if ((contents & DebugContents.dc_source_quotation) != 0 && p.SourceText != null)
+                        Add(x, "SOURCE").AppendChild(doc.CreateCDataSection(p.SourceText));
                     if ((contents & DebugContents.dc_remove_vmasm) == 0)
-                        Add(x, "VMASM").AppendChild(doc.CreateCDataSection(string.Join("\r\n", GlobalCodeInstr.Where(i => i.Pou == p).Select(i => i.Address.ToString("X4") + ": " + i.Text))));
+                        Add(x, "VMASM").AppendChild(doc.CreateCDataSection(string.Join("\r\n", code[p].Select(i => i.Address.ToString("X4") + ": " + i.Text))));
                 }
             }
             return target;

@@ -81,6 +81,9 @@ namespace CPDev
             CPD_ProjectItem dlg = new CPD_ProjectItem();
             dlg.MasterProject = CurrentProject;
             dlg.PrepareLists();
+            dlg.ObjectTypeCombo.SelectedIndex = 0;
+            dlg.LanguageCombo.SelectedIndex = 0;
+            dlg.FindEditorsForLanguage();
             if (dlg.ShowDialog(this) != DialogResult.OK) return;
             string name = dlg.ObjectNameText.Text;
             bool preFill = ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseAutoPreFillST", 1) != 0;

@@ -35,12 +35,13 @@ namespace CPDev.CPD_Objects
 		{
 			SetIconsForNode(Parent, 7);
 			Parent.Text = CPD_Project.DefaultTypesName;
+			Parent.ContextMenuStrip = ReturnPopupMenu();
 		}
 
 
 		public override DialogResult ShowPropPage(Form parent)
 		{
-			CPD_ProgramForm cf = new CPD_ProgramForm();
+			CPD_AnySTForm cf = new CPD_AnySTForm();
 			cf.Item = this;
 			return cf.ShowDialog(parent);
 		}
