@@ -5,9 +5,7 @@ namespace CPDev.CPD_Objects
         /// <summary>Class ids of the configuration objects (the clsid_* values).</summary>
         public enum CPDComponent
         {
-            Document = 1, Task, Program, FunctionBlock, Function, Variable, Type, Directory, ListContent, Library,
-            BlockIn, BlockOut, BlockInOut, VariableType, VariablePhysAddress, VariableUserAddress, VariableUserComment,
-            VariableDecimalAddress, StructureType, ArrayType, StringType
+            Task = clsid_Task, Function = clsid_Function
         }
     }
 

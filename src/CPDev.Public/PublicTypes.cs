@@ -18,16 +18,11 @@ namespace CPDev.Public
         public string CPDevEditorGUID;
         public int SupportedLanguageID;
         public string DisplayName;
-
-        public override string ToString()
-        {
-            return DisplayName;
-        }
     }
 
     public static class PLCLanguagesID
     {
-        public const int ST = 2, IL = 3, FBD = 4, SFC = 5, LD = 6, VMASM = 7;
+        public const int ST = 2;
     }
 
     public enum LanguageIDs
@@ -39,7 +34,7 @@ namespace CPDev.Public
     /// <summary>Setting numbers of ICPDevAppMainWindow.GetCompilerSettingForProject.</summary>
     public enum CommonTypes
     {
-        Language_1 = 1, CompilerFlags_2 = 2, GeneratorFlags_3 = 3, OptimizationLevel_4 = 4
+        Language_1 = 1
     }
 
     public class MessageNotifier
@@ -57,11 +52,6 @@ namespace CPDev.Public
         {
             Type = type;
             Message = message;
-        }
-
-        public override string ToString()
-        {
-            return Message;
         }
     }
 
@@ -100,7 +90,7 @@ namespace CPDev.Public.PAL1131
 {
     public enum ProgrammingLanguage
     {
-        plST = 2, plIL = 3, plFBD = 4, plSFC = 5, plLD = 6, plVMASM = 7
+        plST = 2
     }
 }
 

@@ -114,6 +114,7 @@ namespace CPDev
             {
                 CurrentProject.SetModifiedFlag(true);
                 CurrentProject.AddElementForNextIncrementalCompilation(changed);
+                CurrentProject.ApplyDynamicProperties(new LocationList());
             }
             RefreshProjectTree();
             foreach (Form f in MdiChildren)
@@ -133,8 +134,9 @@ namespace CPDev
             }
             else
                 CurrentProject.UpdateNodes(tvPOU.Nodes, tvPOU.Nodes[0], true);
-            if (tvPOU.Nodes.Count > 0 && ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseBoldFontForCurrentProject", 1) != 0)
-                tvPOU.Nodes[0].NodeFont = new System.Drawing.Font(tvPOU.Font, System.Drawing.FontStyle.Bold);
+            if (tvPOU.Nodes.Count > 0)
+                tvPOU.Nodes[0].NodeFont = ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseBoldFontForCurrentProject", 1) != 0 ?
+                    new System.Drawing.Font(tvPOU.Font, System.Drawing.FontStyle.Bold) : null;
             tvPOU.EndUpdate();
             UpdateCommandStates();
         }
@@ -168,6 +170,7 @@ namespace CPDev
         void SetProject(CPD_Project prj)
         {
             CurrentProject = prj;
+            if (prj != null) prj.ApplyDynamicProperties(new LocationList());
             tvPOU.Nodes.Clear();
             RefreshProjectTree();
         }
@@ -175,6 +178,7 @@ namespace CPDev
         void NewProject()
         {
             if (!CloseProject()) return;
+            EnvironmentVars.ProjectDir = null;
             CPD_Project prj = CreateProject();
             prj.NazwaProjektu = "Project1";
             prj.VMachineFileDescription = GlobalDataSources.TargetList.Count > 0 ? GlobalDataSources.TargetList[0] : null;
