@@ -110,44 +110,6 @@ namespace CPDev
             return tvPOU;
         }
 
-        /// <summary>Cut, copy or paste on a text control, the editor control, or the project tree (items as XML through the clipboard).</summary>
-        public void DoXCVActionOnObject(object target, XCVAction action)
-        {
-            while (target is ContainerControl cc && cc.ActiveControl != null) target = cc.ActiveControl;
-            if (target is TextBoxBase tb)
-            {
-                if (action == XCVAction.Cut) tb.Cut();
-                else if (action == XCVAction.Copy) tb.Copy();
-                else tb.Paste();
-                return;
-            }
-            if (target != tvPOU || CurrentProject == null) return;
-            if (action == XCVAction.Paste)
-            {
-                string text = Clipboard.GetText();
-                if (string.IsNullOrEmpty(text)) return;
-                try
-                {
-                    XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(text);
-                    DisablePostPaste = false;
-                    if (CurrentProject.GetDataFromXmlSrc(doc, doc.DocumentElement, 0) && !DisablePostPaste)
-                        ExecContentChangedForCtrl(CurrentProject);
-                }
-                catch (XmlException ex)
-                {
-                    ReportMessage(new MessageNotifier(MessageNotifier.mnType.mnError, ex.Message));
-                }
-                return;
-            }
-            CPD_Objs obj = SelectedObject;
-            if (obj == null || obj is CPD_Project) return;
-            XmlDocument xd = new XmlDocument();
-            obj.SetDataToXmlSrc(xd, null);
-            Clipboard.SetText(xd.OuterXml);
-            if (action == XCVAction.Cut) DeleteItem(obj as STIdentificator);
-        }
-
         void PrintActiveChild()
         {
             CPDIChild child = ActiveMdiChild as CPDIChild;
