@@ -67,6 +67,14 @@ namespace CPDev.SADlg
     /// <summary>The user's settings, kept in an XML file under the user's application-data folder.</summary>
     public class User : ConfigStore
     {
+        /// <summary>What the installer writes on a first run: the shipped target description, editor templates and library.</summary>
+        static readonly Dictionary<string, string> InstallDefaults = new Dictionary<string, string>
+        {
+            { "Global.DefaultVMSpec", "$(CPDevDir)\\Data\\CPDevVM.lcf" },
+            { "CPDev.ST.STColorized.TemplateFile", "$(CPDevDir)\\Data\\STTemplates.xml" },
+            { "Global.AutoIncludeLibrary", "$(CPDevDir)\\Data\\Libraries\\Basic_blocks.lcp" },
+        };
+
         string FileName
         {
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CPDev", "CPDev.settings.xml"); }
@@ -77,7 +85,11 @@ namespace CPDev.SADlg
             Values.Clear();
             Cached.Clear();
             InitedCount++;
-            if (!File.Exists(FileName)) return true;
+            if (!File.Exists(FileName))
+            {
+                Values = new Dictionary<string, string>(InstallDefaults);
+                return true;
+            }
             try
             {
                 XmlDocument doc = new XmlDocument();
@@ -101,7 +113,7 @@ namespace CPDev.SADlg
         {
             Cached.Clear();
             Dictionary<string, string> old = Values;
-            Values = new Dictionary<string, string>();
+            Values = new Dictionary<string, string>(InstallDefaults);
             if (Save()) return true;
             Values = old;
             return false;
