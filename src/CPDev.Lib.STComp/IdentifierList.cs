@@ -382,7 +382,7 @@ namespace CPDev.STComp04
 
 					for (TreeNode ch = Parent.FirstNode; ch != null; ch = ch.NextNode)
 					{
-						reuseMap.Add((STIdentificator)(ch.Tag), ch);
+						if (ch.Tag is STIdentificator) reuseMap.Add((STIdentificator)(ch.Tag), ch);
 					}
 
 					// salvage operacji zrzuć wszystko
@@ -397,11 +397,11 @@ namespace CPDev.STComp04
 
 						if (stidn == null)
 						{ // dodaj nową pozycję z tworzeniem nowego obiektu
-							stid.UpdateNodes(Kolekcja, Parent, false);
+							stid.UpdateNodes(Kolekcja, Parent.CreateVirtualFolderPath(stid), false);
 						}
 						else
 						{
-							Parent.Nodes.Add(stidn);
+							Parent.CreateVirtualFolderPath(stid).Nodes.Add(stidn);
 							stid.UpdateNodes(Kolekcja, stidn, true);
 						}
 					}

@@ -65,6 +65,7 @@ namespace CPDev.SADlg
             TextLabel.Text = text;
             Progress.Value = Math.Max(0, Math.Min(Progress.Maximum, progress));
             SplashWindow.Refresh();
+            Application.DoEvents();
         }
 
         public void CloseSplashScreenWindow()

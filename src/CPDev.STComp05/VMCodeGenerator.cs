@@ -614,6 +614,8 @@ namespace CPDev.STComp05
                 XmlElement ve = Add(glob, "VAR", "Addr", v.Value.ToString("X4"), "Size", v.Key.fAllocSize.ToString(), "PType", PType(v.Key.VarType), "LName", v.Key.Nazwa, "PName", v.Key.PNazwa, "Type", v.Key.VarTypeAsString ?? string.Empty);
                 if ((v.Key.VarVisibility & STVariable.vvHardware) != 0)
                     ve.SetAttribute("At", v.Key.fMemLocale.CodeDeclare);
+                if (v.Key.fInitTokens != null)
+                    ve.SetAttribute("InitValue", v.Key.fInitTokens.ToTextStr(true).Trim());
             }
             XmlElement tasks = Add(target, "TASKS");
             foreach (STTaskDef t in root.Lista.OfType<STTaskDef>())

@@ -32,6 +32,7 @@ namespace CPDev.TreeItems
             ItemName.Text = myItem.LNazwa;
             ItemCode.ShowText = myItem.PhysCodeKbd;
             my_parent = FindProject();
+            DisableFeatures(myItem.GetParentCPD_Object() is STComp04.STPackage);
             ItemCode_Leave(this, EventArgs.Empty);
             base.MoveDataToWindow();
         }

@@ -44,8 +44,6 @@ namespace CPDev.TreeItems
                 lvi.SubItems.Add(STUtils.STTypeCatToString(sti.TypeCat));
                 if (sti is STVariable)
                     lvi.SubItems.Add((sti as STVariable).VarTypeAsString);
-                else if (sti is STFunction)
-                    lvi.SubItems.Add((sti as STFunction).ReturnTypeAsString);
                 else
                     lvi.SubItems.Add(sti.UserComment);
             }

@@ -34,17 +34,19 @@ namespace CPDev
             DebugInfoGenFlags = (DebugContents)ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.DebugInfoGenFlags", 0);
         }
 
+        public void Assign(BuildFlags src)
+        {
+            ScannerFlags = src.ScannerFlags;
+            CompilerFlags = src.CompilerFlags;
+            CodeGeneratorFlags = src.CodeGeneratorFlags;
+            CodeOptimizationLevel = src.CodeOptimizationLevel;
+            DebugInfoGenFlags = src.DebugInfoGenFlags;
+        }
+
         /// <summary>Reads the flags from the BUILDFLAGS child of the project element; missing values come from defaults (if given).</summary>
         public void LoadFromXml(XmlElement project, BuildFlags defaults)
         {
-            if (defaults != null)
-            {
-                ScannerFlags = defaults.ScannerFlags;
-                CompilerFlags = defaults.CompilerFlags;
-                CodeGeneratorFlags = defaults.CodeGeneratorFlags;
-                CodeOptimizationLevel = defaults.CodeOptimizationLevel;
-                DebugInfoGenFlags = defaults.DebugInfoGenFlags;
-            }
+            if (defaults != null) Assign(defaults);
             XmlElement el = project == null ? null : project.SelectSingleNode(XmlElementName) as XmlElement;
             if (el == null) return;
             ScannerFlags = ReadAttr(el, "scanner", ScannerFlags);

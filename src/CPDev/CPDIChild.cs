@@ -165,7 +165,7 @@ namespace CPDev
             if (Modified)
                 switch (ShowModifiedMessageOnClose())
                 {
-                    case DialogResult.Yes: StoreDataToMaster(); break;
+                    case DialogResult.Yes: if (MasterProject is CPD_Project prj && DisplayElement is CPD_Objs o) prj.AddElementForNextIncrementalCompilation(o); StoreDataToMaster(); break;
                     case DialogResult.Cancel: e.Cancel = true; break;
                 }
             base.OnFormClosing(e);

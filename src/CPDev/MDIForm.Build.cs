@@ -13,7 +13,7 @@ namespace CPDev
     public partial class MDIForm
     {
         /// <summary>A compiler message with the POU and the line in it that it belongs to.</summary>
-        class BuildMessage
+        internal class BuildMessage
         {
             public STIdentificator Item;
             public int Line;
@@ -53,6 +53,17 @@ namespace CPDev
             return true;
         }
 
+        /// <summary>Stores the modified editors into the project and queues their elements for the next incremental build.</summary>
+        internal void StoreModifiedEditors()
+        {
+            foreach (Form f in MdiChildren)
+                if (f is CPDIChild child && child.Modified)
+                {
+                    if (child.DisplayElement is CPD_Objs changed && CurrentProject != null) CurrentProject.AddElementForNextIncrementalCompilation(changed);
+                    child.StoreDataToMaster();
+                }
+        }
+
         /// <summary>Project > Build: full (rebuild, first build, project changed as a whole) or incremental compilation, then code generation.</summary>
         public bool BuildProject(bool rebuild)
         {
@@ -60,25 +71,28 @@ namespace CPDev
             if (p == null) return false;
             if (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.SaveBeforeCompilation", 0) != 0 || string.IsNullOrEmpty(p.FileLocation))
                 if (!SaveProject(false)) return false;
-            foreach (Form f in MdiChildren)
-                if (f is CPDIChild child && child.Modified)
-                    child.StoreDataToMaster();
+            StoreModifiedEditors();
             lvMessages.Items.Clear();
             p.CheckProjectOutputPaths();
-            if (!RunShellCommands(p.preBuildCommands)) return false;
+            if (!RunShellCommands(p.preBuildCommands))
+            {
+                SetStatusMessage("Build failed");
+                return false;
+            }
             Cursor = Cursors.WaitCursor;
             bool ok;
             IncrmentalProjectCollector col = p.fProjectCollector;
             List<Map_FileLine_POU> map;
+            List<CPD_Objs> pending = p.ObtainAndClearElementsForNextIncrementalCompilation();
+            bool full = rebuild || col == null || p.isCorrectCompiledState == CPD_Project.CompilationProgressState.cpsUncompiled || pending.Exists(o => !(o is STIdentificator));
+            if (!full) p.ReturnForNextIteration(pending);
             try
             {
-                bool full = rebuild || col == null || p.isCorrectCompiledState == CPD_Project.CompilationProgressState.cpsUncompiled;
                 if (full)
                 {
                     col = p.fProjectCollector = new IncrmentalProjectCollector();
                     col.fProjectParser = CreateParserInstance();
                     col.fCodeGen = new VMCodeGenerator();
-                    p.ClearElementsForNextIncrementalCompilation();
                     ok = col.BuildProjectPhase0(p.VMachineFileDescription, p.CSTFileLocation, GetCompilerSettingForProject(2, p),
                         GetCompilerSettingForProject(1, p), GetCompilerSettingForProject(4, p), GetCompilerSettingForProject(3, p));
                     p.MaxDataAddress = col.fProjectArg.MaxDataAddress;
@@ -91,7 +105,10 @@ namespace CPDev
                     ok = col.BuildProjectPhase2(p);
                     map = col.Phase2List;
                 }
+                DateTime last = p.DT_LastCompiled;
+                p.DT_LastCompiled = DateTime.Now;
                 ok = ok && col.GenerateCode(p);
+                if (!ok) p.DT_LastCompiled = last;
             }
             finally
             {
@@ -99,12 +116,10 @@ namespace CPDev
             }
             ShowCompilerMessages(col.fProjectArg.Errors, map);
             if (ok) ok = RunShellCommands(p.postBuildCommands);
-            p.isCorrectCompiledState = ok ? (p.isCorrectCompiledState == CPD_Project.CompilationProgressState.cpsUncompiled ?
-                CPD_Project.CompilationProgressState.cpsInitialSuccess : CPD_Project.CompilationProgressState.cpsIncrementSuccess) :
-                (p.isCorrectCompiledState == CPD_Project.CompilationProgressState.cpsUncompiled ? p.isCorrectCompiledState : CPD_Project.CompilationProgressState.cpsIncrementFailure);
+            p.isCorrectCompiledState = ok ? (full ? CPD_Project.CompilationProgressState.cpsInitialSuccess : CPD_Project.CompilationProgressState.cpsIncrementSuccess) :
+                (full ? CPD_Project.CompilationProgressState.cpsUncompiled : CPD_Project.CompilationProgressState.cpsIncrementFailure);
             if (ok)
             {
-                p.DT_LastCompiled = DateTime.Now;
                 p.isBuilt = true;
                 ReportMessage(new MessageNotifier(MessageNotifier.mnType.mnInformation, string.Format("{0}: {1}", p.NazwaProjektu, p.XCPFileLocation)));
                 ShowCompilationReport();
@@ -133,7 +148,7 @@ namespace CPDev
             }
         }
 
-        void lvMessages_DoubleClick(object sender, EventArgs e)
+        internal void lvMessages_DoubleClick(object sender, EventArgs e)
         {
             if (lvMessages.SelectedItems.Count == 0) return;
             BuildMessage bm = lvMessages.SelectedItems[0].Tag as BuildMessage;
@@ -156,7 +171,7 @@ namespace CPDev
             PastCompileView view = new PastCompileView();
             view.MasterProject = CurrentProject;
             view.MdiParent = this;
-            view.SetupContent((int)LanguageIDs.LANGUAGE_ID_ST, CurrentProject.NazwaProjektu, CurrentProject.NazwaProjektu, 0, false);
+            view.SetupContent((int)LanguageIDs.LANGUAGE_ID_ST, CurrentProject.NazwaProjektu, CPDevShared.PastCompileView_ReportCompiledProject_Text, 0, false);
             view.LoadDataFromMaster();
             view.Show();
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
@@ -52,7 +53,7 @@ namespace CPDev
         }
 
         /// <summary>Opens (or activates) the editor of a POU.</summary>
-        CPDIChild OpenEditorFor(STIdentificator sti)
+        internal CPDIChild OpenEditorFor(STIdentificator sti)
         {
             foreach (Form f in MdiChildren)
                 if (f is CPDIChild open && open.DisplayElement == sti)
@@ -60,6 +61,7 @@ namespace CPDev
                     open.Activate();
                     return open;
                 }
+            UpdateProjectParser(CurrentProject);
             CPDevLangEditorCompiler ed = FindEditor(sti.EditorCompilerGUID);
             if (ed == null || !(sti is STProgram || sti is STFunctionBlock || sti is STFunction)) return null;
             CPDIChild child = (CPDIChild)Activator.CreateInstance(Type.GetType(ed.EditorAssemblyClassName));
@@ -72,6 +74,18 @@ namespace CPDev
             child.Modified = false;
             child.LockContents(ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseAutoUnlockEdit", 1) == 0);
             return child;
+        }
+
+        /// <summary>Re-parses the project's code for the editors' completion lists (globals, functions, FB types).</summary>
+        internal bool UpdateProjectParser(CPD_Project p)
+        {
+            MemoryStream ms = new MemoryStream();
+            StreamWriter sw = new StreamWriter(ms, System.Text.Encoding.Default) { NewLine = "\r\n" };
+            List<Map_FileLine_POU> map;
+            p.WriteCSTFileEx(sw, out map, false);
+            sw.Flush();
+            ms.Seek(0, SeekOrigin.Begin);
+            return p.CurrentManager.UpdateContentsFromStream(ms);
         }
 
         /// <summary>Project > New POU: type, name, language and editor from CPD_ProjectItem, then the POU with its template code.</summary>

@@ -11,14 +11,18 @@ namespace CPDev
     {
         void ProjectCommand(Func<CPD_Project, bool> command)
         {
-            if (CurrentProject != null && command(CurrentProject))
+            if (CurrentProject == null) return;
+            StoreModifiedEditors();
+            if (command(CurrentProject))
                 ExecContentChangedForCtrl(CurrentProject);
         }
 
         void ShowSelectedProperties()
         {
             CPD_Objs obj = SelectedObject ?? CurrentProject;
-            if (obj != null && obj.ShowPropPage(this) == DialogResult.OK)
+            if (obj == null) return;
+            StoreModifiedEditors();
+            if (obj.ShowPropPage(this) == DialogResult.OK)
                 ExecContentChangedForCtrl(obj);
         }
 
@@ -45,6 +49,7 @@ namespace CPDev
         void DeleteItem(STIdentificator item)
         {
             if (CurrentProject == null || item == null) return;
+            StoreModifiedEditors();
             bool canceled;
             if (CurrentProject.RemoveItemFromProject(this, item, out canceled))
             {
@@ -72,6 +77,7 @@ namespace CPDev
             {
                 if (dlg.ShowDialog(this) != DialogResult.OK) return;
                 LocationList infos = new LocationList();
+                StoreModifiedEditors();
                 if (LoadLibraryInto(CurrentProject, dlg.FileName, infos))
                     ExecContentChangedForCtrl(CurrentProject);
                 ShowLocations(infos);

@@ -14,7 +14,7 @@ namespace CPDev
     public partial class MDIForm
     {
         public CPD_Project CurrentProject;
-        RecentMenuList RecentFiles;
+        internal RecentMenuList RecentFiles;
         const string ProjectFilter = "CPDev project (*.cpdev)|*.cpdev|All files (*.*)|*.*";
 
         void BuildMenus()
@@ -98,7 +98,7 @@ namespace CPDev
             miDelete.Enabled = open;
             for (int i = 2; i < 5; i++) miFile.DropDownItems[i].Enabled = open;
             Text = open ? string.Format("{0} - {1}{2}", ConfigManager.ConfigManager.ROM.gCPDevRootConstFriendlyName, CurrentProject.NazwaProjektu,
-                CurrentProject.ModifiedFlag ? " *" : "") : ConfigManager.ConfigManager.ROM.gCPDevRootConstFriendlyName;
+                CurrentProject.ModifiedFlag ? " *" : "") + (Online != null ? " [online]" : "") : ConfigManager.ConfigManager.ROM.gCPDevRootConstFriendlyName;
         }
 
         /// <summary>Refreshes the tree, the open views and the caption after a change of the project or one of its items.</summary>
@@ -113,7 +113,7 @@ namespace CPDev
             RefreshProjectTree();
             foreach (Form f in MdiChildren)
                 if (f is CPDIChild child && child.MasterProject == CurrentProject)
-                    child.LoadDataFromMaster();
+                    if (!child.Modified) child.LoadDataFromMaster();
         }
 
         void RefreshProjectTree()
@@ -140,7 +140,7 @@ namespace CPDev
             using (OpenFileDialog dlg = new OpenFileDialog())
             {
                 dlg.Title = FileName;
-                dlg.FileName = Path.GetFileName(FileName);
+                dlg.FileName = Path.GetFileName(FileName.Replace('\\', Path.DirectorySeparatorChar));
                 if (dlg.ShowDialog(this) != DialogResult.OK) return false;
                 FileName = dlg.FileName;
                 return true;
@@ -167,6 +167,7 @@ namespace CPDev
             if (prj != null) prj.ApplyDynamicProperties(new LocationList());
             tvPOU.Nodes.Clear();
             RefreshProjectTree();
+            SetStatusMessage(prj?.FileLocation);
         }
 
         void NewProject()
@@ -226,7 +227,6 @@ namespace CPDev
             prj.ResetModifiedFlag();
             SetProject(prj);
             RecentFiles.RegisterFileMenu(fileName, StringComparison.OrdinalIgnoreCase);
-            SetStatusMessage(fileName);
             return true;
         }
 
@@ -240,9 +240,7 @@ namespace CPDev
                     if (dlg.ShowDialog(this) != DialogResult.OK) return false;
                     fileName = dlg.FileName;
                 }
-            foreach (Form f in MdiChildren)
-                if (f is CPDIChild child && child.Modified)
-                    child.StoreDataToMaster();
+            StoreModifiedEditors();
             try
             {
                 XmlDocument doc;
@@ -261,6 +259,7 @@ namespace CPDev
             CurrentProject.ResetModifiedFlag();
             RecentFiles.RegisterFileMenu(fileName, StringComparison.OrdinalIgnoreCase);
             UpdateCommandStates();
+            SetStatusMessage(fileName);
             return true;
         }
 
@@ -275,11 +274,12 @@ namespace CPDev
             }
             if (CurrentProject.ModifiedFlag)
             {
-                DialogResult dr = MessageBox.Show(this, string.Format("Save changes to project '{0}'?", CurrentProject.NazwaProjektu),
-                    ConfigManager.ConfigManager.ROM.gCPDevRootConstFriendlyName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                DialogResult dr = MessageBox.Show(this, string.Format(CPDevShared.msg_a100, CurrentProject.NazwaProjektu),
+                    CPDevShared.msg_a098, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if (dr == DialogResult.Cancel || (dr == DialogResult.Yes && !SaveProject(false))) return false;
             }
             CurrentProject.NotifyProjectClosedByUser();
+            if (Online != null) ToggleOnline();
             SetProject(null);
             lvMessages.Items.Clear();
             return true;

@@ -12,7 +12,7 @@ namespace CPDev
 {
     public partial class MDIForm
     {
-        OnlineWatch Online;
+        internal OnlineWatch Online;
 
         /// <summary>File > Import: a .cst or a PLCopen TC6 XML file read into a new project; on failure the open project stays.</summary>
         void ImportProject(bool plcOpen)
@@ -24,17 +24,24 @@ namespace CPDev
                 if (dlg.ShowDialog(this) != DialogResult.OK) return;
                 fileName = dlg.FileName;
             }
+            ImportProject(plcOpen, fileName);
+        }
+
+        internal bool ImportProject(bool plcOpen, string fileName)
+        {
             CPD_Project prj = CreateProject();
             prj.NazwaProjektu = Path.GetFileNameWithoutExtension(fileName);
             prj.VMachineFileDescription = GlobalDataSources.TargetList.Count > 0 ? GlobalDataSources.TargetList[0] : null;
             List<MessageNotifier> errors = new List<MessageNotifier>();
             bool ok = plcOpen ? prj.ImportProjFromPLCOpenFile(fileName, errors) : prj.ImportProjFromCSTFile(fileName, errors);
-            if (ok && CloseProject())
+            ok = ok && CloseProject();
+            if (ok)
             {
                 prj.SetModifiedFlag(true);
                 SetProject(prj);
             }
             foreach (MessageNotifier m in errors) ReportMessage(m);
+            return ok;
         }
 
         /// <summary>Cut, copy or paste on a text control, the editor control, or the project tree (items as XML through the clipboard).</summary>
@@ -58,7 +65,8 @@ namespace CPDev
                     XmlDocument doc = new XmlDocument();
                     doc.LoadXml(text);
                     DisablePostPaste = false;
-                    if (CurrentProject.GetDataFromXmlSrc(doc, doc.DocumentElement, 0) && !DisablePostPaste)
+                    int n = CurrentProject.POU.Lista.Count + CurrentProject.GlobVars.Lista.Count;
+                    if (CurrentProject.GetDataFromXmlSrc(doc, doc.DocumentElement, 0) && (!DisablePostPaste || n != CurrentProject.POU.Lista.Count + CurrentProject.GlobVars.Lista.Count))
                         ExecContentChangedForCtrl(CurrentProject);
                 }
                 catch (XmlException ex)
@@ -83,7 +91,7 @@ namespace CPDev
         }
 
         /// <summary>Goes online with the compiled project (its .dcp) and tells the open editors; a second call goes offline.</summary>
-        void ToggleOnline()
+        internal void ToggleOnline()
         {
             if (Online == null)
             {
@@ -96,6 +104,8 @@ namespace CPDev
             }
             else
                 Online = null;
+            MdiChildActivate -= OnlineChildActivate;
+            if (Online != null) MdiChildActivate += OnlineChildActivate;
             foreach (Form f in MdiChildren)
                 if (f is CPDIChild child)
                 {
@@ -103,6 +113,12 @@ namespace CPDev
                     else child.ExitExecutionMode();
                 }
             SetStatusMessage(Online != null ? "Online" : "Offline");
+            UpdateCommandStates();
+        }
+
+        void OnlineChildActivate(object sender, EventArgs e)
+        {
+            if (ActiveMdiChild is CPDIChild child) child.EnterExecutionMode(Online);
         }
     }
 }

@@ -105,7 +105,7 @@ namespace CPDev
             lvMessages.SmallImageList = MessageNotiferIcons;
             lvMessages.DoubleClick += lvMessages_DoubleClick;
 
-            StatusStrip status = new StatusStrip();
+            StatusStrip status = new StatusStrip { MinimumSize = new Size(0, 22) };
             StatusLabel = new ToolStripStatusLabel();
             HintLabel = new ToolStripStatusLabel { Spring = true, TextAlign = ContentAlignment.MiddleLeft };
             status.Items.AddRange(new ToolStripItem[] { StatusLabel, HintLabel });

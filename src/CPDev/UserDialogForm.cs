@@ -33,6 +33,14 @@ namespace CPDev
                 DialogResult = DialogResult.OK;
         }
 
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData != Keys.F1)
+                return base.ProcessCmdKey(ref msg, keyData);
+            OnHelpRequested(new HelpEventArgs(MousePosition));
+            return true;
+        }
+
         public void RemoveSelChanged()
         {
             listBox1.SelectedIndexChanged -= listBox1_SelectedIndexChanged;

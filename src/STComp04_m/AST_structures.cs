@@ -658,6 +658,8 @@ namespace CPDev.STComp04
 
             attrib = doc.CreateAttribute("pname"); ((XmlAttribute)attrib).Value = this.PNazwa; item.Attributes.Append((XmlAttribute)attrib);
             attrib = doc.CreateAttribute("lname"); ((XmlAttribute)attrib).Value = this.Nazwa; item.Attributes.Append((XmlAttribute)attrib);
+            item.SetAttribute("loop_kind", Convert.ToString(TaskType));
+            item.SetAttribute("interval", Convert.ToString(TimeInterval));
 
             XmlElement programs = doc.CreateElement("TASK_NAMES");
             item.AppendChild(programs);
@@ -688,6 +690,8 @@ namespace CPDev.STComp04
 
         public override bool GetDataFromXmlSrc(XmlDocument doc, XmlElement elm, int Flags)
         {
+            int.TryParse(elm.GetAttribute("loop_kind"), out TaskType);
+            int.TryParse(elm.GetAttribute("interval"), out TimeInterval);
             return base.GetDataFromXmlSrc(doc, elm, Flags);
         }
 

@@ -558,6 +558,15 @@ namespace AxSTCPD_Edit
 
         protected override bool IsInputKey(Keys keyData) => (keyData & Keys.KeyCode) == Keys.Tab || base.IsInputKey(keyData);
 
+        // Ctrl+Tab goes to the editor before the form's window switching, as with the OCX
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData != (Keys.Control | Keys.Tab))
+                return base.ProcessCmdKey(ref msg, keyData);
+            OnEditorKeyDown?.Invoke(this, new ISTCPD_EditorEvents_OnEditorKeyDownEvent((int)Keys.Tab, 4));
+            return true;
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             OnEditorKeyDown?.Invoke(this, new ISTCPD_EditorEvents_OnEditorKeyDownEvent((int)e.KeyCode, (e.Shift ? 1 : 0) | (e.Alt ? 2 : 0) | (e.Control ? 4 : 0)));
@@ -578,15 +587,6 @@ namespace AxSTCPD_Edit
                 FindNext(fFind.tbFind.Text, fFind.cbCase.Checked);
             else if (k == Keys.Tab && !ro && HasOption("eoTabsToSpaces"))
                 SelectedText = new string(' ', fTab - (XCoord - 1) % fTab);
-            else if (k == Keys.Enter && !ro && HasOption("eoAutoIndent"))
-            {
-                string t = Text;
-                LineOf(t, SelectionStart, out int l0);
-                int i = l0;
-                while (i < SelectionStart && (t[i] == ' ' || t[i] == '\t')) i++;
-                SelectedText = "\n" + t.Substring(l0, i - l0);
-                ScrollToCaret();
-            }
             else
                 done = false;
             if (done)
@@ -597,6 +597,16 @@ namespace AxSTCPD_Edit
 
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
+            if (e.KeyChar == '\r' && !base.ReadOnly && HasOption("eoAutoIndent"))
+            {
+                // Mono's own line break: replacing the selection with one throws in Document.UpdateCaret
+                string t = Text;
+                LineOf(t, SelectionStart, out int l0);
+                int i = l0;
+                while (i < SelectionStart && (t[i] == ' ' || t[i] == '\t')) i++;
+                if (i > l0)
+                    BeginInvoke((MethodInvoker)(() => SelectedText = t.Substring(l0, i - l0)));
+            }
             base.OnKeyPress(e);
             if (e.KeyChar == '.' && (ProposalOptions & 0x40) != 0 && PrimeTimerInterval > 0)
             {

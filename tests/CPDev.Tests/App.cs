@@ -1,9 +1,13 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using CPDev;
 using Xunit;
+using Xunit.Sdk;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: CPDev.Tests.CloseLeftProject]
 
 namespace CPDev.Tests
 {
@@ -47,6 +51,21 @@ namespace CPDev.Tests
                 File.Copy(f, to);
             }
             return Path.Combine(dir, "Examples", "Sample.cpdev");
+        }
+    }
+
+    /// <summary>After each test: a project a test left open (e.g. after a failed assert) is closed without the save prompt.</summary>
+    [AttributeUsage(AttributeTargets.Assembly)]
+    class CloseLeftProjectAttribute : BeforeAfterTestAttribute
+    {
+        public override void After(MethodInfo methodUnderTest)
+        {
+            MDIForm main = Program.MainForm;
+            if (main == null || main.CurrentProject == null) return;
+            foreach (Form f in main.MdiChildren)
+                if (f is CPDIChild child) child.Modified = false;
+            main.CurrentProject.ResetModifiedFlag();
+            main.CloseProject();
         }
     }
 }

@@ -23,6 +23,8 @@ namespace CPDev
     private void CPDevConfig_Load(object sender, System.EventArgs e)
     {
       LoadLanguageStrings();
+      if (SavedFlags == null && CurrentProject != null)
+        (SavedFlags = new BuildFlags()).Assign(CurrentProject.BuildFlags);
       // Ladujemy configi bie¿¹ce do kontrolek...
       //
       string sTemps = ConfigManager.ConfigManager.DefaultUsr.ReadConfigString("Global.DefaultVMSpec", String.Empty);

@@ -434,6 +434,8 @@ namespace CPDev.CPD_Objects
             NewPrg = new STProgram();
             NewPrg.PNazwa = NazwaProjektu + ".PRG"; //Wartość przejściowa
             NewPrg.SetParentCPD_Object(this);
+            NewPrg.DefinedSourceLanguage = (int)LanguageIDs.LANGUAGE_ID_ST;
+            NewPrg.EditorCompilerGUID = DefaultSTEditorProvider.GetEditorProvider().CPDevEditorGUID;
 
             if (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseAutoPreFillST", 1) != 0)
             {
@@ -2389,6 +2391,8 @@ namespace CPDev.CPD_Objects
             LFBlk = new STFunctionBlock();
             LFBlk.PNazwa = NazwaProjektu + ".FB"; //Wartość przejściowa
             LFBlk.SetParentCPD_Object(this);
+            LFBlk.DefinedSourceLanguage = (int)LanguageIDs.LANGUAGE_ID_ST;
+            LFBlk.EditorCompilerGUID = DefaultSTEditorProvider.GetEditorProvider().CPDevEditorGUID;
 
             if (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt(
                 "Global.UseAutoPreFillST", 1) != 0)
@@ -2428,6 +2432,8 @@ namespace CPDev.CPD_Objects
             LFun = new STFunction();
             LFun.PNazwa = NazwaProjektu + ".FUN"; //Wartość przejściowa
             LFun.SetParentCPD_Object(this);
+            LFun.DefinedSourceLanguage = (int)LanguageIDs.LANGUAGE_ID_ST;
+            LFun.EditorCompilerGUID = DefaultSTEditorProvider.GetEditorProvider().CPDevEditorGUID;
 
             if (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt(
                 "Global.UseAutoPreFillST", 1) != 0)
@@ -3144,7 +3150,7 @@ namespace CPDev.CPD_Objects
             int scannerFlags = Program.MainForm.GetScannerFlagsSetting();
             STTokenizer LTok = new STTokenizer(scannerFlags);
             STParser LAnali = new STParser();
-            string[] StopKeywords = { "PROGRAM", "FUNCTION_BLOCK", "FUNCTION", "VAR_GLOBAL", "(*$END_LIBRARY*)" };
+            string[] StopKeywords = { "PROGRAM", "FUNCTION_BLOCK", "FUNCTION", "VAR_GLOBAL", "TYPE", "(*$END_LIBRARY*)" };
             #endregion
 
             try
@@ -3351,7 +3357,7 @@ namespace CPDev.CPD_Objects
                                                         {
                                                             Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
                                                                 string.Format(CPDevShared.Messages__Parser_W07C,
-                                                                RjjTm[k])));
+                                                                k < RjjTm.Length ? RjjTm[k] : sTim)));
                                                             TmkVal[k] = k < 3 ? 1 : 0;
                                                         }
                                                     }
@@ -3575,9 +3581,10 @@ namespace CPDev.CPD_Objects
                                 else if (LAnali.CheckIsDirective(Tokens.it, "TASKS", true))
                                 {
                                     #region task creation
-                                    string tskBlock = Tokens.it.Tekst.Remove(0, 11);
+                                    string tskBlock = Tokens.it.Tekst.Substring(Tokens.it.Tekst.IndexOf("TASKS") + 5);
                                     string[] tskBlkParams = tskBlock.Remove(tskBlock.Length - 2, 2).Split(new char[] { '\n' }); // string ends in *)
                                     STTask cur_tsk = null;
+                                    int tasksBefore = Tasks.Lista.Count;
                                     for (int trow = 0; trow < tskBlkParams.Length; ++trow)
                                     {
                                         string bTmp = tskBlkParams[trow];
@@ -3607,6 +3614,7 @@ namespace CPDev.CPD_Objects
                                             {
                                                 Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnError,
                                                     CPDevShared.Messages__Parser_E20E));
+                                                continue;
                                             }
                                             string[] LoopParams = bTmp.Split(new char[] { ' ', '\r', '\n' });
                                             int paramLoopId = 0;
@@ -3638,6 +3646,7 @@ namespace CPDev.CPD_Objects
                                             if (cur_tsk != null)
                                             {
                                                 Tasks.Lista.Add(cur_tsk);
+                                                cur_tsk = null;
                                             }
                                             else
                                             {
@@ -3690,7 +3699,7 @@ namespace CPDev.CPD_Objects
                                             }
                                         }
                                     }
-                                    if (cur_tsk == null)
+                                    if (Tasks.Lista.Count == tasksBefore)
                                     {
                                         Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
                                             CPDevShared.Messages__Parser_W084));
@@ -3718,7 +3727,8 @@ namespace CPDev.CPD_Objects
                                             Tokens.it.Tekst.Equals("END_FUNCTION", StringComparison.CurrentCultureIgnoreCase));
                                         functionSourceBuilder.Append("END_FUNCTION");
                                         while (Tokens.NextTo() && !
-                                            STComp04.STUtils.IsInStringArray(Tokens.it.Tekst, StopKeywords, StringComparison.CurrentCultureIgnoreCase))
+                                            STComp04.STUtils.IsInStringArray(Tokens.it.Tekst, StopKeywords, StringComparison.CurrentCultureIgnoreCase) &&
+                                            Tokens.it.Typ != STTokenType.TypWinDispSpecialDirectives)
                                         {
                                             functionSourceBuilder.Append(Tokens.it.Tekst);
                                         }
@@ -3751,7 +3761,8 @@ namespace CPDev.CPD_Objects
                                             Tokens.it.Tekst.Equals("END_PROGRAM", StringComparison.CurrentCultureIgnoreCase));
                                         programSourceBuilder.Append("END_PROGRAM");
                                         while (Tokens.NextTo() && !
-                                            STComp04.STUtils.IsInStringArray(Tokens.it.Tekst, StopKeywords, StringComparison.CurrentCultureIgnoreCase))
+                                            STComp04.STUtils.IsInStringArray(Tokens.it.Tekst, StopKeywords, StringComparison.CurrentCultureIgnoreCase) &&
+                                            Tokens.it.Typ != STTokenType.TypWinDispSpecialDirectives)
                                         {
                                             programSourceBuilder.Append(Tokens.it.Tekst);
                                         }
@@ -3782,7 +3793,8 @@ namespace CPDev.CPD_Objects
                                             Tokens.it.Tekst.Equals("END_FUNCTION_BLOCK", StringComparison.CurrentCultureIgnoreCase));
                                         fblockSourceBuilder.Append("END_FUNCTION_BLOCK");
                                         while (Tokens.NextTo() && !
-                                            STComp04.STUtils.IsInStringArray(Tokens.it.Tekst, StopKeywords, StringComparison.CurrentCultureIgnoreCase))
+                                            STComp04.STUtils.IsInStringArray(Tokens.it.Tekst, StopKeywords, StringComparison.CurrentCultureIgnoreCase) &&
+                                            Tokens.it.Typ != STTokenType.TypWinDispSpecialDirectives)
                                         {
                                             fblockSourceBuilder.Append(Tokens.it.Tekst);
                                         }
@@ -3802,6 +3814,16 @@ namespace CPDev.CPD_Objects
                                                 string.Format(CPDevShared.Messages__Parser_E211, fblk.PNazwa)));
                                         }
                                         break;
+                                    case "TYPE":
+                                        StringBuilder typeSourceBuilder = new StringBuilder(typeDeclarations.PhysCodeKbd);
+                                        do
+                                        {
+                                            typeSourceBuilder.Append(Tokens.it.Tekst);
+                                        }
+                                        while (Tokens.NextTo() && !
+                                            Tokens.it.Tekst.Equals("END_TYPE", StringComparison.CurrentCultureIgnoreCase));
+                                        typeDeclarations.PhysCodeKbd = typeSourceBuilder.Append("END_TYPE\r\n").ToString();
+                                        break;
                                     case "VAR_GLOBAL":
                                         STVariable glbvar = new STVariable();
                                         glbvar.PNazwa = string.Empty;
@@ -3819,7 +3841,8 @@ namespace CPDev.CPD_Objects
                                             Tokens.it.Tekst.Equals("END_VAR", StringComparison.CurrentCultureIgnoreCase));
                                         glbvarSourceBuilder.Append("END_VAR");
                                         while (Tokens.NextTo() && !
-                                            STComp04.STUtils.IsInStringArray(Tokens.it.Tekst, StopKeywords, StringComparison.CurrentCultureIgnoreCase))
+                                            STComp04.STUtils.IsInStringArray(Tokens.it.Tekst, StopKeywords, StringComparison.CurrentCultureIgnoreCase) &&
+                                            Tokens.it.Typ != STTokenType.TypWinDispSpecialDirectives)
                                         {
                                             glbvarSourceBuilder.Append(Tokens.it.Tekst);
                                         }
@@ -4144,10 +4167,10 @@ namespace CPDev.CPD_Objects
                         res.Add(string.Format("{0} {1}", CPDevShared.msg_c132, LIg.Description));
                         break;
                     case CompilerReport.MessageHint:
-                        res.Add(string.Format("{0} {1}", CPDevShared.msg_c133, LIg.Description));
+                        res.Add(string.Format("{0} {1}", CPDevShared.msg_c134, LIg.Description));
                         break;
                     case CompilerReport.MessageWarning:
-                        res.Add(string.Format("{0} {1}", CPDevShared.msg_c134, LIg.Description));
+                        res.Add(string.Format("{0} {1}", CPDevShared.msg_c133, LIg.Description));
                         break;
                 }
             }
@@ -4265,10 +4288,7 @@ namespace CPDev.CPD_Objects
                     string sCURL = LBlk1.GetAttribute("companyURL");
                     CompanyProject = string.Format("{0} ({1})", sCName, sCURL);
                     WersjaProjektu = LBlk1.GetAttribute("productVersion");
-                    string[] dtCreated = LBlk1.GetAttribute("creationDateTime").Split(new char[] { ':', '-', 'T' });
-                    DT_Created = new DateTime(
-                        int.Parse(dtCreated[0]), int.Parse(dtCreated[1]), int.Parse(dtCreated[2]),
-                        int.Parse(dtCreated[3]), int.Parse(dtCreated[4]), int.Parse(dtCreated[5]));
+                    DT_Created = XmlConvert.ToDateTime(LBlk1.GetAttribute("creationDateTime"), XmlDateTimeSerializationMode.Unspecified);
                 }
 
                 LBlk1 = LXDoc.SelectSingleNode("/mytemp:project/mytemp:contentHeader", nsManager) as XmlElement;
@@ -4280,10 +4300,7 @@ namespace CPDev.CPD_Objects
                     {
                         WersjaProjektu = string.Format("{0} / {1}", WersjaProjektu, sVersion);
                     }
-                    string[] dtCreated = LBlk1.GetAttribute("modificationDateTime").Split(new char[] { ':', '-', 'T' });
-                    DT_LastCompiled = new DateTime(
-                        int.Parse(dtCreated[0]), int.Parse(dtCreated[1]), int.Parse(dtCreated[2]),
-                        int.Parse(dtCreated[3]), int.Parse(dtCreated[4]), int.Parse(dtCreated[5]));
+                    DT_LastCompiled = XmlConvert.ToDateTime(LBlk1.GetAttribute("modificationDateTime"), XmlDateTimeSerializationMode.Unspecified);
                     CompanyProject = string.Format("{0} / {1}", CompanyProject, LBlk1.GetAttribute("organization"));
                     ManagerProject = LBlk1.GetAttribute("author");
                 }
@@ -4320,7 +4337,29 @@ namespace CPDev.CPD_Objects
                                     Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
                                         string.Format(CPDevShared.msg_c270, cur_ST_POU.PNazwa)));
                                 }
+                                cur_ST_POU.SetParentCPD_Object(this);
                                 sbSource.AppendFormat("FUNCTION_BLOCK {0}\r\n", cur_ST_POU.Nazwa);
+                            }
+                            else if (sPouType.Equals("function", StringComparison.Ordinal))
+                            {
+                                STFunction fun = new STFunction();
+                                cur_ST_POU = fun;
+                                fun.PNazwa = string.Format("{0}.{1}", NazwaProjektu, LBlk1.GetAttribute("name"));
+                                XmlElement rt = LBlk1.SelectSingleNode("./mytemp:interface/mytemp:returnType/*", nsManager) as XmlElement;
+                                fun.ReturnTypeAsString = rt == null ? null : rt.LocalName == "derived" ? rt.GetAttribute("name") : rt.LocalName;
+                                if (!POU.RegisterIdentifier(fun, NazwaProjektu))
+                                {
+                                    Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
+                                        string.Format(CPDevShared.Messages__Parser_E211, fun.PNazwa)));
+                                }
+                                fun.SetParentCPD_Object(this);
+                                sbSource.AppendFormat("FUNCTION {0} : {1}\r\n", fun.Nazwa, fun.ReturnTypeAsString);
+                            }
+                            else
+                            {
+                                Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
+                                        string.Format(CPDevShared.msg_c265, sPouType)));
+                                continue;
                             }
 
                             XmlNodeList lvar = LBlk1.SelectNodes("./mytemp:interface/mytemp:inputVars/mytemp:variable", nsManager);
@@ -4482,7 +4521,7 @@ namespace CPDev.CPD_Objects
                             {
                                 string editorName = xmlnd_tmpbody.FirstChild.Name;
 
-                                sbSource.Append(ExtractTextContentEx(xmlnd_tmpbody.FirstChild));
+                                sbSource.Append(xmlnd_tmpbody.FirstChild.InnerText);
 
                                 if (editorName.Equals("ST", StringComparison.Ordinal))
                                 {
@@ -4511,9 +4550,7 @@ namespace CPDev.CPD_Objects
                             }
                             else
                             {
-                                Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
-                                        string.Format(CPDevShared.msg_c265, sPouType)));
-
+                                sbSource.Append("\r\nEND_FUNCTION");
                             }
 
                             cur_ST_POU.PhysCodeKbd = sbSource.ToString();
@@ -4706,12 +4743,17 @@ namespace CPDev.CPD_Objects
             currentItem.VarVisibility = (int)newVar.VariableFlags | (int)CPD_Flags.efGlobal;
 
             currentItem.VarTypeAsString = newVar.UserTypeName;
-            currentItem.PhysCodeKbd = CreateSTVariableDeclaration(currentItem);
             if (CPD_Objs.HasBitSet((int)newVar.VariableFlags, (int)CPD_Flags.hfGVAccess))
             {
                 currentItem.MemLocCalc = new STVarLocale();
                 currentItem.MemLocCalc.CodeDeclare = newVar.UserAddress;
             }
+            currentItem.UserComment = newVar.Comment;
+            currentItem.HasInitValue = !string.IsNullOrEmpty(newVar.UserInitValue);
+            currentItem.InitValue = currentItem.HasInitValue ? newVar.UserInitValue : null;
+            currentItem.VirtualFolder = newVar.VirtualFolder;
+            currentItem.PhysCodeKbd = CreateSTVariableDeclaration(currentItem);
+            SetModifiedFlag(true);
             #endregion
 
             if (UpdateVariableLockCounter == 0)
@@ -4813,6 +4855,10 @@ namespace CPDev.CPD_Objects
                 STVariable LVar = new STVariable();
                 LVar.PNazwa = string.Format("{0}.{1}", NazwaProjektu, newVar.UserVarName);
                 LVar.SetParentCPD_Object(this);
+                LVar.VarVisibility = (int)newVar.VariableFlags;
+                LVar.UserComment = newVar.Comment;
+                LVar.HasInitValue = !string.IsNullOrEmpty(newVar.UserInitValue);
+                LVar.InitValue = LVar.HasInitValue ? newVar.UserInitValue : null;
                 CPD_Objs.SetBitSet(ref LVar.VarVisibility, true,
                     (int)CPD_Flags.efGlobal | (int)CPD_Flags.efCMultipGVApi);
                 
@@ -4904,7 +4950,7 @@ namespace CPDev.CPD_Objects
                 }
                 else
                 {
-                    bErrors = !GlobVars.Lista.Remove(currentItem);
+                    bErrors |= !GlobVars.Lista.Remove(currentItem);
                 }
                 if (!bFoundItem)
                     sbErrDescr.AppendFormat("{0}Variable name not found",

@@ -188,6 +188,9 @@ namespace CPDev
                 tabControl1.TabPages.Remove(tpSTVarView);
                 tabControl2.TabPages.Remove(tpSTCodeView);
             }
+            // Mono shows a re-added page only when the selection changes
+            tabControl1.SelectedIndex = tabControl2.SelectedIndex = -1;
+            tabControl1.SelectedIndex = tabControl2.SelectedIndex = 0;
         }
 
         void tpSTVarEdit_Leave(object sender, EventArgs e)

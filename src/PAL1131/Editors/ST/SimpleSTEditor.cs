@@ -351,6 +351,8 @@ namespace CPDev
         }
 
         this.tabControl1.TabPages.Remove(this.tpSTCodeEdit);
+        this.tabControl1.SelectedIndex = -1;
+        this.tabControl1.SelectedTab = this.tpSTCodeView;
       }
       else
       {
@@ -360,6 +362,8 @@ namespace CPDev
         }
 
         this.tabControl1.TabPages.Remove(this.tpSTCodeView);
+        this.tabControl1.SelectedIndex = -1;
+        this.tabControl1.SelectedTab = this.tpSTCodeEdit;
       }
     }
 

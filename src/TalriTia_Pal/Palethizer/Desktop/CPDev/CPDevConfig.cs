@@ -19,6 +19,7 @@ namespace CPDev
         CustomDispColor[] DefaultColors;
         string[] DisplayColorNames;
         uint[] DisplayArgbColors;   //Array da lista de cores padrão do Visual Studio.NET
+        BuildFlags SavedFlags;
 
         #region FieldDeclarions
         private System.Windows.Forms.Panel panel1;
@@ -553,6 +554,7 @@ namespace CPDev
         private void button2_Click(object sender, System.EventArgs e)
         {
             ConfigManager.ConfigManager.DefaultUsr.AbortCachedChanges();
+            if (SavedFlags != null) CurrentProject.BuildFlags.Assign(SavedFlags);
             CPDev.Properties.Settings.Default.Reload();
         }
     }

@@ -147,6 +147,7 @@ namespace CPDev.CPD_Objects
     public static void SetIconsForNode(TreeNode node, int IconSet)
     {
       string bitmap = GetKeyIconForNode(IconSet);
+      node.ForeColor = IconSet < 0 ? System.Drawing.SystemColors.GrayText : System.Drawing.Color.Empty;
       if (bitmap == null)
       {
         node.SelectedImageIndex = node.ImageIndex = -1;

@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using CPDev.Public;
+using CPDev.STComp04;
+using Xunit;
+
+namespace CPDev.Tests
+{
+    public class EditorTests
+    {
+        static IEnumerable<TextBoxBase> Boxes(Control c)
+        {
+            foreach (Control k in c.Controls)
+            {
+                if (k is TextBoxBase t) yield return t;
+                foreach (TextBoxBase t2 in Boxes(k)) yield return t2;
+            }
+        }
+
+        static STIdentificator Pou(MDIForm main, string name)
+        {
+            return main.CurrentProject.POU.Lista.OfType<STIdentificator>().Single(p => p.Nazwa == name);
+        }
+
+        static void Close(MDIForm main)
+        {
+            foreach (Form f in main.MdiChildren)
+            {
+                ((CPDIChild)f).Modified = false;
+                f.Close();
+            }
+            main.CurrentProject.ResetModifiedFlag();
+            Assert.True(main.CloseProject());
+        }
+
+        [Theory]
+        [InlineData(0, "SimpleSTEditor")]
+        [InlineData(1, "STEditor")]
+        [InlineData(2, "STColorized")]
+        [InlineData(3, "STDoubleColorized")]
+        public void EachEditorOpensEditsAndStoresEveryPouKind(int kind, string editor)
+        {
+            MDIForm main = App.Main;
+            ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("Global.UseColorizedST", kind);
+            Assert.True(main.OpenProjectFile(App.CopySample()));
+            try
+            {
+                foreach (string[] pc in new[] { new[] { "Main", "Lamp := Blink.Out;" }, new[] { "Blinker", "Out := NOT Out;" }, new[] { "Clamp", "Clamp := LIMIT_INT" } })
+                {
+                    STIdentificator sti = Pou(main, pc[0]);
+                    sti.EditorCompilerGUID = "PAL1131.ST";
+                    CPDIChild child = main.OpenEditorFor(sti);
+                    Assert.Equal(editor, child.GetType().Name);
+                    Assert.Same(child, main.OpenEditorFor(sti));
+                    Assert.False(child.Modified);
+                    TextBoxBase box = Boxes(child).First(b => b.Text.Contains(pc[1]));
+                    box.Select(box.Text.IndexOf(pc[1]) + pc[1].Length, 0);
+                    box.SelectedText = " (* edited *)";
+                    Assert.True(child.Modified);
+                    Assert.True(child.StoreDataToMaster());
+                    Assert.Contains(pc[1] + " (* edited *)", sti.PhysCodeKbd);
+                    Assert.StartsWith(sti is STProgram ? "PROGRAM Main" : sti is STFunction ? "FUNCTION Clamp" : "FUNCTION_BLOCK Blinker", sti.PhysCodeKbd.TrimStart());
+                    Assert.True(main.CurrentProject.ModifiedFlag);
+                }
+            }
+            finally
+            {
+                Close(main);
+            }
+        }
+
+        [Fact]
+        public void PouGuidNamesTheEditorAndSaveWritesTheEditToTheFile()
+        {
+            MDIForm main = App.Main;
+            string file = App.CopySample();
+            Assert.True(main.OpenProjectFile(file));
+            STIdentificator sti = Pou(main, "Main");
+            Assert.Equal("GALROLIN.ST-I2", sti.EditorCompilerGUID);
+            CPDIChild child = main.OpenEditorFor(sti);
+            Assert.Equal("STColorized", child.GetType().Name);
+            TextBoxBase box = Boxes(child).Single();
+            box.Text = box.Text.Replace("Lamp := Blink.Out;", "Lamp := NOT Blink.Out;");
+            Assert.True(main.SaveProject(false));
+            Assert.False(child.Modified);
+            Assert.Contains("Lamp := NOT Blink.Out;", System.IO.File.ReadAllText(file));
+            Close(main);
+        }
+
+        [Fact]
+        public void HeaderRenameRenamesTheItemUniquelyWithAWarning()
+        {
+            MDIForm main = App.Main;
+            ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("Global.UseColorizedST", 2);
+            Assert.True(main.OpenProjectFile(App.CopySample()));
+            try
+            {
+                STIdentificator fb = Pou(main, "Blinker");
+                CPDIChild child = main.OpenEditorFor(fb);
+                TextBoxBase box = Boxes(child).Single();
+                box.Text = box.Text.Replace("FUNCTION_BLOCK Blinker", "FUNCTION_BLOCK Clamp");
+                int msgs = main.lvMessages.Items.Count;
+                Assert.True(child.StoreDataToMaster());
+                Assert.NotEqual("Clamp", fb.Nazwa);
+                Assert.StartsWith("Clamp", fb.Nazwa);
+                Assert.Contains("FUNCTION_BLOCK " + fb.Nazwa, fb.PhysCodeKbd);
+                Assert.Equal(msgs + 1, main.lvMessages.Items.Count);
+                Assert.Contains(main.tvPOU.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>(), n => n.Text == fb.Nazwa);
+                Assert.DoesNotContain(main.tvPOU.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>(), n => n.Text == "Blinker");
+            }
+            finally
+            {
+                Close(main);
+            }
+        }
+
+        [Fact]
+        public void CompletionDataOffersGlobalsFunctionsAndFbParameters()
+        {
+            MDIForm main = App.Main;
+            Assert.True(main.OpenProjectFile(App.CopySample()));
+            try
+            {
+                STIdentificator sti = Pou(main, "Main");
+                main.OpenEditorFor(sti);
+                ICPDev_CurrentProjectInfo info = main.CurrentProject.ProjectParsed;
+                string[] globals = info.GetAllGlobalVarsInfo().Select(v => v.UserVarName).ToArray();
+                Assert.Subset(new HashSet<string>(globals), new HashSet<string> { "StartButton", "Lamp", "Level", "MaxCount" });
+                Assert.Contains(info.GetAllFunctionInfo(), f => f.UserFuncName == "Clamp" && f.ImplMethod == FuncImplType.UserImplemented_1 && f.Parameters.Length == 3);
+                SCPDev_VarInfo[] locals = info.GetLocalVarCtxInfo(sti.PhysCodeKbd).ToArray();
+                Assert.Equal(new[] { "Timer1", "Counter1", "Blink" }, locals.Select(v => v.UserVarName));
+                SCPDev_FBlkInfo[] fbs = info.GetAllFuncBlockInfo().ToArray();
+                SCPDev_FBlkInfo ton = fbs.Single(f => f.PhysFBlkName == locals[0].PhysTypeName);
+                Assert.Equal(new[] { "IN", "PT" }, ton.InputPar.Select(p => p.UserVarName));
+                Assert.Equal(new[] { "Q", "ET" }, ton.OutputPar.Select(p => p.UserVarName));
+                SCPDev_FBlkInfo blink = fbs.Single(f => f.PhysFBlkName == locals[2].PhysTypeName);
+                Assert.Equal("Out", blink.OutputPar.Single().UserVarName);
+            }
+            finally
+            {
+                Close(main);
+            }
+        }
+
+        [Fact]
+        public void PrintGoesThroughThePrintDocumentPages()
+        {
+            MDIForm main = App.Main;
+            Assert.True(main.OpenProjectFile(App.CopySample()));
+            try
+            {
+                CPDIChild child = main.OpenEditorFor(Pou(main, "Main"));
+                PrintDocSettings pds = new PrintDocSettings(new System.Drawing.Rectangle(0, 0, 827, 1169), main.CurrentProject);
+                int pages = 1;
+                using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(827, 1169))
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
+                {
+                    System.Drawing.Printing.PrintPageEventArgs e = new System.Drawing.Printing.PrintPageEventArgs(g, pds.content, pds.border, null);
+                    child.CurrentPOU_PrintSettings(null, e, pds);
+                    while (child.CurrentPOU_PrintPage(null, e, pds) && pages < 10)
+                        pages++;
+                }
+                Assert.InRange(pages, 1, 2);
+            }
+            finally
+            {
+                Close(main);
+            }
+        }
+    }
+}

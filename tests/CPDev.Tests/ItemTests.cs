@@ -1,0 +1,311 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using CPDev.CPD_Objects;
+using CPDev.Editors.ST;
+using CPDev.STComp04;
+using CPDev.TreeItems;
+using Xunit;
+
+namespace CPDev.Tests
+{
+    /// <summary>Item management: the property pages' code (never shown) and the project's add, delete-menu, reorder and library methods.</summary>
+    public class ItemTests
+    {
+        static T F<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo fi = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (fi != null) return (T)fi.GetValue(o);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        static void MoveUp(CPD_ListOrderForm f, int index)
+        {
+            typeof(CPD_ListOrderForm).GetMethod("InternalMoveUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, new object[] { index });
+        }
+
+        static void WithSample(Action<MDIForm, CPD_Project> body)
+        {
+            MDIForm main = App.Main;
+            Assert.True(main.OpenProjectFile(App.CopySample()));
+            try
+            {
+                body(main, main.CurrentProject);
+            }
+            finally
+            {
+                main.CurrentProject.ResetModifiedFlag();
+                main.CloseProject();
+            }
+        }
+
+        static XmlDocument Saved(MDIForm main)
+        {
+            Assert.True(main.SaveProject(false));
+            XmlDocument doc = new XmlDocument();
+            doc.Load(main.CurrentProject.FileLocation);
+            return doc;
+        }
+
+        static T New<T>(CPD_Project prj, string temp) where T : STIdentificator, new()
+        {
+            T item = new T();
+            item.PNazwa = prj.NazwaProjektu + "." + temp;
+            item.SetParentCPD_Object(prj);
+            return item;
+        }
+
+        static string[] Texts(TreeNode n)
+        {
+            return n.Nodes.Cast<TreeNode>().Select(c => c.Text).ToArray();
+        }
+
+        [Fact]
+        public void NewFunctionBlockKeepsItsTemplateInStepWithTheNameAndIsSaved()
+        {
+            WithSample((main, prj) =>
+            {
+                STFunctionBlock fb = New<STFunctionBlock>(prj, "FB");
+                fb.PhysCodeKbd = InitialCodeValues.PrepareInitialFunBlockCode(fb.LNazwa);
+                using (CPD_FBlockForm f = new CPD_FBlockForm { Item = fb })
+                {
+                    f.MoveDataToWindow();
+                    F<TextBox>(f, "ItemName").Text = "Valve";
+                    Assert.StartsWith("FUNCTION_BLOCK Valve", F<AxSTCPD_Edit.AxSTCPD_Editor>(f, "ItemCode").ShowText);
+                    Assert.False(f.HasErrors(true));
+                    f.StoreDataFromWindow();
+                }
+                prj.POU.Lista.Add(fb);
+                main.ExecContentChangedForCtrl(prj);
+                Assert.Contains("Valve", Texts(main.tvPOU.Nodes[0].Nodes[0]));
+                XmlElement item = (XmlElement)Saved(main).SelectSingleNode("//POU/ITEM[@name='Valve']");
+                Assert.Equal("FBLK", item.GetAttribute("type"));
+                Assert.StartsWith("FUNCTION_BLOCK Valve", item.FirstChild.Value);
+                Assert.Contains("END_FUNCTION_BLOCK", item.FirstChild.Value);
+            });
+        }
+
+        [Fact]
+        public void NewTaskCallsTheCheckedProgramsWithItsInterval()
+        {
+            WithSample((main, prj) =>
+            {
+                STTask t = New<STTask>(prj, "TASK");
+                using (CPD_TaskForm f = new CPD_TaskForm { Item = t })
+                {
+                    f.MoveDataToWindow();
+                    CheckedListBox progs = F<CheckedListBox>(f, "CalledPrograms");
+                    Assert.Equal(new[] { "Main", "Monitor", "Spare" }, progs.Items.Cast<STIdentificator>().Select(p => p.LNazwa));
+                    progs.SetItemChecked(0, true);
+                    progs.SetItemChecked(1, true);
+                    F<TextBox>(f, "TaskName").Text = "FastTask";
+                    F<NumericUpDown>(f, "Interval").Value = 50;
+                    Assert.False(f.HasErrors(true));
+                    f.StoreDataFromWindow();
+                }
+                Assert.Equal(new[] { "Main", "Monitor" }, t.CallProgram.Select(p => p.LNazwa));
+                prj.Tasks.Lista.Add(t);
+                main.ExecContentChangedForCtrl(prj);
+                XmlElement item = (XmlElement)Saved(main).SelectSingleNode("//TASK/ITEM[@name='FastTask']");
+                Assert.Equal("50", item.GetAttribute("interval"));
+                Assert.Equal(new[] { "Main", "Monitor" }, item.InnerText.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            });
+        }
+
+        [Fact]
+        public void NewGlobalGetsItsAddressAndInitialValue()
+        {
+            WithSample((main, prj) =>
+            {
+                STVariable v = New<STVariable>(prj, "VAR");
+                CPD_Objs.SetBitSet(ref v.VarVisibility, true, (int)CPD_Flags.efGlobal);
+                using (CPD_VariableForm f = new CPD_VariableForm { Item = v })
+                {
+                    f.MoveDataToWindow();
+                    F<TextBox>(f, "VarName").Text = "Pressure";
+                    F<ComboBox>(f, "VarType").Text = "INT";
+                    F<CheckBox>(f, "vaHardware").Checked = true;
+                    F<TextBox>(f, "VarLocation").Text = "%MW10";
+                    F<CheckBox>(f, "InitValueCheckBox").Checked = true;
+                    F<TextBox>(f, "InitialValueText").Text = "5";
+                    F<AxSTCPD_Edit.AxSTCPD_Editor>(f, "STVarDecl").ShowText = f.CreateSTDeclaration();
+                    Assert.False(f.HasErrors(true));
+                    f.StoreDataFromWindow();
+                }
+                prj.GlobVars.Lista.Add(v);
+                main.ExecContentChangedForCtrl(prj);
+                TreeNode node = main.tvPOU.Nodes[0].Nodes[1].Nodes.Cast<TreeNode>().Single(n => n.Text == "Pressure");
+                Assert.Contains(node.Nodes.Cast<TreeNode>(), n => n.Text.Contains("%MW10"));
+                XmlElement item = (XmlElement)Saved(main).SelectSingleNode("//GLOBAL/ITEM[@name='Pressure']");
+                Assert.Equal("00004008", item.GetAttribute("flags"));
+                Assert.Contains("Pressure AT %MW10 : INT := 5;", item.InnerText);
+            });
+        }
+
+        static void Refuses(CPD_DefaultPropPage f, TextBox name, string own, params string[] bad)
+        {
+            foreach (string s in bad)
+            {
+                name.Text = s;
+                Assert.True(f.HasErrors(true), s);
+            }
+            name.Text = own;
+            Assert.False(f.HasErrors(true), own);
+        }
+
+        [Fact]
+        public void EveryPageRefusesAnEmptyDuplicateOrInvalidName()
+        {
+            WithSample((main, prj) =>
+            {
+                STIdentificator blinker = prj.POU.Lista.Single(p => p.LNazwa == "Blinker");
+                using (CPD_FBlockForm f = new CPD_FBlockForm { Item = blinker })
+                {
+                    f.MoveDataToWindow();
+                    Refuses(f, F<TextBox>(f, "ItemName"), "Blinker", "", "1abc", "clamp", "Lamp", "MainTask");
+                }
+                using (CPD_ProgramForm f = new CPD_ProgramForm { Item = prj.POU.Lista.Single(p => p.LNazwa == "Main") })
+                {
+                    f.MoveDataToWindow();
+                    Refuses(f, F<TextBox>(f, "ProgrName"), "Main", "", "a b", "Blinker");
+                }
+                using (CPD_VariableForm f = new CPD_VariableForm { Item = prj.GlobVars.Lista[0] })
+                {
+                    f.MoveDataToWindow();
+                    Refuses(f, F<TextBox>(f, "VarName"), "StartButton", "", "9x", "lamp", "Main");
+                }
+                using (CPD_TaskForm f = new CPD_TaskForm { Item = New<STTask>(prj, "TASK") })
+                {
+                    f.MoveDataToWindow();
+                    Refuses(f, F<TextBox>(f, "TaskName"), "Fast", "", "END_VAR", "MainTask");
+                }
+                using (CPD_ProjectItem f = new CPD_ProjectItem { MasterProject = prj })
+                {
+                    f.PrepareLists();
+                    f.ObjectTypeCombo.SelectedIndex = 0;
+                    f.LanguageCombo.SelectedIndex = 0;
+                    f.FindEditorsForLanguage();
+                    Refuses(f, f.ObjectNameText, "Pump", "", "a-b", "MAIN");
+                }
+            });
+        }
+
+        [Fact]
+        public void PagesChangeNothingUntilStored()
+        {
+            WithSample((main, prj) =>
+            {
+                STTask task = (STTask)prj.Tasks.Lista[0];
+                using (CPD_TaskForm f = new CPD_TaskForm { Item = task })
+                {
+                    f.MoveDataToWindow();
+                    F<CheckedListBox>(f, "CalledPrograms").SetItemChecked(0, false);
+                    F<TextBox>(f, "TaskName").Text = "Other";
+                    F<NumericUpDown>(f, "Interval").Value = 7;
+                }
+                Assert.Equal("MainTask", task.LNazwa);
+                Assert.Equal(100, task.TimeInterval);
+                Assert.Equal(2, task.CallProgram.Count);
+                using (CPD_ListOrderForm f = new CPD_ListOrderForm { Item = prj.POU })
+                {
+                    f.MoveDataToWindow();
+                    ListView lv = F<ListView>(f, "lvListItems");
+                    MoveUp(f, 2);
+                    Assert.Equal("Main", lv.Items[1].Text);
+                }
+                Assert.Equal("Clamp", prj.POU.Lista[0].LNazwa);
+                Assert.False(prj.POU.ForceNewOrder);
+                Assert.False(prj.ModifiedFlag);
+            });
+        }
+
+        [Fact]
+        public void ReorderMovesItemsAndKeepsVirtualFolders()
+        {
+            WithSample((main, prj) =>
+            {
+                using (CPD_ListOrderForm f = new CPD_ListOrderForm { Item = prj.POU })
+                {
+                    f.MoveDataToWindow();
+                    ListView lv = F<ListView>(f, "lvListItems");
+                    MoveUp(f, 2);
+                    MoveUp(f, 1);
+                    lv.Items[4].Checked = true;
+                    f.StoreDataFromWindow();
+                }
+                Assert.Equal(new[] { "Main", "Clamp", "Blinker", "Monitor", "Spare" }, prj.POU.Lista.Select(p => p.LNazwa));
+                Assert.False(prj.POU.Lista[4].DisabledItem);
+                main.ExecContentChangedForCtrl(prj.POU);
+                TreeNode pou = main.tvPOU.Nodes[0].Nodes[0];
+                Assert.Equal(new[] { "Main", "Clamp", "Blinker", "Diagnostics" }, Texts(pou));
+                Assert.Equal(new[] { "Monitor", "Spare" }, Texts(pou.Nodes[3]));
+                XmlDocument doc = Saved(main);
+                Assert.Equal(new[] { "Main", "Clamp", "Blinker", "Monitor", "Spare" },
+                    doc.SelectNodes("//POU/ITEM").Cast<XmlElement>().Select(e => e.GetAttribute("name")));
+                Assert.Equal("0", ((XmlElement)doc.SelectSingleNode("//POU/ITEM[@name='Spare']")).GetAttribute("disabled"));
+            });
+        }
+
+        [Fact]
+        public void DeleteMenuOfALongListEndsWithMoreAndIsRemovedWhole()
+        {
+            WithSample((main, prj) =>
+            {
+                for (int i = 0; i < 60; i++)
+                    prj.GlobVars.Lista.Add(New<STVariable>(prj, "V" + i));
+                ToolStripMenuItem del = new ToolStripMenuItem("Delete");
+                prj.InstallDelMenu(del.DropDownItems);
+                ToolStripItemCollection globs = ((ToolStripMenuItem)del.DropDownItems[1]).DropDownItems;
+                Assert.Equal("...", globs[globs.Count - 1].Text);
+                Assert.False(globs[globs.Count - 1].Enabled);
+                Assert.Same(prj.POU.Lista[0], ((ToolStripMenuItem)del.DropDownItems[0]).DropDownItems[0].Tag);
+                prj.UninstallDelMenu(del.DropDownItems);
+                Assert.Equal(0, del.DropDownItems.Count);
+            });
+        }
+
+        [Fact]
+        public void LibraryIsAddedWithAllItsContentsListedReadOnly()
+        {
+            WithSample((main, prj) =>
+            {
+                string file = Path.Combine(Path.GetDirectoryName(prj.FileLocation), "..", "Libraries", "Basic_blocks.lcp");
+                STPackage merged = new STPackage();
+                merged.SetParentCPD_Object(prj);
+                Assert.True(merged.LoadBrowseAppLibrary(file, new STComp05.LocationList(), null));
+                prj.AddOrAlterLib(merged);
+                STPackage lib = prj.ImpLibs.ImpPkgList.Single();
+                string[] all = { "LIMIT_INT", "TON", "CTU", "MAX_INT", "R_TRIG" };
+                Assert.Equal(all.OrderBy(s => s), lib.Members.Lista.Select(m => m.LNazwa).OrderBy(s => s));
+
+                prj.ImpLibs.ImpPkgList.Clear();
+                STPackage added = new STPackage();
+                added.SetParentCPD_Object(prj);
+                Assert.True(added.LoadBrowseAppLibrary(file, new STComp05.LocationList(), null));
+                prj.AddOrAlterLib(added);
+                Assert.Same(added, prj.ImpLibs.ImpPkgList.Single());
+                Assert.Same(prj, added.GetParentCPD_Object());
+                main.ExecContentChangedForCtrl(prj);
+                Assert.Equal(5, Saved(main).SelectNodes("//LIBRARY/PKG/IMP").Count);
+
+                using (CPD_LibraryForm f = new CPD_LibraryForm { Item = added, WykOper = CPD_LibraryForm.CurrentOperation.coShowContentLib })
+                {
+                    f.MoveDataToWindow();
+                    Assert.Equal(all.OrderBy(s => s), f.lvObjects.Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(s => s));
+                    Assert.False(F<Button>(f, "OKButton").Enabled);
+                }
+                using (CPD_FBlockForm f = new CPD_FBlockForm { Item = added.Members.Lista.Single(m => m.LNazwa == "TON") })
+                {
+                    f.MoveDataToWindow();
+                    Assert.False(F<Button>(f, "OKButton").Enabled);
+                }
+            });
+        }
+    }
+}
