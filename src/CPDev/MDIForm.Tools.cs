@@ -95,7 +95,8 @@ namespace CPDev
         {
             if (Online == null)
             {
-                if (CurrentProject == null || !CurrentProject.isBuilt || string.IsNullOrEmpty(CurrentProject.DCPFileLocation) || !File.Exists(CurrentProject.DCPFileLocation))
+                if (CurrentProject == null || (CurrentProject.isCorrectCompiledState != CPD_Project.CompilationProgressState.cpsInitialSuccess &&
+                    CurrentProject.isCorrectCompiledState != CPD_Project.CompilationProgressState.cpsIncrementSuccess) || !File.Exists(CurrentProject.DCPFileLocation))
                 {
                     MessageBox.Show(this, "Build the project before going online.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
