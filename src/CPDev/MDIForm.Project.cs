@@ -38,6 +38,7 @@ namespace CPDev
             AddItem(miEdit.DropDownItems, "Cu&t", (s, e) => DoXCVActionOnObject(ActiveControlTarget(), XCVAction.Cut));
             AddItem(miEdit.DropDownItems, "&Copy", (s, e) => DoXCVActionOnObject(ActiveControlTarget(), XCVAction.Copy));
             AddItem(miEdit.DropDownItems, "&Paste", (s, e) => DoXCVActionOnObject(ActiveControlTarget(), XCVAction.Paste));
+            AddItem(miEdit.DropDownItems, "&Lock / unlock editor", (s, e) => { if (ActiveMdiChild is CPDIChild c) c.LockContents(!c.IsContentLocked); }, Keys.Control | Keys.L);
             miDelete = AddItem(miEdit.DropDownItems, "&Delete", null);
             miDelete.DropDownItems.Add("...");
             miDelete.DropDownOpening += (s, e) => InstallDeleteMenu();

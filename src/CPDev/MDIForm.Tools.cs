@@ -52,6 +52,7 @@ namespace CPDev
             {
                 if (action == XCVAction.Cut) tb.Cut();
                 else if (action == XCVAction.Copy) tb.Copy();
+                else if (tb is RichTextBox rb) rb.Paste(DataFormats.GetFormat(DataFormats.UnicodeText));
                 else tb.Paste();
                 return;
             }

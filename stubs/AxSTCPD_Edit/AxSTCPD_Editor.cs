@@ -1,8 +1,10 @@
 // Stand-in for the ActiveX STCPD_Edit control (Delphi SynEdit ST editor) and its interop types: a RichTextBox-based editor.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -86,19 +88,41 @@ namespace AxSTCPD_Edit
         readonly Timer fTimer = new Timer();
         string fFontName;
         int fUpdating, fInternal, fTab = 4, fCharset = 1, fHlLine = -1, fMouseLn, fMouseCh;
-        bool fModified, fCancel, fSecond, fHint;
+        bool fModified, fCancel, fSecond, fHint, fPending;
         int[] fSig = new int[0];
         int[] fColW = new int[0];
         Color fHlColor;
+        Font fTabFont;
         STCPD_Edit.TxSTSyntaxOptions fSyntax = O.tssCpp | O.tssNestingComment;
         List<string> fDisp = new List<string>(), fIns = new List<string>();
         FindReplaceForm fFind;
+        string fLast = "";
+        readonly List<string> fUndo = new List<string>();
 
         public event ISTCPD_EditorEvents_OnShowCtxEventHandler OnShowCtx;
         public event ISTCPD_EditorEvents_OnContextHelpEventHandler OnContextHelp;
         public event ISTCPD_EditorEvents_OnEditorMouseCursorEventHandler OnEditorMouseCursor;
         public event ISTCPD_EditorEvents_OnEditorKeyDownEventHandler OnEditorKeyDown;
         public event EventHandler OnSecondClose;
+
+        // Mono measures a line from its start, counting each tab twice, when the line's first font once did not sum up (as
+        // with a tab or bold runs): never for a line that starts with a tab.
+        static readonly HashSet<int> TabFonts = new HashSet<int>();
+
+        static AxSTCPD_Editor()
+        {
+            if (Mono)
+                typeof(RichTextBox).Assembly.GetType("System.Windows.Forms.Line")?.GetField("kerning_fonts", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, new NoKerning());
+        }
+
+        class NoKerning : Hashtable
+        {
+            public override void Add(object key, object value)
+            {
+                if (!TabFonts.Contains((int)key))
+                    this[key] = value;
+            }
+        }
 
         public AxSTCPD_Editor()
         {
@@ -146,6 +170,8 @@ namespace AxSTCPD_Edit
                 Recolour(true);
                 Select(0, 0);
                 ClearUndo();
+                fUndo.Clear();
+                fLast = Text;
                 if (base.ReadOnly == false)
                     fModified = true;
             }
@@ -244,8 +270,19 @@ namespace AxSTCPD_Edit
         {
             if (fInternal == 0)
             {
+                if (fUndo.Count == 100)
+                    fUndo.RemoveAt(0);
+                fUndo.Add(fLast);
+                fLast = Text;
                 fModified = true;
-                Recolour(false);
+                // after the change: Mono's paste of RTF positions its caret on lines that a re-colouring inside it would move
+                if (!IsHandleCreated)
+                    Recolour(false);
+                else if (!fPending)
+                {
+                    fPending = true;
+                    BeginInvoke((MethodInvoker)(() => { fPending = false; if (!IsDisposed) Recolour(false); }));
+                }
             }
             base.OnTextChanged(e);
         }
@@ -253,7 +290,7 @@ namespace AxSTCPD_Edit
         public int EmuTabSize
         {
             get => fTab;
-            set { fTab = Math.Max(1, value); Recolour(true); }
+            set { fTab = Math.Max(1, value); fTabFont = null; Recolour(true); }
         }
 
         public string EditorOptions { get; set; } = "eoAutoIndent,eoTabsToSpaces";
@@ -332,6 +369,7 @@ namespace AxSTCPD_Edit
         void SetFont(Font f)
         {
             fFonts.Clear();
+            fTabFont = null;
             Font = f;
             fList.Font = f;
             fList.ItemHeight = f.Height + 2;
@@ -468,6 +506,8 @@ namespace AxSTCPD_Edit
             int a = 0, b = 0, on = all ? 0 : fSig.Length;
             while (a < Math.Min(on, nl) && fSig[a] == sig[a]) a++;
             while (b < Math.Min(on, nl) - a && fSig[on - 1 - b] == sig[nl - 1 - b]) b++;
+            if (b > 0 && !all)
+                b--;
             fSig = sig;
             if (a >= nl - b)
                 return;
@@ -478,7 +518,8 @@ namespace AxSTCPD_Edit
                 List<(int, int, int)> fix = new List<(int, int, int)>();
                 Rtf = BuildRtf(t, tok, ls, fix);
                 foreach ((int p, int k, int ln) in fix)
-                    PaintRun(p, 1, k, ln == fHlLine);
+                    PaintRun(t, p, 1, k, ln == fHlLine);
+                PaintTabs(t, 0, t.Length);
                 Select(ss, sl);
                 if (ss > 0)
                     ScrollToCaret();
@@ -493,20 +534,40 @@ namespace AxSTCPD_Edit
                 for (int m = j; m < tok.Count && tok[m].s < l1; m++)
                 {
                     int s = Math.Max(tok[m].s, l0);
-                    PaintRun(s, Math.Min(tok[m].s + tok[m].l, l1) - s, tok[m].k, ln == fHlLine);
+                    PaintRun(t, s, Math.Min(tok[m].s + tok[m].l, l1) - s, tok[m].k, ln == fHlLine);
                 }
             }
             Select(ss, sl);
             fInternal--;
         }
 
-        void PaintRun(int s, int l, int k, bool hl)
+        void PaintRun(string t, int s, int l, int k, bool hl)
         {
             Style st = fStyles[k];
             Select(s, l);
             SelectionFont = FontOf(st.Fs);
             SelectionColor = st.Fg ?? ForeColor;
             SelectionBackColor = hl ? fHlColor : st.Bg ?? BackColor;
+            if (k == 14)
+                PaintTabs(t, s, s + l);
+        }
+
+        // Mono draws a tab as eight spaces of the tab's own font (no tab stops): a tab gets a font whose eight spaces are
+        // fTab characters wide.
+        void PaintTabs(string t, int s, int e)
+        {
+            if (!Mono)
+                return;
+            if (fTabFont == null)
+            {
+                fTabFont = new Font(Font.FontFamily, Font.Size * fTab / 8f + 0.01f, Font.Style, Font.Unit);
+                TabFonts.Add(fTabFont.GetHashCode());
+            }
+            for (int p = t.IndexOf('\t', s); p >= 0 && p < e; p = t.IndexOf('\t', p + 1))
+            {
+                Select(p, 1);
+                SelectionFont = fTabFont;
+            }
         }
 
         // The whole text as RTF: one call instead of one selection per token. Mono's RTF reader gives a one-character
@@ -558,13 +619,43 @@ namespace AxSTCPD_Edit
 
         protected override bool IsInputKey(Keys keyData) => (keyData & Keys.KeyCode) == Keys.Tab || base.IsInputKey(keyData);
 
-        // Ctrl+Tab goes to the editor before the form's window switching, as with the OCX
+        // Ctrl+Tab and F1 go to the editor before the form's window switching and menu shortcuts, as with the OCX
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
+            if (keyData == Keys.F1 && OnContextHelp != null)
+            {
+                OnContextHelp(this, new ISTCPD_EditorEvents_OnContextHelpEvent(Current_Word));
+                return true;
+            }
+            if (keyData == (Keys.Control | Keys.Z))
+            {
+                UndoStep();
+                return true;
+            }
             if (keyData != (Keys.Control | Keys.Tab))
                 return base.ProcessCmdKey(ref msg, keyData);
             OnEditorKeyDown?.Invoke(this, new ISTCPD_EditorEvents_OnEditorKeyDownEvent((int)Keys.Tab, 4));
             return true;
+        }
+
+        // Own undo (Mono's removes one character too many after an insertion): restores the text before the last change.
+        void UndoStep()
+        {
+            if (base.ReadOnly || fUndo.Count == 0)
+                return;
+            string o = fUndo[fUndo.Count - 1], t = Text;
+            fUndo.RemoveAt(fUndo.Count - 1);
+            int a = 0, b = 0;
+            while (a < Math.Min(o.Length, t.Length) && o[a] == t[a]) a++;
+            while (b < Math.Min(o.Length, t.Length) - a && o[o.Length - 1 - b] == t[t.Length - 1 - b]) b++;
+            fInternal++;
+            Select(a, t.Length - a - b);
+            SelectedText = o.Substring(a, o.Length - a - b);
+            fInternal--;
+            fLast = Text;
+            fModified = true;
+            Recolour(false);
+            GoTo(o.Length - b);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -579,8 +670,6 @@ namespace AxSTCPD_Edit
             bool done = true, ro = base.ReadOnly;
             if (k == (Keys.Control | Keys.Space) && !ro)
                 ShowPrime();
-            else if (k == Keys.F1)
-                OnContextHelp?.Invoke(this, new ISTCPD_EditorEvents_OnContextHelpEvent(Current_Word));
             else if (k == (Keys.Control | Keys.F))
                 InternalFindReplaceDlg(1, SelectionLength > 0 ? SelectedText : Current_Word, null, out _);
             else if (k == Keys.F3 && fFind != null)

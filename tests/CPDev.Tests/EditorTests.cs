@@ -116,6 +116,32 @@ namespace CPDev.Tests
         }
 
         [Fact]
+        public void LockedEditorIsReadOnlyAndLockingStoresTheText()
+        {
+            MDIForm main = App.Main;
+            ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("Global.UseAutoUnlockEdit", 0);
+            Assert.True(main.OpenProjectFile(App.CopySample()));
+            try
+            {
+                STIdentificator sti = Pou(main, "Main");
+                CPDIChild child = main.OpenEditorFor(sti);
+                TextBoxBase box = Boxes(child).Single();
+                Assert.True(child.IsContentLocked && box.ReadOnly);
+                child.LockContents(false);
+                Assert.False(box.ReadOnly);
+                box.Text = box.Text.Replace("Lamp := Blink.Out;", "Lamp := TRUE;");
+                child.LockContents(true);
+                Assert.True(box.ReadOnly);
+                Assert.Contains("Lamp := TRUE;", sti.PhysCodeKbd);
+            }
+            finally
+            {
+                ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("Global.UseAutoUnlockEdit", 1);
+                Close(main);
+            }
+        }
+
+        [Fact]
         public void CompletionDataOffersGlobalsFunctionsAndFbParameters()
         {
             MDIForm main = App.Main;
