@@ -13,7 +13,6 @@ namespace CPDev.TreeItems
         public CPD_Project my_parent = null;
         protected string PredIdentName, SuccIdentName;
 
-        private System.ComponentModel.IContainer components = null;
         protected TableLayoutPanel tlpMain;
         protected Label lName, lCode;
         protected TextBox ItemName;
@@ -99,15 +98,6 @@ namespace CPDev.TreeItems
                 PredIdentName = null;
             else
                 ItemName.Text = name;
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

@@ -15,7 +15,6 @@ namespace CPDev.TreeItems
         public CurrentOperation WykOper;
         public ListView lvObjects;
 
-        private System.ComponentModel.IContainer components = null;
         private TableLayoutPanel tlpMain;
         private Label lFile;
         private TextBox LibFile;
@@ -64,15 +63,6 @@ namespace CPDev.TreeItems
         {
             lastOrder = (lastOrder == SortOrder.Ascending) ? SortOrder.Descending : SortOrder.Ascending;
             lvObjects.ListViewItemSorter = new ListViewComparer(e.Column, lastOrder);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

@@ -16,7 +16,6 @@ namespace CPDev.TreeItems
         public IdentifierList MasterItem;
         private List<LocalVariable> localVars;
 
-        private System.ComponentModel.IContainer components = null;
         private DataGridView dgvVars;
         private DataGridViewTextBoxColumn colName, colType, colAddress, colInitValue, colComment;
 
@@ -191,15 +190,6 @@ namespace CPDev.TreeItems
             if (Visible)
                 FillGrid();
             base.OnVisibleChanged(e);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

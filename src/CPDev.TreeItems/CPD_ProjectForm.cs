@@ -11,7 +11,6 @@ namespace CPDev.TreeItems
     {
         public CPD_Project ProjectItem;
 
-        private System.ComponentModel.IContainer components = null;
         private TableLayoutPanel tlpMain;
         private Label lName, lCompany, lManager, lVersion, lDescription;
         private TextBox ProjName, ProjCompany, ProjManager, ProjVersion, ProjDescription, XCPPath, DCPPath, CSTPath;
@@ -102,15 +101,6 @@ namespace CPDev.TreeItems
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                     TargetFile.Text = dlg.FileName;
             }
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

@@ -10,7 +10,6 @@ namespace CPDev.TreeItems
     /// </summary>
     public class CPD_TaskForm : CPD_DefaultPropPage
     {
-        private System.ComponentModel.IContainer components = null;
         private TableLayoutPanel tlpMain;
         private Label lName, lLoopType, lInterval;
         private TextBox TaskName;
@@ -77,15 +76,6 @@ namespace CPDev.TreeItems
         private void CalledPrograms_Format(object sender, ListControlConvertEventArgs e)
         {
             e.Value = (e.ListItem as STIdentificator).LNazwa;
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
