@@ -132,8 +132,7 @@ namespace CPDev
         {
             foreach (LocationInfo li in errors.Items)
             {
-                MessageNotifier.mnType t = li.Kind == CompilerReport.Error ? MessageNotifier.mnType.mnError :
-                    li.Kind == CompilerReport.Warning ? MessageNotifier.mnType.mnWarning : MessageNotifier.mnType.mnInformation;
+                MessageNotifier.mnType t = CPD_Objs.mnTypeFrom(li.Kind);
                 BuildMessage bm = new BuildMessage();
                 if (map != null && li.Position >= 0)
                     foreach (Map_FileLine_POU m in map)

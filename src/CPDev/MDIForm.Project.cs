@@ -158,8 +158,7 @@ namespace CPDev
         void ShowLocations(LocationList infos)
         {
             foreach (LocationInfo li in infos.Items)
-                ReportMessage(new MessageNotifier(li.Kind == CompilerReport.Error ? MessageNotifier.mnType.mnError :
-                    li.Kind == CompilerReport.Warning ? MessageNotifier.mnType.mnWarning : MessageNotifier.mnType.mnInformation, li.Description));
+                ReportMessage(new MessageNotifier(CPD_Objs.mnTypeFrom(li.Kind), li.Description));
         }
 
         void SetProject(CPD_Project prj)
