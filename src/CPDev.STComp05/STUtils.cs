@@ -161,18 +161,32 @@ namespace CPDev.STComp05
             name = middle = resultType = rest = null;
             List<BasicToken> l = new STTokenizer(flags).TokenizeSTStream((code ?? string.Empty).ToCharArray(), STTokenizer.TokStreamType.Partial).Lista;
             int k = l.FindIndex(t => t.Typ == STTokenType.TypWinDispKeywords && t.Is(keyword)), n = k < 0 ? -1 : NextImportant(l, k);
-            if (n < 0 || l[n].Typ != STTokenType.TypWinDispIdentificators)
+            if (k < 0)
                 return;
+            string gap = Join(l, k + 1, n < 0 ? l.Count : n);
+            int eol = gap.IndexOfAny(new[] { '\r', '\n' });
+            if (n < 0 || eol >= 0)
+            {
+                // No name on the keyword's line: an empty one where that line ends.
+                prefix = Join(l, 0, k + 1) + (eol < 0 ? gap : gap.Substring(0, eol));
+                middle = resultType = string.Empty;
+                rest = (eol < 0 ? string.Empty : gap.Substring(eol)) + (n < 0 ? string.Empty : Join(l, n, l.Count));
+                return;
+            }
+            int e = n + 1;
+            if (l[n].Typ == STTokenType.TypWinDispIdentificators)
+                name = l[n].Tekst;
+            else // a refused name (no name is returned) stands up to the next space, comment or ':'
+                for (e = n; e < l.Count && l[e].IsImportant && !l[e].Is(":"); e++) ;
             prefix = Join(l, 0, n);
-            name = l[n].Tekst;
-            int c = keyword == "FUNCTION" ? NextImportant(l, n) : -1, r = c >= 0 && l[c].Is(":") ? NextImportant(l, c) : -1;
+            int c = keyword == "FUNCTION" ? NextImportant(l, e - 1) : -1, r = c >= 0 && l[c].Is(":") ? NextImportant(l, c) : -1;
             if (r < 0)
             {
                 middle = resultType = string.Empty;
-                rest = Join(l, n + 1, l.Count);
+                rest = Join(l, e, l.Count);
                 return;
             }
-            middle = Join(l, n + 1, r);
+            middle = Join(l, e, r);
             resultType = l[r].Tekst;
             rest = Join(l, r + 1, l.Count);
         }

@@ -94,9 +94,7 @@ namespace CPDev.TreeItems
             if (!AutoUpdateName)
                 return;
             string name = SplitCode(ItemCode.ShowText);
-            if (String.IsNullOrEmpty(name))
-                PredIdentName = null;
-            else
+            if (!String.IsNullOrEmpty(name))
                 ItemName.Text = name;
         }
 

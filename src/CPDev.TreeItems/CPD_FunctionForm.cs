@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using CPDev.STComp05;
 
@@ -60,7 +61,9 @@ namespace CPDev.TreeItems
 
         protected override string MergeCode()
         {
-            return STComp04.STUtils.StrMergeNotNull(new string[] { PredIdentName, ItemName.Text, VarDeclPart, RetType.Text, SuccIdentName });
+            // the template's return line, marked (*RET_VALUE*), takes the name too
+            string rest = SuccIdentName == null ? null : Regex.Replace(SuccIdentName, @"(?m)^(\s*)\w*(\s*:=[^;\r\n]*;\s*\(\*RET_VALUE\*\))", "${1}" + ItemName.Text + "${2}");
+            return STComp04.STUtils.StrMergeNotNull(new string[] { PredIdentName, ItemName.Text, VarDeclPart, RetType.Text, rest });
         }
     }
 }

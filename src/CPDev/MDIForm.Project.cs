@@ -110,6 +110,7 @@ namespace CPDev
                 CurrentProject.SetModifiedFlag(true);
                 CurrentProject.AddElementForNextIncrementalCompilation(changed);
                 CurrentProject.ApplyDynamicProperties(new LocationList());
+                UpdateProjectParser(CurrentProject);
             }
             RefreshProjectTree();
             foreach (Form f in MdiChildren)
@@ -151,6 +152,7 @@ namespace CPDev
         CPD_Project CreateProject()
         {
             CPD_Project prj = new CPD_Project();
+            prj.CPDevCreatingVersion = Program.PhysBuildVersion;
             prj.MissingFileHandler += AskMissingFile;
             return prj;
         }
@@ -165,6 +167,7 @@ namespace CPDev
         {
             CurrentProject = prj;
             if (prj != null) prj.ApplyDynamicProperties(new LocationList());
+            if (prj != null) UpdateProjectParser(prj);
             tvPOU.Nodes.Clear();
             RefreshProjectTree();
             SetStatusMessage(prj?.FileLocation);

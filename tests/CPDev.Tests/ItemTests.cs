@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using CPDev.CPD_Objects;
 using CPDev.Editors.ST;
+using CPDev.Public;
 using CPDev.STComp04;
 using CPDev.TreeItems;
 using Xunit;
@@ -174,6 +175,15 @@ namespace CPDev.Tests
                 {
                     f.MoveDataToWindow();
                     Refuses(f, F<TextBox>(f, "ProgrName"), "Main", "", "a b", "Blinker");
+                    foreach (string bad in new[] { "1bad", "" })
+                    {
+                        F<TextBox>(f, "ProgrName").Text = bad;
+                        typeof(CPD_ProgramForm).GetMethod("ProgrName_Enter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, new object[] { null, EventArgs.Empty });
+                    }
+                    F<TextBox>(f, "ProgrName").Text = "Mixer";
+                    string code = F<AxSTCPD_Edit.AxSTCPD_Editor>(f, "ProgrCode").ShowText;
+                    Assert.StartsWith("PROGRAM Mixer\r\n", code);
+                    Assert.EndsWith("END_PROGRAM", code.TrimEnd());
                 }
                 using (CPD_VariableForm f = new CPD_VariableForm { Item = prj.GlobVars.Lista[0] })
                 {
@@ -305,6 +315,34 @@ namespace CPDev.Tests
                     f.MoveDataToWindow();
                     Assert.False(F<Button>(f, "OKButton").Enabled);
                 }
+            });
+        }
+
+        [Fact]
+        public void PastedGlobalKeepsItsDeclarationUnderItsNewName()
+        {
+            WithSample((main, prj) =>
+            {
+                SCPDev_VarInfo v = new SCPDev_VarInfo { UserVarName = "RawLevel", UserTypeName = "INT", UserInitValue = "7", UserAddress = "MW2", VariableFlags = (VarVarFlags)0x08 };
+                Assert.True(((ICPDev_ProjManip)prj).AddGlobalVariable(ref v, out string msg), msg);
+                main.tvPOU.SelectedNode = main.tvPOU.Nodes[0].Nodes[1].Nodes.Cast<TreeNode>().Single(n => n.Text == "RawLevel");
+                main.DoXCVActionOnObject(main.tvPOU, XCVAction.Copy);
+                Timer t = new Timer { Interval = 100 };
+                t.Tick += (s, e) =>
+                {
+                    CPD_VariableForm f = Application.OpenForms.OfType<CPD_VariableForm>().FirstOrDefault(x => x.Visible);
+                    if (f == null) return;
+                    t.Stop();
+                    TextBox name = F<TextBox>(f, "VarName");
+                    name.Focus();
+                    name.Text = "RawLevel2";
+                    F<Button>(f, "OKButton").PerformClick();
+                };
+                t.Start();
+                main.DoXCVActionOnObject(main.tvPOU, XCVAction.Paste);
+                t.Dispose();
+                Assert.Contains("RawLevel2 AT %MW2 : INT := 7;", Saved(main).SelectSingleNode("//GLOBAL/ITEM[@name='RawLevel2']").InnerText);
+                Assert.True(main.BuildProject(false));
             });
         }
     }

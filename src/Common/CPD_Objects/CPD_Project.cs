@@ -573,6 +573,7 @@ namespace CPDev.CPD_Objects
                     stvar.SetParentCPD_Object(this);
                     stvar.PNazwa = string.Format("{0}.{1}", NazwaProjektu, "TMP_001");
                     stvar.GetDataFromXmlSrc(doc, elm, -1); // All params from xml (eg. DeclVisibility)
+                    UpdateVariableFromSource(stvar, new LocationList());
 
                     if (stvar.ShowPropPage(Program.MainForm) == DialogResult.OK)
                     {
