@@ -68,12 +68,18 @@ namespace CPDev
             child.MasterProject = CurrentProject;
             child.DisplayElement = sti;
             child.MdiParent = this;
-            child.SetupContent((int)LanguageIDs.LANGUAGE_ID_ST, CurrentProject.NazwaProjektu, sti.Nazwa, sti is STProgram ? 1 : sti is STFunction ? 2 : 3, false);
+            SetupEditor(child, sti);
             child.LoadDataFromMaster();
             child.Show();
             child.Modified = false;
             child.LockContents(ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseAutoUnlockEdit", 1) == 0);
             return child;
+        }
+
+        /// <summary>Gives an editor its POU's name and kind: caption, close prompt, the name in the code's header.</summary>
+        void SetupEditor(CPDIChild child, STIdentificator sti)
+        {
+            child.SetupContent((int)LanguageIDs.LANGUAGE_ID_ST, CurrentProject.NazwaProjektu, sti.Nazwa, sti is STProgram ? 1 : sti is STFunction ? 2 : 3, false);
         }
 
         /// <summary>Re-parses the project's code for the editors' completion lists (globals, functions, FB types).</summary>

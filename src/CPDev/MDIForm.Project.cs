@@ -115,7 +115,10 @@ namespace CPDev
             RefreshProjectTree();
             foreach (Form f in MdiChildren)
                 if (f is CPDIChild child && child.MasterProject == CurrentProject)
-                    if (!child.Modified) child.LoadDataFromMaster();
+                {
+                    if (child.DisplayElement is STIdentificator sti && child.ContentName != sti.Nazwa) SetupEditor(child, sti);
+                    if (!child.Modified) { child.LoadDataFromMaster(); child.Modified = false; }
+                }
         }
 
         void RefreshProjectTree()

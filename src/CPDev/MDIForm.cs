@@ -82,6 +82,8 @@ namespace CPDev
             MainMenu.Items.AddRange(new ToolStripItem[] { miFile, miEdit, miProject, miTools, miWindow, miHelp });
             MainMenu.MdiWindowListItem = miWindow;
             MainMenuStrip = MainMenu;
+            // Help stays the last item, also after a maximized child's control box: the editors put their help entry into the last one
+            MainMenu.ItemAdded += (s, e) => { if (e.Item != miHelp) { MainMenu.Items.Remove(miHelp); MainMenu.Items.Add(miHelp); } };
             BuildMenus();
 
             tvPOU = new TreeView();

@@ -91,6 +91,7 @@ namespace AxSTCPD_Edit
         bool fModified, fCancel, fSecond, fHint, fPending;
         int[] fSig = new int[0];
         int[] fColW = new int[0];
+        int fCol, fColAt = -1; // a column set beyond its line's end, kept for the row set next (XCoord before YCoord)
         Color fHlColor;
         Font fTabFont;
         STCPD_Edit.TxSTSyntaxOptions fSyntax = O.tssCpp | O.tssNestingComment;
@@ -205,7 +206,7 @@ namespace AxSTCPD_Edit
         public int XCoord
         {
             get { LineOf(Text, SelectionStart, out int l0); return SelectionStart - l0 + 1; }
-            set { string t = Text; LineOf(t, SelectionStart, out int l0); GoTo(l0 + Math.Min(Math.Max(value, 1) - 1, LineEnd(t, l0) - l0)); }
+            set { string t = Text; LineOf(t, SelectionStart, out int l0); GoTo(l0 + Math.Min(Math.Max(value, 1) - 1, LineEnd(t, l0) - l0)); fCol = Math.Max(value, 1); fColAt = SelectionStart; }
         }
 
         public int YCoord
@@ -214,7 +215,7 @@ namespace AxSTCPD_Edit
             set
             {
                 string t = Text;
-                int x = XCoord, p = 0;
+                int x = SelectionStart == fColAt ? fCol : XCoord, p = 0;
                 for (int y = 1; y < value && t.IndexOf('\n', p) >= 0; y++)
                     p = t.IndexOf('\n', p) + 1;
                 GoTo(p + Math.Min(x - 1, LineEnd(t, p) - p));

@@ -87,6 +87,9 @@ namespace CPDev.Tests
             Assert.Same(main, bm.Item);
             Assert.Equal(10, bm.Line);
 
+            m.Show();
+            m.OpenEditorFor(main);
+            m.OpenEditorFor(Pou(m, "Blinker")).WindowState = FormWindowState.Maximized;
             Assert.NotEqual(IntPtr.Zero, m.lvMessages.Handle);
             msg.Selected = true;
             Assert.Single(m.lvMessages.SelectedItems);
@@ -94,6 +97,7 @@ namespace CPDev.Tests
             CPDIChild ed = m.MdiChildren.OfType<CPDIChild>().Single(c => c.DisplayElement == main);
             AxSTCPD_Editor ax = Find<AxSTCPD_Editor>(ed);
             Assert.Equal(11, ax.YCoord);
+            m.Hide();
 
             ax.ShowText = good.Replace("PV := 10", "PV := 12");
             ed.Modified = true;

@@ -97,6 +97,7 @@ namespace CPDev.Tests
             try
             {
                 STIdentificator fb = Pou(main, "Blinker");
+                CPDIChild other = main.OpenEditorFor(Pou(main, "Main"));
                 CPDIChild child = main.OpenEditorFor(fb);
                 TextBoxBase box = Boxes(child).Single();
                 box.Text = box.Text.Replace("FUNCTION_BLOCK Blinker", "FUNCTION_BLOCK Clamp");
@@ -108,6 +109,7 @@ namespace CPDev.Tests
                 Assert.Equal(msgs + 1, main.lvMessages.Items.Count);
                 Assert.Contains(main.tvPOU.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>(), n => n.Text == fb.Nazwa);
                 Assert.DoesNotContain(main.tvPOU.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>(), n => n.Text == "Blinker");
+                Assert.False(other.Modified);
             }
             finally
             {
