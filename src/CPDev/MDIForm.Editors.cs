@@ -17,17 +17,30 @@ namespace CPDev
     {
         readonly List<CPDevLangEditorCompiler> EditorCompilers = new List<CPDevLangEditorCompiler>();
 
-        /// <summary>Collects the editor descriptors: every public static GetEditorProvider() of this program's classes.</summary>
+        /// <summary>Collects the editor descriptors: every public static GetEditorProvider() of this program's classes
+        /// and of the .dll files in the program's folder (their descriptors name the file as EditorAssemblyModuleName).</summary>
         public void LoadExternalModules()
         {
             EditorCompilers.Clear();
-            foreach (Type t in Assembly.GetExecutingAssembly().GetTypes())
+            AddEditorProviders(Assembly.GetExecutingAssembly(), null);
+            foreach (string dll in Directory.GetFiles(FileNameConvert.AppDir, "*.dll"))
+                try { AddEditorProviders(Assembly.LoadFrom(dll), dll); }
+                catch (Exception ex) { ReportMessage(new MessageNotifier(MessageNotifier.mnType.mnError, string.Format("{0}: {1}", Path.GetFileName(dll), ex.Message))); }
+            EditorCompilers.Sort((a, b) => string.CompareOrdinal(a.CPDevEditorGUID, b.CPDevEditorGUID));
+        }
+
+        void AddEditorProviders(Assembly module, string moduleName)
+        {
+            foreach (Type t in module.GetTypes())
             {
                 MethodInfo mi = t.GetMethod("GetEditorProvider", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
                 if (mi != null && mi.ReturnType == typeof(CPDevLangEditorCompiler) && typeof(CPDIChild).IsAssignableFrom(t))
-                    EditorCompilers.Add((CPDevLangEditorCompiler)mi.Invoke(null, null));
+                {
+                    CPDevLangEditorCompiler ed = (CPDevLangEditorCompiler)mi.Invoke(null, null);
+                    ed.EditorAssemblyModuleName = moduleName;
+                    EditorCompilers.Add(ed);
+                }
             }
-            EditorCompilers.Sort((a, b) => string.CompareOrdinal(a.CPDevEditorGUID, b.CPDevEditorGUID));
         }
 
         public IEnumerable<CPDevLangEditorCompiler> CPDevEditorCompilers()
@@ -64,7 +77,7 @@ namespace CPDev
             UpdateProjectParser(CurrentProject);
             CPDevLangEditorCompiler ed = FindEditor(sti.EditorCompilerGUID);
             if (ed == null || !(sti is STProgram || sti is STFunctionBlock || sti is STFunction)) return null;
-            CPDIChild child = (CPDIChild)Activator.CreateInstance(Type.GetType(ed.EditorAssemblyClassName));
+            CPDIChild child = (CPDIChild)Activator.CreateInstance((ed.EditorAssemblyModuleName == null ? Assembly.GetExecutingAssembly() : Assembly.LoadFrom(ed.EditorAssemblyModuleName)).GetType(ed.EditorAssemblyClassName));
             child.MasterProject = CurrentProject;
             child.DisplayElement = sti;
             child.MdiParent = this;
