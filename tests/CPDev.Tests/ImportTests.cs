@@ -95,9 +95,9 @@ namespace CPDev.Tests
 </project>");
             Assert.True(main.ImportProject(true, file));
             CPD_Project p = main.CurrentProject;
-            Assert.Equal(new[] { "Edge", "Run", "Twice" }, Names(p.POU));
+            Assert.Equal(new[] { "Edge", "Run" }, Names(p.POU));
             Assert.All(p.POU.Lista, i => Assert.Same(p, i.GetParentCPD_Object()));
-            Assert.EndsWith("Twice := a * 2;\r\nEND_FUNCTION", p.POU.Lista.Single(i => i.LNazwa == "Twice").PhysCodeKbd);
+            Assert.Contains(main.lvMessages.Items.Cast<ListViewItem>(), i => i.Text.Contains(string.Format(CPDevShared.msg_c265, "function")));
             Assert.Equal(new[] { "Speed" }, Names(p.GlobVars));
             STTask t = (STTask)p.Tasks.Lista.Single();
             Assert.Equal("Cyclic", t.LNazwa);

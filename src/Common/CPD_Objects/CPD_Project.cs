@@ -4340,21 +4340,6 @@ namespace CPDev.CPD_Objects
                                 cur_ST_POU.SetParentCPD_Object(this);
                                 sbSource.AppendFormat("FUNCTION_BLOCK {0}\r\n", cur_ST_POU.Nazwa);
                             }
-                            else if (sPouType.Equals("function", StringComparison.Ordinal))
-                            {
-                                STFunction fun = new STFunction();
-                                cur_ST_POU = fun;
-                                fun.PNazwa = string.Format("{0}.{1}", NazwaProjektu, LBlk1.GetAttribute("name"));
-                                XmlElement rt = LBlk1.SelectSingleNode("./mytemp:interface/mytemp:returnType/*", nsManager) as XmlElement;
-                                fun.ReturnTypeAsString = rt == null ? null : rt.LocalName == "derived" ? rt.GetAttribute("name") : rt.LocalName;
-                                if (!POU.RegisterIdentifier(fun, NazwaProjektu))
-                                {
-                                    Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
-                                        string.Format(CPDevShared.Messages__Parser_E211, fun.PNazwa)));
-                                }
-                                fun.SetParentCPD_Object(this);
-                                sbSource.AppendFormat("FUNCTION {0} : {1}\r\n", fun.Nazwa, fun.ReturnTypeAsString);
-                            }
                             else
                             {
                                 Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
@@ -4550,7 +4535,9 @@ namespace CPDev.CPD_Objects
                             }
                             else
                             {
-                                sbSource.Append("\r\nEND_FUNCTION");
+                                Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
+                                        string.Format(CPDevShared.msg_c265, sPouType)));
+
                             }
 
                             cur_ST_POU.PhysCodeKbd = sbSource.ToString();
