@@ -1821,8 +1821,7 @@ namespace CPDev.CPD_Objects
         /// <param name="parent">XML parent element</param>
         public void SaveAppDocument(XmlDocument doc, XmlElement parent, FileNameConvert FNameConvert)
         {
-            string FileDir = string.IsNullOrEmpty(FileLocation) ? Directory.GetCurrentDirectory() : Path.GetDirectoryName(Path.GetFullPath(FileLocation));
-            if (FNameConvert != null) FNameConvert.ProjectDir = FileDir;
+            string FileDir = Directory.GetCurrentDirectory();
             XmlElement Current = doc.CreateElement("PROJECT");
             XmlAttribute CurrentAttr = doc.CreateAttribute("name");
             CurrentAttr.Value = NazwaProjektu;
@@ -1887,10 +1886,10 @@ namespace CPDev.CPD_Objects
             if (FNameConvert != null)
             {
                 Blok3 = doc.CreateElement("APPVARS");
-                Blok3.InnerText = FNameConvert.FoldApplicationVariable(VMachineFileDescription);
+                Blok3.InnerText = GetRelativePath(VMachineFileDescription, FileDir);
                 Blok2.AppendChild(Blok3);
                 Blok3 = doc.CreateElement("ENVVARS");
-                Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(VMachineFileDescription);
+                Blok3.InnerText = GetRelativePath(VMachineFileDescription, FileDir);
                 Blok2.AppendChild(Blok3);
             }
             Blok1.AppendChild(Blok2);
@@ -1914,10 +1913,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(DCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(DCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(DCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(DCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -1931,10 +1930,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(XCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(XCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(XCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(XCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -1948,10 +1947,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(HCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(HCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(HCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(HCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -1965,10 +1964,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(CSTFileLocation);
+                        Blok3.InnerText = GetRelativePath(CSTFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(CSTFileLocation);
+                        Blok3.InnerText = GetRelativePath(CSTFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -2054,15 +2053,15 @@ namespace CPDev.CPD_Objects
                 Blok2b.Attributes.Append(CurrentAttr);
 
                 CurrentAttr = doc.CreateAttribute("filename");
-                CurrentAttr.Value = pkg.Lib_DiskFileName;
+                CurrentAttr.Value = Path.GetFileName(pkg.Lib_DiskFileName);
                 Blok2b.Attributes.Append(CurrentAttr);
                 if (FNameConvert != null)
                 {
                     Blok3lc = doc.CreateElement("APPVARS");
-                    Blok3lc.InnerText = FNameConvert.FoldApplicationVariable(pkg.Lib_DiskFileName);
+                    Blok3lc.InnerText = GetRelativePath(pkg.Lib_DiskFileName, FileDir);
                     Blok2b.AppendChild(Blok3lc);
                     Blok3lc = doc.CreateElement("ENVVARS");
-                    Blok3lc.InnerText = FNameConvert.FoldEnvironmentVariable(pkg.Lib_DiskFileName);
+                    Blok3lc.InnerText = GetRelativePath(pkg.Lib_DiskFileName, FileDir);
                     Blok2b.AppendChild(Blok3lc);
                 }
 
