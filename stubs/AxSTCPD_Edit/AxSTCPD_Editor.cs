@@ -70,8 +70,6 @@ namespace AxSTCPD_Edit
             public FontStyle Fs;
         }
 
-        const string AllOptions = "eoAltSetsColumnMode,eoAutoIndent,eoAutoSizeMaxScrollWidth,eoDisableScrollArrows,eoDragDropEditing,eoDropFiles,eoEnhanceHomeKey,eoEnhanceEndKey,eoGroupUndo,eoHalfPageScroll,eoHideShowScrollbars,eoKeepCaretX,eoNoCaret,eoNoSelection,eoRightMouseMovesCursor,eoScrollByOneLess,eoScrollHintFollows,eoScrollPastEof,eoScrollPastEol,eoShowScrollHint,eoShowSpecialChars,eoSmartTabDelete,eoSmartTabs,eoSpecialLineDefaultFg,eoTabIndent,eoTabsToSpaces,eoTrimTrailingSpaces";
-
         static HashSet<string> Words(string s) => new HashSet<string>(s.Split(' '), StringComparer.OrdinalIgnoreCase);
         static readonly HashSet<string> KeyWords = Words("PROGRAM END_PROGRAM FUNCTION END_FUNCTION FUNCTION_BLOCK END_FUNCTION_BLOCK VAR VAR_INPUT VAR_OUTPUT VAR_IN_OUT VAR_GLOBAL VAR_EXTERNAL VAR_TEMP VAR_ACCESS VAR_CONFIG END_VAR CONSTANT RETAIN NON_RETAIN AT TYPE END_TYPE STRUCT END_STRUCT ARRAY OF IF THEN ELSIF ELSE END_IF CASE END_CASE FOR TO BY DO END_FOR WHILE END_WHILE REPEAT UNTIL END_REPEAT EXIT RETURN AND OR XOR NOT MOD TRUE FALSE CONFIGURATION END_CONFIGURATION RESOURCE END_RESOURCE TASK WITH ON READ_ONLY READ_WRITE");
         static readonly HashSet<string> Types = Words("BOOL SINT INT DINT LINT USINT UINT UDINT ULINT REAL LREAL TIME DATE TIME_OF_DAY TOD DATE_AND_TIME DT STRING WSTRING BYTE WORD DWORD LWORD ANY ANY_NUM ANY_INT ANY_REAL ANY_BIT");
@@ -295,7 +293,7 @@ namespace AxSTCPD_Edit
 
         public string EditorOptions { get; set; } = "eoAutoIndent,eoTabsToSpaces";
 
-        public string AvailableOptions => AllOptions;
+        public string AvailableOptions => "eoAutoIndent,eoTabsToSpaces";
 
         bool HasOption(string o) => Array.IndexOf((EditorOptions ?? "").Split(','), o) >= 0;
 
