@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using CPDev.CPD_Objects;
@@ -87,17 +88,32 @@ namespace CPDev.Tests
             Assert.True(main.CloseProject());
         }
 
+        /// <summary>The tip that hovering the mouse over the text shows in an ST editor, or null.</summary>
+        static string Hover(CPDIChild child, string text)
+        {
+            TextBoxBase box = (TextBoxBase)child.Controls.Find("axSTCPD_Editor1", true).Single();
+            System.Drawing.Point pt = box.GetPositionFromCharIndex(box.Text.IndexOf(text) + 1);
+            typeof(Control).GetMethod("OnMouseMove", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new MouseEventArgs(MouseButtons.None, 0, pt.X + 1, pt.Y + 1, 0) });
+            ToolTip tip = (ToolTip)child.GetType().GetField("toolTip1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(child);
+            Control shown = (Control)typeof(ToolTip).GetField("tooltip_window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tip);
+            return shown.Visible ? shown.Text : null;
+        }
+
         [Fact]
-        public void OnlineAfterBuildShowsValuesUntilOffline()
+        public void OnlineEditorShowsValuesOfTheBuildUntilOffline()
         {
             MDIForm main = App.Main;
             Assert.True(main.OpenProjectFile(App.CopySample()));
             Assert.True(main.BuildProject(true));
+            CPDIChild child = main.OpenEditorFor(main.CurrentProject.POU.Lista.Single(p => p.LNazwa == "Main"));
             main.ToggleOnline();
-            Assert.Equal("FALSE", main.Online.OnlineVariables.FindByName("LAMP", true).DisplayValue);
-            Assert.Equal("0", main.Online.OnlineVariables.FindByName("Level", true).DisplayValue);
+            Assert.EndsWith(" [online]", child.Text);
+            Assert.Equal("MaxCount=8", Hover(child, "MaxCount);"));
             main.ToggleOnline();
             Assert.Null(main.Online);
+            Assert.DoesNotContain("[online]", child.Text);
+            Assert.Null(Hover(child, "Level :="));
+            child.Close();
             main.CurrentProject.ResetModifiedFlag();
             Assert.True(main.CloseProject());
         }

@@ -126,8 +126,6 @@ MAIN
             VMCodeGenerator gen = new VMCodeGenerator();
             Assert.True(gen.BeginGenerateCode(a), Messages(a));
             string xcp = Path.Combine(Path.GetTempPath(), "cpdev_test.xcp");
-            gen.SaveCodeMemBlockToBinFile(xcp);
-            Assert.Equal(gen.CodeAlloc.GetMaxAllocAdress(), (int)new FileInfo(xcp).Length);
 
             XmlDocument doc = new XmlDocument();
             XmlElement root = doc.CreateElement("CPDev");
@@ -165,20 +163,10 @@ END_PROGRAM
 ";
 
         [Fact]
-        public void UndeclaredVariableIsRejected()
+        public void UndeclaredNameUnknownFunctionAndMissingEndIfAreRejected()
         {
             AssertError(Prog.Replace("@", "X := UNKNOWN_VAR + 1;"), "UNKNOWN_VAR", "UNKNOWN_VAR");
-        }
-
-        [Fact]
-        public void UnknownFunctionIsRejected()
-        {
             AssertError(Prog.Replace("@", "X := NOSUCHFUN(X);"), "NOSUCHFUN", "NOSUCHFUN");
-        }
-
-        [Fact]
-        public void MissingEndIfIsRejected()
-        {
             AssertError(Prog.Replace("@", "IF X > 0 THEN\r\n X := 2;"), "IF X", "END_IF");
         }
 

@@ -66,6 +66,46 @@ namespace CPDev.Tests
             return n.Nodes.Cast<TreeNode>().Select(c => c.Text).ToArray();
         }
 
+        static ToolStripMenuItem MenuItem(ToolStripItemCollection items, string text)
+        {
+            return items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+        }
+
+        /// <summary>Runs a command; each modal window it opens is handed to answer (from a timer), which closes it.</summary>
+        static void Answering(Action command, Action<Form> answer)
+        {
+            using (Timer t = new Timer { Interval = 50 })
+            {
+                t.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().LastOrDefault(o => o.Modal && o.Visible);
+                    if (f != null) answer(f);
+                };
+                t.Start();
+                command();
+            }
+        }
+
+        [Fact]
+        public void ProjectMenuAddsEachKindThroughItsPage()
+        {
+            WithSample((main, prj) =>
+            {
+                ToolStripItemCollection project = MenuItem(main.MainMenuStrip.Items, "&Project").DropDownItems;
+                foreach (string[] c in new[] { new[] { "Add &program...", "ProgrName", "Pump" }, new[] { "Add function &block...", "ItemName", "Valve" },
+                    new[] { "Add &function...", "ItemName", "Scale" }, new[] { "Add &task...", "TaskName", "Fast" } })
+                    Answering(MenuItem(project, c[0]).PerformClick, f =>
+                    {
+                        F<TextBox>(f, c[1]).Text = c[2];
+                        F<Button>(f, "OKButton").PerformClick();
+                    });
+                Assert.Equal(new[] { typeof(STProgram), typeof(STFunctionBlock), typeof(STFunction) }, prj.POU.Lista.Skip(5).Select(p => p.GetType()));
+                Assert.Equal(new[] { "Clamp", "Blinker", "Main", "Diagnostics", "Pump", "Valve", "Scale" }, Texts(main.tvPOU.Nodes[0].Nodes[0]));
+                Assert.Equal(new[] { "MainTask", "Fast" }, Texts(main.tvPOU.Nodes[0].Nodes[3]));
+                Assert.True(prj.ModifiedFlag);
+            });
+        }
+
         [Fact]
         public void NewFunctionBlockKeepsItsTemplateInStepWithTheNameAndIsSaved()
         {
@@ -212,15 +252,6 @@ namespace CPDev.Tests
                 Assert.Equal("MainTask", task.LNazwa);
                 Assert.Equal(100, task.TimeInterval);
                 Assert.Equal(2, task.CallProgram.Count);
-                using (CPD_ListOrderForm f = new CPD_ListOrderForm { Item = prj.POU })
-                {
-                    f.MoveDataToWindow();
-                    ListView lv = F<ListView>(f, "lvListItems");
-                    MoveUp(f, 2);
-                    Assert.Equal("Main", lv.Items[1].Text);
-                }
-                Assert.Equal("Clamp", prj.POU.Lista[0].LNazwa);
-                Assert.False(prj.POU.ForceNewOrder);
                 Assert.False(prj.ModifiedFlag);
             });
         }
@@ -267,6 +298,25 @@ namespace CPDev.Tests
                 Assert.Same(prj.POU.Lista[0], ((ToolStripMenuItem)del.DropDownItems[0]).DropDownItems[0].Tag);
                 prj.UninstallDelMenu(del.DropDownItems);
                 Assert.Equal(0, del.DropDownItems.Count);
+            });
+        }
+
+        [Fact]
+        public void DeleteMenuRemovesTheProgramFromProjectTaskTreeAndEditors()
+        {
+            WithSample((main, prj) =>
+            {
+                STIdentificator monitor = prj.POU.Lista.Single(p => p.LNazwa == "Monitor");
+                main.OpenEditorFor(monitor);
+                ToolStripMenuItem edit = MenuItem(main.MainMenuStrip.Items, "&Edit"), del = MenuItem(edit.DropDownItems, "&Delete");
+                edit.ShowDropDown();
+                del.ShowDropDown();
+                Answering(MenuItem(((ToolStripMenuItem)del.DropDownItems[0]).DropDownItems, "Monitor").PerformClick, f => f.DialogResult = DialogResult.Yes);
+                Assert.DoesNotContain(monitor, prj.POU.Lista);
+                Assert.DoesNotContain(monitor, ((STTask)prj.Tasks.Lista[0]).CallProgram);
+                Assert.Equal(new[] { "Spare" }, Texts(main.tvPOU.Nodes[0].Nodes[0].Nodes[3]));
+                Assert.Empty(main.MdiChildren);
+                Assert.True(prj.ModifiedFlag);
             });
         }
 

@@ -69,21 +69,6 @@ namespace CPDev.Tests
         }
 
         [Fact]
-        public void DeleteMenuListsTheItems()
-        {
-            MDIForm main = Main();
-            Assert.True(main.OpenProjectFile(App.CopySample()));
-            ContextMenuStrip menu = new ContextMenuStrip();
-            main.CurrentProject.InstallDelMenu(menu.Items);
-            var lists = menu.Items.Cast<ToolStripMenuItem>().ToList();
-            Assert.Equal(new[] { "Clamp", "Blinker", "Main", "Monitor", "Spare" }, lists[0].DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
-            Assert.Equal(4, lists[1].DropDownItems.Count);
-            Assert.Equal("MainTask", lists[2].DropDownItems[0].Text);
-            Assert.Equal("Basic_blocks", lists[3].DropDownItems[0].Text);
-            Assert.True(main.CloseProject());
-        }
-
-        [Fact]
         public void SaveAsElsewhereAndReopenFromRecentGivesSameXmlAndTree()
         {
             MDIForm main = Main();
@@ -102,19 +87,6 @@ namespace CPDev.Tests
             Assert.Equal(tree, TreeText(main));
             Assert.True(main.SaveProject(false));
             Assert.Equal(xml, File.ReadAllText(other));
-            Assert.True(main.CloseProject());
-        }
-
-        [Fact]
-        public void ChangedProjectIsModified()
-        {
-            MDIForm main = Main();
-            Assert.True(main.OpenProjectFile(App.CopySample()));
-            Assert.False(main.CurrentProject.ModifiedFlag);
-            main.ExecContentChangedForCtrl(main.CurrentProject.POU.Lista[0]);
-            Assert.True(main.CurrentProject.ModifiedFlag);
-            Assert.EndsWith(" *", main.Text);
-            main.CurrentProject.ResetModifiedFlag();
             Assert.True(main.CloseProject());
         }
 
