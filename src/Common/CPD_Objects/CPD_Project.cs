@@ -1822,8 +1822,7 @@ namespace CPDev.CPD_Objects
         /// <param name="parent">XML parent element</param>
         public void SaveAppDocument(XmlDocument doc, XmlElement parent, FileNameConvert FNameConvert)
         {
-            string FileDir = string.IsNullOrEmpty(FileLocation) ? Directory.GetCurrentDirectory() : Path.GetDirectoryName(Path.GetFullPath(FileLocation));
-            if (FNameConvert != null) FNameConvert.ProjectDir = FileDir;
+            string FileDir = Directory.GetCurrentDirectory();
             XmlElement Current = doc.CreateElement("PROJECT");
             XmlAttribute CurrentAttr = doc.CreateAttribute("name");
             CurrentAttr.Value = NazwaProjektu;
@@ -1888,10 +1887,10 @@ namespace CPDev.CPD_Objects
             if (FNameConvert != null)
             {
                 Blok3 = doc.CreateElement("APPVARS");
-                Blok3.InnerText = FNameConvert.FoldApplicationVariable(VMachineFileDescription);
+                Blok3.InnerText = GetRelativePath(VMachineFileDescription, FileDir);
                 Blok2.AppendChild(Blok3);
                 Blok3 = doc.CreateElement("ENVVARS");
-                Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(VMachineFileDescription);
+                Blok3.InnerText = GetRelativePath(VMachineFileDescription, FileDir);
                 Blok2.AppendChild(Blok3);
             }
             Blok1.AppendChild(Blok2);
@@ -1915,10 +1914,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(DCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(DCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(DCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(DCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -1932,10 +1931,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(XCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(XCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(XCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(XCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -1949,10 +1948,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(HCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(HCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(HCPFileLocation);
+                        Blok3.InnerText = GetRelativePath(HCPFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -1966,10 +1965,10 @@ namespace CPDev.CPD_Objects
                     if (FNameConvert != null)
                     {
                         Blok3 = doc.CreateElement("APPVARS");
-                        Blok3.InnerText = FNameConvert.FoldApplicationVariable(CSTFileLocation);
+                        Blok3.InnerText = GetRelativePath(CSTFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                         Blok3 = doc.CreateElement("ENVVARS");
-                        Blok3.InnerText = FNameConvert.FoldEnvironmentVariable(CSTFileLocation);
+                        Blok3.InnerText = GetRelativePath(CSTFileLocation, FileDir);
                         Blok2.AppendChild(Blok3);
                     }
                     Blok1.AppendChild(Blok2);
@@ -2055,15 +2054,15 @@ namespace CPDev.CPD_Objects
                 Blok2b.Attributes.Append(CurrentAttr);
 
                 CurrentAttr = doc.CreateAttribute("filename");
-                CurrentAttr.Value = pkg.Lib_DiskFileName;
+                CurrentAttr.Value = Path.GetFileName(pkg.Lib_DiskFileName);
                 Blok2b.Attributes.Append(CurrentAttr);
                 if (FNameConvert != null)
                 {
                     Blok3lc = doc.CreateElement("APPVARS");
-                    Blok3lc.InnerText = FNameConvert.FoldApplicationVariable(pkg.Lib_DiskFileName);
+                    Blok3lc.InnerText = GetRelativePath(pkg.Lib_DiskFileName, FileDir);
                     Blok2b.AppendChild(Blok3lc);
                     Blok3lc = doc.CreateElement("ENVVARS");
-                    Blok3lc.InnerText = FNameConvert.FoldEnvironmentVariable(pkg.Lib_DiskFileName);
+                    Blok3lc.InnerText = GetRelativePath(pkg.Lib_DiskFileName, FileDir);
                     Blok2b.AppendChild(Blok3lc);
                 }
 
@@ -4341,21 +4340,6 @@ namespace CPDev.CPD_Objects
                                 cur_ST_POU.SetParentCPD_Object(this);
                                 sbSource.AppendFormat("FUNCTION_BLOCK {0}\r\n", cur_ST_POU.Nazwa);
                             }
-                            else if (sPouType.Equals("function", StringComparison.Ordinal))
-                            {
-                                STFunction fun = new STFunction();
-                                cur_ST_POU = fun;
-                                fun.PNazwa = string.Format("{0}.{1}", NazwaProjektu, LBlk1.GetAttribute("name"));
-                                XmlElement rt = LBlk1.SelectSingleNode("./mytemp:interface/mytemp:returnType/*", nsManager) as XmlElement;
-                                fun.ReturnTypeAsString = rt == null ? null : rt.LocalName == "derived" ? rt.GetAttribute("name") : rt.LocalName;
-                                if (!POU.RegisterIdentifier(fun, NazwaProjektu))
-                                {
-                                    Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
-                                        string.Format(CPDevShared.Messages__Parser_E211, fun.PNazwa)));
-                                }
-                                fun.SetParentCPD_Object(this);
-                                sbSource.AppendFormat("FUNCTION {0} : {1}\r\n", fun.Nazwa, fun.ReturnTypeAsString);
-                            }
                             else
                             {
                                 Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
@@ -4551,7 +4535,9 @@ namespace CPDev.CPD_Objects
                             }
                             else
                             {
-                                sbSource.Append("\r\nEND_FUNCTION");
+                                Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
+                                        string.Format(CPDevShared.msg_c265, sPouType)));
+
                             }
 
                             cur_ST_POU.PhysCodeKbd = sbSource.ToString();
