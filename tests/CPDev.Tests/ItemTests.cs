@@ -377,20 +377,13 @@ namespace CPDev.Tests
                 Assert.True(((ICPDev_ProjManip)prj).AddGlobalVariable(ref v, out string msg), msg);
                 main.tvPOU.SelectedNode = main.tvPOU.Nodes[0].Nodes[1].Nodes.Cast<TreeNode>().Single(n => n.Text == "RawLevel");
                 main.DoXCVActionOnObject(main.tvPOU, XCVAction.Copy);
-                Timer t = new Timer { Interval = 100 };
-                t.Tick += (s, e) =>
+                Answering(() => main.DoXCVActionOnObject(main.tvPOU, XCVAction.Paste), f =>
                 {
-                    CPD_VariableForm f = Application.OpenForms.OfType<CPD_VariableForm>().FirstOrDefault(x => x.Visible);
-                    if (f == null) return;
-                    t.Stop();
                     TextBox name = F<TextBox>(f, "VarName");
                     name.Focus();
                     name.Text = "RawLevel2";
                     F<Button>(f, "OKButton").PerformClick();
-                };
-                t.Start();
-                main.DoXCVActionOnObject(main.tvPOU, XCVAction.Paste);
-                t.Dispose();
+                });
                 Assert.Contains("RawLevel2 AT %MW2 : INT := 7;", Saved(main).SelectSingleNode("//GLOBAL/ITEM[@name='RawLevel2']").InnerText);
                 Assert.True(main.BuildProject(false));
             });
