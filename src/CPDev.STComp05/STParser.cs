@@ -753,15 +753,13 @@ namespace CPDev.STComp05
             if (Accept(a, ":="))
             {
                 int st = tl.nit, depth = 0;
-                if (tl.it.Is("[") && Base(type) is STArrayType)
-                    initExpr = ParseArrayInit(a, (STArrayType)Base(type));
-                else if (tl.it.Is("[") || tl.it.Is("("))
+                if ((tl.it.Is("[") || tl.it.Is("(")) && !(Base(type) is STArrayType || Base(type) is STStructType))
                 {
                     for (; !tl.AtEnd && !(depth == 0 && tl.it.Is(";")) && !IsTopLevel(tl.it) && !tl.it.Is("END_VAR"); tl.NextTo())
                         depth += tl.it.Is("[") || tl.it.Is("(") ? 1 : tl.it.Is("]") || tl.it.Is(")") ? -1 : 0;
                 }
-                else if ((initExpr = ParseExpr(a)) != null && type != null)
-                    CheckAssignable(a, type, initExpr, initExpr.Line);
+                else
+                    initExpr = ParseInitValue(a, type);
                 init = new TokenList(tl.Lista.Skip(st).Take(tl.nit - st));
             }
             Expect(a, ";");
@@ -902,15 +900,24 @@ namespace CPDev.STComp05
                     else
                         t = bt == null ? null : new STAliasDef(pname, bt);
                 }
-                if (Accept(a, ":="))
-                    SkipTo(a, ";", "END_TYPE");
-                Expect(a, ";");
                 if (t != null)
                 {
                     t.DeclLine = name.Linia;
                     t.UserComment = comment;
                     Register(a, t, name.Linia);
                 }
+                if (Accept(a, ":="))
+                {
+                    int init = tl.nit;
+                    if (t == null)
+                        SkipTo(a, ";", "END_TYPE");
+                    else
+                    {
+                        t.InitExpr = ParseInitValue(a, t);
+                        t.fInitTokens = new TokenList(tl.Lista.Skip(init).Take(tl.nit - init));
+                    }
+                }
+                Expect(a, ";");
             }
             Expect(a, "END_TYPE");
         }

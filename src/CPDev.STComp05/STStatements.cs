@@ -14,6 +14,7 @@ namespace CPDev.STComp05
     public class STUnary : STExpr { public string Op; public STExpr A; }
     public class STBinary : STExpr { public string Op; public STExpr A, B; }
     public class STArrayInit : STExpr { public List<STExpr> Items = new List<STExpr>(); }
+    public class STStructInit : STExpr { public Dictionary<STVariable, STExpr> Items = new Dictionary<STVariable, STExpr>(); }
     public class STArg { public STVariable Param; public STExpr Value; public bool IsOutput; }
     public class STCallExpr : STExpr { public STIdentifier Target; public STVarRef Instance; public List<STArg> Args = new List<STArg>(); }
 
@@ -137,7 +138,7 @@ namespace CPDev.STComp05
                     Expect(a, ";");
                     return new STJump { Line = line, IsReturn = tk.Is("RETURN") };
             }
-            if (!IsIdent(tk))
+            if (!IsIdent(tk) && tk.Typ != STTokenType.TypWinDispDirectAddress)
             {
                 Error(a, "Statement expected but '{0}' found", tk.Tekst);
                 tl.NextTo();
@@ -145,9 +146,11 @@ namespace CPDev.STComp05
                 return null;
             }
             tl.NextTo();
-            if (tl.it.Is("("))
+            bool isCall = tl.it.Is("(");
+            STVarRef target = isCall ? null : IsIdent(tk) ? ParseVarRef(a, tk) : DirectRef(a, tk);
+            if (isCall || (target != null && tl.it.Is("(") && target.Type is STPouDef))
             {
-                STCallExpr call = ParseCall(a, tk, true);
+                STCallExpr call = ParseCall(a, tk, true, target);
                 if (call == null)
                 {
                     SkipStatement(a);
@@ -156,7 +159,6 @@ namespace CPDev.STComp05
                 Expect(a, ";");
                 return new STCallStmt { Line = line, Call = call };
             }
-            STVarRef target = ParseVarRef(a, tk);
             if (target == null)
             {
                 SkipStatement(a);
@@ -405,19 +407,20 @@ namespace CPDev.STComp05
             }
         }
 
-        private STCallExpr ParseCall(ParserArguments a, BasicToken name, bool isStatement)
+        private STCallExpr ParseCall(ParserArguments a, BasicToken name, bool isStatement, STVarRef instance = null)
         {
             TokenList tl = a.Tokens;
-            STIdentifier id = Lookup(a, name.Tekst);
+            STIdentifier id = instance != null ? instance.Root : Lookup(a, name.Tekst);
             STCallExpr call = new STCallExpr { Line = name.Linia };
             STVariable inst = id as STVariable;
             STPouDef pou = id as STPouDef;
-            if (inst != null && inst.VarType is STPouDef && inst.VarType.TypeCat == STTypeCat.tcFunctionBlock)
+            STAbstractType instType = instance != null ? instance.Type : inst != null ? inst.VarType : null;
+            if (inst != null && instType is STPouDef && instType.TypeCat == STTypeCat.tcFunctionBlock)
             {
                 if (!isStatement)
                     Err(a).ReportError(name.Linia, string.Format("Function block instance '{0}' cannot be called in an expression", name.Tekst));
-                pou = (STPouDef)inst.VarType;
-                call.Instance = new STVarRef { Root = inst, Type = pou, Line = name.Linia };
+                pou = (STPouDef)instType;
+                call.Instance = instance ?? new STVarRef { Root = inst, Type = pou, Line = name.Linia };
             }
             else if (!(pou != null && pou.TypeCat == STTypeCat.tcUserFunction) && !(id is STStdFunction))
             {
@@ -481,6 +484,9 @@ namespace CPDev.STComp05
                     call.Args.Add(arg);
                 } while (Accept(a, ","));
             Expect(a, ")");
+            if (call.Instance != null && ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.FBInputsAreNotMandatory", 0) == 0)
+                foreach (STVariable m in inputs.Where(m => (m.VarVisibility & STVariable.vvOptionalInputParam) == 0 && !call.Args.Any(g => g.Param == m)))
+                    Err(a).ReportWarning(name.Linia, string.Format("Input '{0}' of function block '{1}' is not assigned", m.Nazwa, name.Tekst));
             STStdFunction sf = call.Target as STStdFunction;
             if (sf != null)
             {
@@ -545,7 +551,8 @@ namespace CPDev.STComp05
         {
             bool untyped = t == null;
             if (untyped)
-                t = StdType(a, v is double ? "LREAL" : v is long && ((long)v > int.MaxValue || (long)v < int.MinValue) ? "LINT" : "DINT");
+                t = StdType(a, v is double ? "LREAL" : v is long && ((long)v > int.MaxValue || (long)v < int.MinValue) ? "LINT" :
+                    (long)v > short.MaxValue || (long)v < short.MinValue || ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.INTLiteralsAreDINT", 0) != 0 ? "DINT" : "INT");
             else if (Base(t) is STElementaryType && ((STElementaryType)Base(t)).Kind == STElemKind.Real && v is long)
                 v = (double)(long)v;
             return new STLiteral { Value = v, Type = t, Line = line, IsLiteral = untyped };
@@ -565,6 +572,9 @@ namespace CPDev.STComp05
                         return Lit(a, v, t, tk.Linia);
                     Err(a).ReportError(tk.Linia, string.Format("Invalid literal '{0}'", tk.Tekst));
                     return null;
+                case STTokenType.TypWinDispDirectAddress:
+                    tl.NextTo();
+                    return DirectRef(a, tk);
                 case STTokenType.TypWinDispStrings:
                     tl.NextTo();
                     return new STLiteral { Value = Unescape(tk.Tekst), Type = StdType(a, tk.Tekst[0] == '"' ? "WSTRING" : "STRING"), Line = tk.Linia, IsLiteral = true };
@@ -614,16 +624,69 @@ namespace CPDev.STComp05
                     n = STUtils.TryParseInteger(tl.it.Tekst);
                     tl.nit += 2;
                 }
-                STExpr e = ParseExpr(a);
+                STExpr e = ParseInitValue(a, arr.TypeOf);
                 if (e == null) return null;
                 if (rep) Expect(a, ")");
-                CheckAssignable(a, arr.TypeOf, e, e.Line);
                 for (long i = 0; i < n; i++) res.Items.Add(e);
             } while (Accept(a, ","));
             Expect(a, "]");
             if (res.Items.Count > arr.ElemCount)
                 Err(a).ReportError(res.Line, string.Format("Too many initial values ({0}) for {1} elements", res.Items.Count, arr.ElemCount));
             return res;
+        }
+
+        private STExpr ParseInitValue(ParserArguments a, STAbstractType type)
+        {
+            if (a.Tokens.it.Is("[") && Base(type) is STArrayType)
+                return ParseArrayInit(a, (STArrayType)Base(type));
+            if (a.Tokens.it.Is("(") && Base(type) is STStructType)
+                return ParseStructInit(a, (STStructType)Base(type));
+            STExpr e = ParseExpr(a);
+            if (e != null && type != null)
+                CheckAssignable(a, type, e, e.Line);
+            return e;
+        }
+
+        private STExpr ParseStructInit(ParserArguments a, STStructType st)
+        {
+            TokenList tl = a.Tokens;
+            STStructInit res = new STStructInit { Line = tl.it.Linia, Type = st };
+            tl.NextTo();
+            do
+            {
+                BasicToken m = tl.it;
+                STVariable mv = IsIdent(m) ? st.FindMember(m.Tekst) : null;
+                if (mv == null)
+                {
+                    Error(a, "'{0}' is not a member of '{1}'", m.Tekst, TypeName(st));
+                    return null;
+                }
+                tl.NextTo();
+                Expect(a, ":=");
+                STExpr e = ParseInitValue(a, mv.VarType);
+                if (e == null) return null;
+                res.Items[mv] = e;
+            } while (Accept(a, ","));
+            Expect(a, ")");
+            return res;
+        }
+
+        /// <summary>A directly represented variable (%IW0, %QX1.2): WORD, BYTE, ... at its location; a bit (X with a bit number) is a bit of its byte.</summary>
+        private STVarRef DirectRef(ParserArguments a, BasicToken tk)
+        {
+            int range, dot = tk.Tekst.IndexOf('.'), addr = SeeHWAllocMap(tk, Err(a), out range);
+            string s = tk.Tekst.TrimStart('%').ToUpperInvariant();
+            if (addr < 0)
+                return null;
+            STAbstractType t = StdType(a, dot > 0 ? "BYTE" : new[] { "BOOL", "BYTE", "WORD", "DWORD", "LWORD" }["XBWDL".IndexOf(s.Length > 1 && char.IsLetter(s[1]) ? s[1] : 'X')]);
+            STVariable v = new STVariable { PNazwa = tk.Tekst, VarType = t, fAllocSize = t.fAllocSize, VarVisibility = STVariable.vvHardware, DeclLine = tk.Linia, fMemLocale = new STVarLocale { CodeDeclare = tk.Tekst, OffsetVaue = addr, Range = range } };
+            STVarRef r = new STVarRef { Root = v, Type = t, Line = tk.Linia };
+            if (dot > 0)
+            {
+                r.Path.Add(new STAccess { Bit = STUtils.TryParseInteger(tk.Tekst.Substring(dot + 1)) });
+                r.Type = StdType(a, "BOOL");
+            }
+            return r;
         }
 
         private static string Unescape(string s)

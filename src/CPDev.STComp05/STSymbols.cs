@@ -43,6 +43,8 @@ namespace CPDev.STComp05
     {
         public int fAllocSize;
         public int fAlign = 1;
+        public STExpr InitExpr;
+        public TokenList fInitTokens;
     }
 
     public enum STElemKind { Bool, SInt, UInt, Bits, Real, Time, Date, TimeOfDay, DateTime }
@@ -201,6 +203,8 @@ namespace CPDev.STComp05
             BaseType = baseType;
             fAllocSize = baseType.fAllocSize;
             fAlign = baseType.fAlign;
+            InitExpr = baseType.InitExpr;
+            fInitTokens = baseType.fInitTokens;
             TypeCat = STTypeCat.tcAliasType;
         }
     }

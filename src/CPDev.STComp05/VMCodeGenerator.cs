@@ -80,12 +80,16 @@ namespace CPDev.STComp05
         public List<VMInstr> GlobalCodeInstr = new List<VMInstr>();
         public List<VMLabel> Etykiety = new List<VMLabel>();
         private int fFlags, fInitAddress;
+        private bool fUpCase;
         private STParser.ParserArguments fArgs;
         private STPouDef fPou;
         private readonly Stack<List<int>> fExits = new Stack<List<int>>();
         private static readonly string[] Ops = { "+", "-", "*", "/", "MOD", "**", "=", "<>", "<", ">", "<=", ">=", "AND", "OR", "XOR", "NOT", "NEG" };
 
         public void SetFlags(int generatorFlags) { fFlags = generatorFlags; }
+
+        /// <summary>A name as written out: upper case under option "Global.KeepIdentsInUpCase".</summary>
+        private string N(string name) { return fUpCase && name != null ? name.ToUpperInvariant() : name; }
 
         #region Emission
         private void Emit(string text, byte op, params object[] operands)
@@ -129,10 +133,10 @@ namespace CPDev.STComp05
             target = fArgs.GlobalRoot.Find(target.PNazwa) as STPouDef ?? target;
             if (target.FromLibrary)
             {
-                Emit("CALLLIB " + target.PNazwa, 0x33, target.PNazwa);
+                Emit("CALLLIB " + N(target.PNazwa), 0x33, N(target.PNazwa));
                 return;
             }
-            Emit(text + " " + target.PNazwa, op, -1);
+            Emit(text + " " + N(target.PNazwa), op, -1);
             Etykiety.Add(new VMLabel { Patch = CodeBlock.Position - 4, Target = target });
         }
 
@@ -170,6 +174,7 @@ namespace CPDev.STComp05
         public bool BeginGenerateCode(STParser.ParserArguments a)
         {
             fArgs = a;
+            fUpCase = ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.KeepIdentsInUpCase", 1) != 0;
             IdentRoot root = a.GlobalRoot;
             LocationList err = a.Errors ?? (a.Errors = new LocationList());
             DataAlloc.BaseAddress = root.DataStart;
@@ -235,34 +240,36 @@ namespace CPDev.STComp05
             return !err.HasErrors();
         }
 
-        private void InitData(STVariable v, int addr)
+        private void InitData(STVariable v, int addr) { InitValue(v.VarType, v.InitExpr, addr); }
+
+        /// <summary>Initialises a datum of type vt at addr: with init, else with the initial value of its type (or of its elements and members).</summary>
+        private void InitValue(STAbstractType vt, STExpr init, int addr)
         {
-            STAbstractType t = Base(v.VarType);
-            STArrayInit ai = v.InitExpr as STArrayInit;
-            if (ai != null)
+            STAbstractType t = Base(vt);
+            init = init ?? (vt == null ? null : vt.InitExpr);
+            STArrayInit ai = init as STArrayInit;
+            STStructInit si = init as STStructInit;
+            STExpr mi;
+            if (t is STArrayType && (ai != null || init == null))
             {
                 STAbstractType et = ((STArrayType)t).TypeOf;
-                for (int i = 0; i < ai.Items.Count; i++)
-                {
-                    Emit("LDA " + (addr + i * et.fAllocSize).ToString("X4"), 0x04, addr + i * et.fAllocSize);
-                    Value(ai.Items[i], et);
-                    Store(et);
-                }
+                for (int i = 0; et != null && i < ((STArrayType)t).ElemCount; i++)
+                    InitValue(et, ai != null && i < ai.Items.Count ? ai.Items[i] : null, addr + i * et.fAllocSize);
             }
-            else if (v.InitExpr != null && t != null)
+            else if (t is STStructType && (si != null || init == null))
+                for (int i = 0; i < ((STStructType)t).MembersCount; i++)
+                {
+                    STVariable m = ((STStructType)t).GetMember(i);
+                    InitValue(m.VarType, si != null && si.Items.TryGetValue(m, out mi) ? mi : m.InitExpr, addr + m.fMemLocale.OffsetVaue);
+                }
+            else if (init != null && t != null)
             {
                 Emit("LDA " + addr.ToString("X4"), 0x04, addr);
-                Value(v.InitExpr, t);
+                Value(init, t);
                 Store(t);
             }
             else if (t is STPouDef && t.TypeCat == STTypeCat.tcFunctionBlock)
                 InitMembers((STPouDef)t, addr);
-            else if (t is STStructType)
-                for (int i = 0; i < ((STStructType)t).MembersCount; i++)
-                {
-                    STVariable m = ((STStructType)t).GetMember(i);
-                    InitData(m, addr + m.fMemLocale.OffsetVaue);
-                }
         }
 
         private void InitMembers(STPouDef p, int addr)
@@ -335,7 +342,11 @@ namespace CPDev.STComp05
             STElementaryType et = Base(e.Type) as STElementaryType;
             long cv;
             if (l == null && fArgs.OptimizeLevel > 0 && et != null && et.IsInteger && STParser.EvalConst(e, out cv))
+            {
+                int bits = 64 - 8 * Math.Min(8, et.fAllocSize);   // folded in the width of the expression's type (INT literals: 16 bits)
+                cv = et.Kind == STElemKind.SInt ? cv << bits >> bits : (long)((ulong)cv << bits >> bits);
                 Emit("PUSHI " + cv, 0x01, cv);
+            }
             else if (l != null)
             {
                 if (l.Value is double) Emit("PUSHF " + l.Value, 0x02, (double)l.Value);
@@ -494,14 +505,25 @@ namespace CPDev.STComp05
             {
                 STFor f = (STFor)s;
                 if (f.Var == null) return;
-                bool down = f.By is STLiteral && ((STLiteral)f.By).Value is long && (long)((STLiteral)f.By).Value < 0;
+                long step = 1;
+                bool known = f.By == null || STParser.EvalConst(f.By, out step);
                 Addr(f.Var);
                 Value(f.From, f.Var.Type);
                 Store(f.Var.Type);
                 int top = CodeBlock.Position;
-                Load(f.Var);
-                Expr(f.To);
-                Op(down ? ">=" : "<=", f.Var.Type);
+                // a step whose sign is known picks the end test; otherwise (var <= To AND By >= 0) OR (var >= To AND By < 0)
+                foreach (string cmp in known ? new[] { step < 0 ? ">=" : "<=" } : new[] { "<=", ">=" })
+                {
+                    Load(f.Var);
+                    Expr(f.To);
+                    Op(cmp, f.Var.Type);
+                    if (known) continue;
+                    Expr(f.By);
+                    Emit("PUSHI 0", 0x01, 0L);
+                    Op(cmp == "<=" ? ">=" : "<", f.By.Type);
+                    Op("AND", null);
+                }
+                if (!known) Op("OR", null);
                 fExits.Push(new List<int> { EmitJump("JZ", 0x21, -1) });
                 Block(f.Body);
                 Addr(f.Var);
@@ -568,7 +590,7 @@ namespace CPDev.STComp05
                     CollectTypes(((STStructType)t).GetMember(i).VarType, res);
         }
 
-        private static string PType(STAbstractType t) { return Base(t) == null ? string.Empty : Base(t).PNazwa; }
+        private string PType(STAbstractType t) { return Base(t) == null ? string.Empty : N(Base(t).PNazwa); }
 
         public XmlElement GenerateDebugFile(XmlDocument doc, XmlElement parent, STParser.ParserArguments a, string xcpFile, string extra, DebugContents contents)
         {
@@ -587,7 +609,7 @@ namespace CPDev.STComp05
             XmlElement glob = Add(target, "GLOBAL");
             foreach (STAbstractType t in types)
             {
-                XmlElement te = Add(glob, "TYPE", "Status", t is STArrayType ? "array" : "struct type", "PName", t.PNazwa, "LName", t.Nazwa, "Size", t.fAllocSize.ToString());
+                XmlElement te = Add(glob, "TYPE", "Status", t is STArrayType ? "array" : "struct type", "PName", N(t.PNazwa), "LName", N(t.Nazwa), "Size", t.fAllocSize.ToString());
                 STArrayType at = t as STArrayType;
                 if (at != null)
                 {
@@ -602,7 +624,7 @@ namespace CPDev.STComp05
                 for (int i = 0; i < st.MembersCount; i++)
                 {
                     STVariable m = st.GetMember(i);
-                    Add(fields, "FIELD", "LName", m.Nazwa, "PType", PType(m.VarType), "No", m.OrderNumber.ToString(), "ParentOffset", m.fMemLocale.OffsetVaue.ToString(), "Size", m.fAllocSize.ToString());
+                    Add(fields, "FIELD", "LName", N(m.Nazwa), "PType", PType(m.VarType), "No", m.OrderNumber.ToString(), "ParentOffset", m.fMemLocale.OffsetVaue.ToString(), "Size", m.fAllocSize.ToString());
                 }
             }
             List<KeyValuePair<STVariable, int>> located = vars.Where(v => v.fMemLocale != null).Select(v => new KeyValuePair<STVariable, int>(v, v.fMemLocale.OffsetVaue)).ToList();
@@ -611,18 +633,19 @@ namespace CPDev.STComp05
                     located.AddRange(p.Members.Where(m => m.fMemLocale != null && (m.VarVisibility & (STVariable.vvInOutFunPar | STVariable.vvTemp)) == 0).Select(m => new KeyValuePair<STVariable, int>(m, p.InstanceAddress + m.fMemLocale.OffsetVaue)));
             foreach (KeyValuePair<STVariable, int> v in located)
             {
-                XmlElement ve = Add(glob, "VAR", "Addr", v.Value.ToString("X4"), "Size", v.Key.fAllocSize.ToString(), "PType", PType(v.Key.VarType), "LName", v.Key.Nazwa, "PName", v.Key.PNazwa, "Type", v.Key.VarTypeAsString ?? string.Empty);
+                XmlElement ve = Add(glob, "VAR", "Addr", v.Value.ToString("X4"), "Size", v.Key.fAllocSize.ToString(), "PType", PType(v.Key.VarType), "LName", N(v.Key.Nazwa), "PName", N(v.Key.PNazwa), "Type", N(v.Key.VarTypeAsString) ?? string.Empty);
                 if ((v.Key.VarVisibility & STVariable.vvHardware) != 0)
                     ve.SetAttribute("At", v.Key.fMemLocale.CodeDeclare);
-                if (v.Key.fInitTokens != null)
-                    ve.SetAttribute("InitValue", v.Key.fInitTokens.ToTextStr(true).Trim());
+                TokenList init = v.Key.fInitTokens ?? (v.Key.VarType == null ? null : v.Key.VarType.fInitTokens);
+                if (init != null)
+                    ve.SetAttribute("InitValue", init.ToTextStr(true).Trim());
             }
             XmlElement tasks = Add(target, "TASKS");
             foreach (STTaskDef t in root.Lista.OfType<STTaskDef>())
             {
-                XmlElement te = Add(tasks, "TASK", "LName", t.Nazwa, "PName", t.PNazwa, "LoopType", t.LoopType.ToString(), "Cycle", t.Cycle.ToString(), "CycleUnit", "ms");
+                XmlElement te = Add(tasks, "TASK", "LName", N(t.Nazwa), "PName", N(t.PNazwa), "LoopType", t.LoopType.ToString(), "Cycle", t.Cycle.ToString(), "CycleUnit", "ms");
                 foreach (STPouDef p in t.Programs)
-                    Add(te, "PROGRAM", "PName", p.PNazwa, "CodeAddr", p.CodeAddress.ToString("X4"), "Instance", p.InstanceAddress.ToString("X4"));
+                    Add(te, "PROGRAM", "PName", N(p.PNazwa), "CodeAddr", p.CodeAddress.ToString("X4"), "Instance", p.InstanceAddress.ToString("X4"));
             }
             Add(Add(target, "MEMORY_MAP", "Type", "code"), "file", "Name", Path.GetFileName(xcpFile ?? string.Empty), "Size", CodeAlloc.GetMaxAllocAdress().ToString());
             Add(Add(target, "MEMORY_MAP", "Type", "data"), "file", "Start", DataAlloc.BaseAddress.ToString(), "Size", DataAlloc.GetMaxAllocAdress().ToString());
@@ -631,7 +654,7 @@ namespace CPDev.STComp05
                 XmlElement map = Add(target, "DATA_MAP");
                 foreach (KeyValuePair<STVariable, int> v in located)
                 {
-                    XmlElement o = Add(map, "OBJ", "ObjType", "VAR", "PName", v.Key.PNazwa, "Addr", v.Value.ToString("X4"));
+                    XmlElement o = Add(map, "OBJ", "ObjType", "VAR", "PName", N(v.Key.PNazwa), "Addr", v.Value.ToString("X4"));
                     if (!string.IsNullOrEmpty(v.Key.UserComment))
                         Add(o, "COMMENT").AppendChild(doc.CreateCDataSection(v.Key.UserComment));
                 }
@@ -642,7 +665,7 @@ namespace CPDev.STComp05
                 ILookup<STPouDef, VMInstr> code = GlobalCodeInstr.Where(i => i.Pou != null).ToLookup(i => i.Pou);
                 foreach (STPouDef p in root.Lista.OfType<STPouDef>().Where(p => !p.FromLibrary))
                 {
-                    XmlElement x = Add(pe, "POU", "PName", p.PNazwa, "Kind", p.TypeCat.ToString(), "CodeAddr", p.CodeAddress.ToString("X4"), "CodeSize", p.CodeSize.ToString(), "Size", p.fAllocSize.ToString());
+                    XmlElement x = Add(pe, "POU", "PName", N(p.PNazwa), "Kind", p.TypeCat.ToString(), "CodeAddr", p.CodeAddress.ToString("X4"), "CodeSize", p.CodeSize.ToString(), "Size", p.fAllocSize.ToString());
                     if ((contents & DebugContents.dc_source_info) != 0)
                     {
                         x.SetAttribute("FirstLine", p.DeclLine.ToString());

@@ -84,7 +84,8 @@ namespace CPDev
             IncrmentalProjectCollector col = p.fProjectCollector;
             List<Map_FileLine_POU> map;
             List<CPD_Objs> pending = p.ObtainAndClearElementsForNextIncrementalCompilation();
-            bool full = rebuild || col == null || p.isCorrectCompiledState == CPD_Project.CompilationProgressState.cpsUncompiled || pending.Exists(o => !(o is STIdentificator));
+            // only programs and tasks build incrementally: a global, a type, a function (block) or a library is bound into the code of the POUs that use it
+            bool full = rebuild || col == null || p.isCorrectCompiledState == CPD_Project.CompilationProgressState.cpsUncompiled || pending.Exists(o => !(o is STProgram || o is STTask));
             if (!full) p.ReturnForNextIteration(pending);
             try
             {

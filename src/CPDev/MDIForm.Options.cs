@@ -15,6 +15,8 @@ namespace CPDev
                 RecentFiles.MaxEntry = ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.RFL_MaxEntries", 16);
                 DefaultTokenizer.TokenizerOptions = GetScannerFlagsSetting();
                 if (CurrentProject != null) CurrentProject.SetModifiedFlag(true);
+                // the compiler reads its options as it compiles: the next build compiles the whole project
+                if (CurrentProject != null) CurrentProject.AddElementForNextIncrementalCompilation(CurrentProject);
                 foreach (Form f in MdiChildren)
                     if (f is CPDIChild child) child.NotifyUserConfigurationChanged();
                 RefreshProjectTree();

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using AxSTCPD_Edit;
 using CPDev.CPD_Objects;
 using CPDev.Public;
@@ -62,7 +63,7 @@ namespace CPDev.Tests
             Assert.Contains("PROGRAM Monitor", ReadWhenWritten(Path.ChangeExtension(file, ".cst")));
             Assert.True(new FileInfo(Path.ChangeExtension(file, ".xcp")).Length > 0);
             string dcp = File.ReadAllText(Path.ChangeExtension(file, ".dcp"));
-            Assert.Contains("PName=\"Sample.Main.Timer1\"", dcp);
+            Assert.Contains("PName=\"SAMPLE.MAIN.TIMER1\"", dcp);
             Assert.Contains("<LAST_COMPILED year=\"" + DateTime.Now.Year + "\"", dcp);
             Assert.Equal(CPD_Project.CompilationProgressState.cpsInitialSuccess, p.isCorrectCompiledState);
             Assert.Single(m.MdiChildren.OfType<PastCompileView>());
@@ -111,11 +112,11 @@ namespace CPDev.Tests
             MDIForm m = Open(App.CopySample());
             CPD_Project p = m.CurrentProject;
             Assert.True(m.BuildProject(false));
-            Assert.Contains("PName=\"Sample.Monitor\"", File.ReadAllText(p.DCPFileLocation));
+            Assert.Contains("PName=\"SAMPLE.MONITOR\"", File.ReadAllText(p.DCPFileLocation));
             Pou(m, "Monitor").DisabledItem = true;
             m.ExecContentChangedForCtrl(p.POU);
             Assert.True(m.BuildProject(false));
-            Assert.DoesNotContain("PName=\"Sample.Monitor\"", File.ReadAllText(p.DCPFileLocation));
+            Assert.DoesNotContain("PName=\"SAMPLE.MONITOR\"", File.ReadAllText(p.DCPFileLocation));
             Close(m);
         }
 
@@ -148,14 +149,14 @@ namespace CPDev.Tests
             PastCompileView v = m.MdiChildren.OfType<PastCompileView>().Single();
             DataGridView vars = Find<DataGridView>(v, "dgvVariablesList");
             Dictionary<string, DataGridViewRow> rows = vars.Rows.Cast<DataGridViewRow>().ToDictionary(r => (string)r.Cells[0].Value);
-            int sp = int.Parse((string)rows["SP"].Cells[2].Value), mat = int.Parse((string)rows["Mat"].Cells[2].Value);
-            Assert.Equal(new object[] { "Sample.SP.Valid", (sp + 2).ToString(), "1", "$DEFAULT.BOOL" }, rows["SP.Valid"].Cells.Cast<DataGridViewCell>().Skip(1).Take(4).Select(c => c.Value));
-            Assert.Equal("16", rows["Mat"].Cells[3].Value);
-            Assert.Equal((mat + 12).ToString(), rows["Mat[1, 2]"].Cells[2].Value);
-            Assert.Equal((mat + 14).ToString(), rows["Mat[1, 2].Valid"].Cells[2].Value);
-            Assert.Equal("0", rows["StartButton"].Cells[2].Value);
+            int sp = int.Parse((string)rows["SP"].Cells[2].Value), mat = int.Parse((string)rows["MAT"].Cells[2].Value);
+            Assert.Equal(new object[] { "SAMPLE.SP.VALID", (sp + 2).ToString(), "1", "$DEFAULT.BOOL" }, rows["SP.VALID"].Cells.Cast<DataGridViewCell>().Skip(1).Take(4).Select(c => c.Value));
+            Assert.Equal("16", rows["MAT"].Cells[3].Value);
+            Assert.Equal((mat + 12).ToString(), rows["MAT[1, 2]"].Cells[2].Value);
+            Assert.Equal((mat + 14).ToString(), rows["MAT[1, 2].VALID"].Cells[2].Value);
+            Assert.Equal("0", rows["STARTBUTTON"].Cells[2].Value);
             DataGridViewRow task = Find<DataGridView>(v, "dgvTaskView").Rows[0];
-            Assert.Equal(new object[] { "MainTask", "Sample.MainTask", CPDevShared.msg_c172, "100 ms" }, task.Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+            Assert.Equal(new object[] { "MAINTASK", "SAMPLE.MAINTASK", CPDevShared.msg_c172, "100 ms" }, task.Cells.Cast<DataGridViewCell>().Select(c => c.Value));
             Assert.Equal(new FileInfo(m.CurrentProject.XCPFileLocation).Length.ToString(), Find<TextBox>(v, "CodeAreaUsedValue").Text);
 
             ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("Global.ShowFullNameInReport", 0);
@@ -170,9 +171,9 @@ namespace CPDev.Tests
                 sw.BaseStream.Position = 0;
                 html.Write(new StreamReader(sw.BaseStream).ReadToEnd());
             }
-            Assert.Contains("<td>Mat[0, 2].Value</td>", html.ToString());
-            Assert.Contains("<td>MainTask</td>", html.ToString());
-            Assert.DoesNotContain("<td>Sample.SP.Valid</td>", html.ToString());
+            Assert.Contains("<td>MAT[0, 2].VALUE</td>", html.ToString());
+            Assert.Contains("<td>MAINTASK</td>", html.ToString());
+            Assert.DoesNotContain("<td>SAMPLE.SP.VALID</td>", html.ToString());
             Close(m);
         }
 
@@ -202,6 +203,27 @@ namespace CPDev.Tests
             l.ReportWarning(2, "w");
             l.ReportHint(3, "h");
             Assert.Equal(new[] { "Error: e", "Warning: w", "Message: h" }, m.CurrentProject.ErrorGroupToString(l));
+            Close(m);
+        }
+
+        [Fact]
+        public void ChangeOfAGlobalsTypeReachesThePousThatUseIt()
+        {
+            MDIForm m = Open(App.CopySample());
+            CPD_Project p = m.CurrentProject;
+            Assert.True(m.BuildProject(false));
+            STIdentificator level = p.GlobVars.Lista.Single(i => i.Nazwa == "Level"), monitor = Pou(m, "Monitor");
+            level.PhysCodeKbd = level.PhysCodeKbd.Replace("INT", "DINT");
+            m.ExecContentChangedForCtrl(level);
+            monitor.PhysCodeKbd = monitor.PhysCodeKbd.Replace("FALSE", "TRUE");
+            m.ExecContentChangedForCtrl(monitor);
+            Assert.True(m.BuildProject(false));
+            XmlDocument dcp = new XmlDocument();
+            dcp.Load(p.DCPFileLocation);
+            XmlElement v = (XmlElement)dcp.SelectSingleNode("//GLOBAL/VAR[@PName='SAMPLE.LEVEL']");
+            Assert.Equal("4", v.GetAttribute("Size"));
+            Assert.Contains("LDA " + v.GetAttribute("Addr"), dcp.SelectSingleNode("//POU[@PName='SAMPLE.MAIN']/VMASM").InnerText);
+            Assert.Equal(CPD_Project.CompilationProgressState.cpsInitialSuccess, p.isCorrectCompiledState);
             Close(m);
         }
     }

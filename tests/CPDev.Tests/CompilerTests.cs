@@ -211,5 +211,52 @@ END_VAR
             Assert.Contains(tl.Lista, t => t.Typ == STTokenType.TypWinDispNumbers && t.Tekst == "T#1s");
             Assert.Equal(2, tl.Lista.Last().Linia);
         }
+
+        [Fact]
+        public void ValidConstructsGetTheirCodeAndInitialValues()
+        {
+            string text = @"(*$LIBRARY P*)
+TYPE
+ PT2 : STRUCT X : INT; Y : REAL; END_STRUCT;
+ T2 : INT := 5;
+END_TYPE
+VAR_GLOBAL
+ ST : PT2 := (X := 1, Y := 2.5);
+ G : T2;
+END_VAR
+FUNCTION_BLOCK FB1
+VAR_INPUT IN : BOOL; END_VAR
+VAR_OUTPUT Q : BOOL; END_VAR
+Q := IN;
+END_FUNCTION_BLOCK
+PROGRAM MAIN
+VAR X : WORD; Y : INT := 1; I : INT; FBS : ARRAY[1..3] OF FB1; END_VAR
+X := %IW0;
+%QW2 := X;
+FBS[2](IN := %IX1.3);
+FOR I := 10 TO 0 BY -Y DO X := X + 1; END_FOR;
+END_PROGRAM
+";
+            STParser.ParserArguments a = Compile(text);
+            Assert.False(a.Errors.HasErrors(), Messages(a));
+            VMCodeGenerator gen = new VMCodeGenerator();
+            Assert.True(gen.BeginGenerateCode(a), Messages(a));
+            XmlDocument doc = new XmlDocument();
+            doc.AppendChild(doc.CreateElement("CPDev"));
+            gen.GenerateDebugFile(doc, doc.DocumentElement, a, "p.xcp", string.Empty, 0);
+            Func<string, XmlElement> var = n => (XmlElement)doc.SelectSingleNode("/CPDev/TARGET/GLOBAL/VAR[@PName='P." + n + "']");
+            Func<STPouDef, string> code = p => string.Join("\n", gen.GlobalCodeInstr.Where(i => i.Pou == p).Select(i => i.Text));
+            int st = Convert.ToInt32(var("ST").GetAttribute("Addr"), 16), g = Convert.ToInt32(var("G").GetAttribute("Addr"), 16);
+            Assert.Equal("(X := 1, Y := 2.5)", var("ST").GetAttribute("InitValue"));
+            Assert.Equal("5", var("G").GetAttribute("InitValue"));
+            Assert.Contains(string.Format("LDA {0:X4}\nPUSHI 1\nSTORE 2\nLDA {1:X4}\nPUSHF 2.5\nSTORE 4", st, st + 4), code(null));
+            Assert.Contains(string.Format("LDA {0:X4}\nPUSHI 5\nSTORE 2", g), code(null));
+            string main = code((STPouDef)a.GlobalRoot.Find("P.MAIN"));
+            Assert.Contains("LDA 0000\nLOAD 2\nSTORE 2", main);
+            Assert.Contains("LDA 0402\nLDAI 0\nLOAD 2\nSTORE 2", main);
+            Assert.Contains("LDAI 6\nPUSHI 2\nINDEX 1 2\nOFFS 0\nLDA 0001\nLOAD BIT 3\nSTORE 1\nLDAI 6\nPUSHI 2\nINDEX 1 2\nCALLI P.FB1", main);
+            Assert.Contains("OP <= 0\nLDAI 2\nLOAD 2\nOP NEG 0\nPUSHI 0\nOP >= 0\nOP AND 0", main);
+            Assert.Contains("OP >= 0\nLDAI 2\nLOAD 2\nOP NEG 0\nPUSHI 0\nOP < 0\nOP AND 0\nOP OR 0", main);
+        }
     }
 }
