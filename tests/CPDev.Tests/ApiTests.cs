@@ -108,7 +108,7 @@ namespace CPDev.Tests
             CPDIChild child = main.OpenEditorFor(main.CurrentProject.POU.Lista.Single(p => p.LNazwa == "Main"));
             main.ToggleOnline();
             Assert.EndsWith(" [online]", child.Text);
-            Assert.Equal("MaxCount=8", Hover(child, "MaxCount);"));
+            Assert.Equal("MAXCOUNT=8", Hover(child, "MaxCount);"));
             main.ToggleOnline();
             Assert.Null(main.Online);
             Assert.DoesNotContain("[online]", child.Text);
