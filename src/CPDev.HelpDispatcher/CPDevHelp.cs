@@ -60,7 +60,8 @@ namespace CPDev.HelpDispatcher
         /// <summary>Global.HelpPathRoot is the PDF itself or its folder holding CPDev_&lt;language&gt;.pdf or CPDev.pdf.</summary>
         static string HelpFile(CultureInfo culture)
         {
-            string root = Program.MainForm.EnvironmentVars.UnfoldApplicationVariable(ConfigManager.ConfigManager.DefaultUsr.ReadConfigString("Global.HelpPathRoot", FileNameConvert.AppDirVar));
+            string root = ConfigManager.ConfigManager.DefaultUsr.ReadConfigString("Global.HelpPathRoot", FileNameConvert.AppDirVar);
+            root = Program.MainForm.EnvironmentVars.UnfoldApplicationVariable(root == "?" || root == "" ? FileNameConvert.AppDirVar : root);
             if (root.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase))
                 return root;
             string localized = Path.Combine(root, "CPDev_" + culture.TwoLetterISOLanguageName + ".pdf");

@@ -31,6 +31,31 @@ namespace CPDev.Public
             content = Rectangle.FromLTRB(border.Left + pad, border.Top + pad, border.Right - pad, border.Bottom - pad - (IsTable ? frameTable.Rect.Height : 0));
             yPos = content.Top;
         }
+
+        /// <summary>Scales the code font by CPDev.Printing.FitType: 1 the widest line fits the width, 2 all lines fit one page,
+        /// 3 both (these only shrink, measured again at each new size), 4 CPDev.Printing.UserScale.</summary>
+        public void FitCodeFont(Graphics g, string[] lines)
+        {
+            var cfg = ConfigManager.ConfigManager.DefaultUsr;
+            int fit = cfg.ReadConfigInt("CPDev.Printing.FitType", 0);
+            if (fit == 4)
+                printCodeFont = new Font(printCodeFont.FontFamily, Math.Max(1f, printCodeFont.Size * (float)cfg.ReadConfigDouble("CPDev.Printing.UserScale", 1.0)));
+            for (int pass = 0; pass < 4 && fit > 0 && fit < 4 && printCodeFont.Size > 1f; pass++)
+            {
+                float wide = 1f, high = 2f * printCodeFont.GetHeight(g);
+                foreach (string l in lines)
+                {
+                    SizeF size = g.MeasureString(l, printCodeFont);
+                    wide = Math.Max(wide, size.Width);
+                    high += size.Height;
+                }
+                float w = content.Width / wide, v = (content.Height - 5f * lines.Length) / high;
+                float scale = fit == 1 ? w : fit == 2 ? v : Math.Min(w, v);
+                if (scale >= 1f)
+                    break;
+                printCodeFont = new Font(printCodeFont.FontFamily, Math.Max(1f, printCodeFont.Size * scale));
+            }
+        }
     }
 
     public class PrintFrameCell

@@ -117,8 +117,33 @@ namespace CPDev
                 using (PrintDialog dlg = new PrintDialog { Document = pdoc })
                     if (dlg.ShowDialog(this) != DialogResult.OK)
                         return;
+            PrintPageEventHandler onPage = PagesHandler();
+            pdoc.PrintPage += onPage;
+            try { pdoc.Print(); }
+            finally { pdoc.PrintPage -= onPage; }
+        }
+
+        static readonly PaperSize[] Papers = { new PaperSize("A3", 1169, 1654), new PaperSize("A4", 827, 1169), new PaperSize("A5", 583, 827), new PaperSize("Letter", 850, 1100) };
+
+        /// <summary>File > Print preview's document: paper (CPDev.Printing.PaperSize: A3, A4, A5, Letter) and orientation from the options, pages of CurrentPOU_PrintPage.</summary>
+        public PrintDocument CreatePreviewDocument()
+        {
+            PrintDocument pdoc = new PrintDocument { DocumentName = Text };
+            PaperSize paper = Papers[ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("CPDev.Printing.PaperSize", 1)];
+            // landscape as a turned paper: mono's print preview ignores PageSettings.Landscape
+            pdoc.DefaultPageSettings.PaperSize = ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("CPDev.Printing.Orientation", 0) != 0 ?
+                new PaperSize(paper.PaperName, paper.Height, paper.Width) : paper;
+            PrintPageEventHandler onPage = null;
+            pdoc.BeginPrint += (s, e) => onPage = PagesHandler();
+            pdoc.PrintPage += (s, e) => onPage(s, e);
+            return pdoc;
+        }
+
+        /// <summary>Draws one print run: the first page sets up the layout (PrintDocSettings, CurrentPOU_PrintSettings), each page CurrentPOU_PrintPage.</summary>
+        PrintPageEventHandler PagesHandler()
+        {
             PrintDocSettings pds = null;
-            PrintPageEventHandler onPage = (s, e) =>
+            return (s, e) =>
             {
                 if (pds == null)
                 {
@@ -128,9 +153,6 @@ namespace CPDev
                 pds.yPos = pds.content.Top;
                 e.HasMorePages = CurrentPOU_PrintPage(s, e, pds);
             };
-            pdoc.PrintPage += onPage;
-            try { pdoc.Print(); }
-            finally { pdoc.PrintPage -= onPage; }
         }
 
         /// <summary>Starts a print job: page numbering and the frame table of pds.</summary>

@@ -131,5 +131,14 @@ namespace CPDev
             using (PrintDocument pd = new PrintDocument())
                 child.DoPrintCurrentDocumentEx(true, pd.PrinterSettings, pd);
         }
+
+        void PreviewActiveChild()
+        {
+            CPDIChild child = ActiveMdiChild as CPDIChild;
+            if (child == null) return;
+            using (PrintDocument pd = child.CreatePreviewDocument())
+            using (PrintPreviewDialog dlg = new PrintPreviewDialog { Document = pd })
+                dlg.ShowDialog(this);
+        }
     }
 }

@@ -29,6 +29,7 @@ namespace CPDev
             AddItem(miFile.DropDownItems, "Import from PLCopen &XML...", (s, e) => ImportProject(true));
             miFile.DropDownItems.Add(new ToolStripSeparator());
             AddItem(miFile.DropDownItems, "&Print...", (s, e) => PrintActiveChild(), Keys.Control | Keys.P);
+            AddItem(miFile.DropDownItems, "Print pre&view...", (s, e) => PreviewActiveChild());
             AddItem(miFile.DropDownItems, "E&xit", (s, e) => Close());
             RecentFiles = new RecentMenuList(ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.RFL_MaxEntries", 16), "&Recent projects");
             RecentFiles.LoadConfFromString(ConfigManager.ConfigManager.DefaultUsr.ReadConfigString("Global.RFL_List", string.Empty));

@@ -119,6 +119,8 @@ namespace CPDev
 
             Shown += (s, e) => new System.Threading.Thread(Program.FinishLoading) { IsBackground = true }.Start();
             FormClosing += MDIForm_FormClosing;
+            AutoSaveTimer.Tick += (s, e) => AutoSave();
+            ApplyAutoSave();
             UpdateCommandStates();
         }
 
@@ -160,7 +162,8 @@ namespace CPDev
             ListViewItem lvi = lvMessages.Items.Add(msg.Message);
             lvi.ImageKey = MessageIconKey(msg.Type);
             lvi.Tag = msg;
-            lvi.EnsureVisible();
+            if (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.FollowReportList", 0) != 0)
+                lvi.EnsureVisible();
         }
 
         static string MessageIconKey(MessageNotifier.mnType t)

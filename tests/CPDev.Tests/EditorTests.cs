@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.Linq;
 using System.Windows.Forms;
 using CPDev.Public;
@@ -170,24 +173,31 @@ namespace CPDev.Tests
         }
 
         [Fact]
-        public void PrintGoesThroughThePrintDocumentPages()
+        public void PrintPreviewShowsThePagesTheTextNeeds()
         {
             MDIForm main = App.Main;
             Assert.True(main.OpenProjectFile(App.CopySample()));
             try
             {
-                CPDIChild child = main.OpenEditorFor(Pou(main, "Main"));
-                PrintDocSettings pds = new PrintDocSettings(new System.Drawing.Rectangle(0, 0, 827, 1169), main.CurrentProject);
-                int pages = 1;
-                using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(827, 1169))
-                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
-                {
-                    System.Drawing.Printing.PrintPageEventArgs e = new System.Drawing.Printing.PrintPageEventArgs(g, pds.content, pds.border, null);
-                    child.CurrentPOU_PrintSettings(null, e, pds);
-                    while (child.CurrentPOU_PrintPage(null, e, pds) && pages < 10)
-                        pages++;
-                }
-                Assert.InRange(pages, 1, 2);
+                STIdentificator sti = Pou(main, "Main");
+                string[] lines = Enumerable.Range(1, 120).Select(i => "(* line " + i + " *)\r").ToArray();
+                sti.PhysCodeKbd = string.Join("\n", lines);
+                CPDIChild child = main.OpenEditorFor(sti);
+                using (PrintDocument pd = child.CreatePreviewDocument())
+                    for (int run = 0; run < 2; run++)
+                    {
+                        PreviewPrintController preview = new PreviewPrintController();
+                        pd.PrintController = preview;
+                        pd.Print();
+                        PreviewPageInfo[] pages = preview.GetPreviewPageInfo();
+                        PrintDocSettings pds = new PrintDocSettings(new Rectangle(Point.Empty, pages[0].PhysicalSize), main.CurrentProject);
+                        using (Graphics g = Graphics.FromImage(pages[0].Image))
+                        {
+                            float step = g.MeasureString(lines[0], pds.printCodeFont, new SizeF(pds.content.Width, 50f)).Height + 5f;
+                            int perPage = (int)Math.Ceiling((pds.content.Height - 2f * pds.printCodeFont.GetHeight(g)) / step);
+                            Assert.Equal((lines.Length + perPage - 1) / perPage, pages.Length);
+                        }
+                    }
             }
             finally
             {

@@ -210,5 +210,28 @@ namespace CPDev.Tests
             Assert.Equal(13, (int)bf.DebugInfoGenFlags);
             Close(d);
         }
+
+        [Fact]
+        public void AutoSaveSavesTheModifiedProjectEveryIntervalWhileOn()
+        {
+            CPDevConfig d = Open();
+            MDIForm main = App.Main;
+            F<CheckBox>(d, "cbSaveAllProjectsEveryMin").Checked = true;
+            F<TextBox>(d, "tbAutoSaveMinutes").Text = "1";
+            Assert.Null(PressOK(d));
+            main.ApplyAutoSave();
+            Assert.True(main.AutoSaveTimer.Enabled);
+            Assert.Equal(60000, main.AutoSaveTimer.Interval);
+            CPDev.STComp04.STIdentificator pou = (CPDev.STComp04.STIdentificator)main.CurrentProject.POU.Lista.Find(p => p.Nazwa == "Main");
+            pou.PhysCodeKbd = pou.PhysCodeKbd.Replace("Lamp := Blink.Out;", "Lamp := TRUE;");
+            main.CurrentProject.SetModifiedFlag(true);
+            typeof(Timer).GetMethod("OnTick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main.AutoSaveTimer, new object[] { EventArgs.Empty });
+            Assert.False(main.CurrentProject.ModifiedFlag);
+            Assert.Contains("Lamp := TRUE;", System.IO.File.ReadAllText(main.CurrentProject.FileLocation));
+            Usr.WriteConfigInt("Global.AutoSaveAfterTime", 0);
+            main.ApplyAutoSave();
+            Assert.False(main.AutoSaveTimer.Enabled);
+            Close(d);
+        }
     }
 }

@@ -966,6 +966,7 @@ namespace CPDev.Editors.ST
         {
             // zresetuj aktualny stan maszyny
             printState = 0;
+            pds.FitCodeFont(e.Graphics, axSTCPD_Editor1.ShowText.Split(new char[] { '\n' }));
             base.CurrentPOU_PrintSettings(sender, e, pds);
         }
 
