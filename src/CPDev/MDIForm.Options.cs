@@ -17,9 +17,12 @@ namespace CPDev
                 DefaultTokenizer.TokenizerOptions = GetScannerFlagsSetting();
                 GlobalDataSources.UpdateTargetList();
                 ApplyAutoSave();
-                if (CurrentProject != null) CurrentProject.SetModifiedFlag(true);
-                // the compiler reads its options as it compiles: the next build compiles the whole project
-                if (CurrentProject != null) CurrentProject.AddElementForNextIncrementalCompilation(CurrentProject);
+                if (CurrentProject != null)
+                {
+                    CurrentProject.SetModifiedFlag(true);
+                    // the compiler reads its options as it compiles: the next build compiles the whole project
+                    CurrentProject.AddElementForNextIncrementalCompilation(CurrentProject);
+                }
                 foreach (Form f in MdiChildren)
                     if (f is CPDIChild child) child.NotifyUserConfigurationChanged();
                 RefreshProjectTree();

@@ -170,8 +170,11 @@ namespace CPDev
         void SetProject(CPD_Project prj)
         {
             CurrentProject = prj;
-            if (prj != null) prj.ApplyDynamicProperties(new LocationList());
-            if (prj != null) UpdateProjectParser(prj);
+            if (prj != null)
+            {
+                prj.ApplyDynamicProperties(new LocationList());
+                UpdateProjectParser(prj);
+            }
             tvPOU.Nodes.Clear();
             RefreshProjectTree();
             SetStatusMessage(prj?.FileLocation);
