@@ -11,7 +11,7 @@ namespace CPDev.STComp05
     {
         public const uint CompilerVersion = 0x05010000;
         internal const int pfCollect = 1, pfResolveTypes = 2, pfPouMembers = 4, pfGlobal = 8;
-        internal const int cfNoGlobalAlign = 8, cfAlignLocal = 16;
+        internal const int cfNoGlobalAlign = 8, cfAlignLocal = 16, cfFBInputsNotMandatory = 2048;
 
         public class CaseSTLangItem
         {

@@ -484,7 +484,7 @@ namespace CPDev.STComp05
                     call.Args.Add(arg);
                 } while (Accept(a, ","));
             Expect(a, ")");
-            if (call.Instance != null && ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.FBInputsAreNotMandatory", 0) == 0)
+            if (call.Instance != null && (a.OtherFlags & cfFBInputsNotMandatory) == 0)
                 foreach (STVariable m in inputs.Where(m => (m.VarVisibility & STVariable.vvOptionalInputParam) == 0 && !call.Args.Any(g => g.Param == m)))
                     Err(a).ReportWarning(name.Linia, string.Format("Input '{0}' of function block '{1}' is not assigned", m.Nazwa, name.Tekst));
             STStdFunction sf = call.Target as STStdFunction;

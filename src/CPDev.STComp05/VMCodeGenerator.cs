@@ -274,7 +274,7 @@ namespace CPDev.STComp05
 
         private void InitMembers(STPouDef p, int addr)
         {
-            foreach (STVariable m in p.Members.Where(m => (m.VarVisibility & (STVariable.vvInOutFunPar | STVariable.vvTemp)) == 0))
+            foreach (STVariable m in Fields(p))
                 InitData(m, addr + m.fMemLocale.OffsetVaue);
         }
         #endregion
@@ -580,14 +580,23 @@ namespace CPDev.STComp05
         private static void CollectTypes(STAbstractType t, List<STAbstractType> res)
         {
             t = Base(t);
-            if (t == null || res.Contains(t) || !(t is STArrayType || t is STStructType))
+            if (t == null || res.Contains(t) || !(t is STArrayType || t is STStructType || t.TypeCat == STTypeCat.tcFunctionBlock))
                 return;
             res.Add(t);
             if (t is STArrayType)
                 CollectTypes(((STArrayType)t).TypeOf, res);
             else
-                for (int i = 0; i < ((STStructType)t).MembersCount; i++)
-                    CollectTypes(((STStructType)t).GetMember(i).VarType, res);
+                foreach (STVariable m in Fields(t))
+                    CollectTypes(m.VarType, res);
+        }
+
+        /// <summary>A structure's members, or the members a function block keeps in its instance.</summary>
+        private static IEnumerable<STVariable> Fields(STAbstractType t)
+        {
+            STStructType st = t as STStructType;
+            if (st != null)
+                return Enumerable.Range(0, st.MembersCount).Select(st.GetMember);
+            return ((STPouDef)t).Members.Where(m => (m.VarVisibility & (STVariable.vvInOutFunPar | STVariable.vvTemp)) == 0);
         }
 
         private string PType(STAbstractType t) { return Base(t) == null ? string.Empty : N(Base(t).PNazwa); }
@@ -619,18 +628,14 @@ namespace CPDev.STComp05
                         Add(dims, "LEVEL", "No", l.LevelNo.ToString(), "LoBound", l.LowBoundAsInt.ToString(), "UpBound", l.UprBoundAsInt.ToString());
                     continue;
                 }
-                STStructType st = (STStructType)t;
                 XmlElement fields = Add(te, "FIELDS");
-                for (int i = 0; i < st.MembersCount; i++)
-                {
-                    STVariable m = st.GetMember(i);
+                foreach (STVariable m in Fields(t))
                     Add(fields, "FIELD", "LName", N(m.Nazwa), "PType", PType(m.VarType), "No", m.OrderNumber.ToString(), "ParentOffset", m.fMemLocale.OffsetVaue.ToString(), "Size", m.fAllocSize.ToString());
-                }
             }
             List<KeyValuePair<STVariable, int>> located = vars.Where(v => v.fMemLocale != null).Select(v => new KeyValuePair<STVariable, int>(v, v.fMemLocale.OffsetVaue)).ToList();
             if (!hide)
                 foreach (STPouDef p in progs)
-                    located.AddRange(p.Members.Where(m => m.fMemLocale != null && (m.VarVisibility & (STVariable.vvInOutFunPar | STVariable.vvTemp)) == 0).Select(m => new KeyValuePair<STVariable, int>(m, p.InstanceAddress + m.fMemLocale.OffsetVaue)));
+                    located.AddRange(Fields(p).Where(m => m.fMemLocale != null).Select(m => new KeyValuePair<STVariable, int>(m, p.InstanceAddress + m.fMemLocale.OffsetVaue)));
             foreach (KeyValuePair<STVariable, int> v in located)
             {
                 XmlElement ve = Add(glob, "VAR", "Addr", v.Value.ToString("X4"), "Size", v.Key.fAllocSize.ToString(), "PType", PType(v.Key.VarType), "LName", N(v.Key.Nazwa), "PName", N(v.Key.PNazwa), "Type", N(v.Key.VarTypeAsString) ?? string.Empty);

@@ -143,6 +143,7 @@ namespace CPDev
 
         bool AskMissingFile(ref string FileName)
         {
+            if (Program.ApplicationExitFlag) return false;
             using (OpenFileDialog dlg = new OpenFileDialog())
             {
                 dlg.Title = FileName;
@@ -175,6 +176,7 @@ namespace CPDev
                 prj.ApplyDynamicProperties(new LocationList());
                 UpdateProjectParser(prj);
             }
+            tvPOU.SelectedNode = null;
             tvPOU.Nodes.Clear();
             RefreshProjectTree();
             SetStatusMessage(prj?.FileLocation);

@@ -147,7 +147,7 @@ namespace CPDev.Tests
             string file = App.CopySample();
             File.WriteAllText(file, File.ReadAllText(file).Replace("    </GLOBAL>",
                 "      <ITEM type=\"VAR\" name=\"SP\" flags=\"00004000\" disabled=\"0\" virtualFolder=\"\"><![CDATA[VAR_GLOBAL\r\n SP : Setpoint;\r\n" +
-                " Mat : ARRAY[0..1, 1..2] OF Setpoint;\r\nEND_VAR\r\n]]></ITEM>\r\n    </GLOBAL>"));
+                " Mat : ARRAY[0..1, 1..2] OF Setpoint;\r\n Tmr : ARRAY[1..3] OF TON;\r\n U : ARRAY[1..2] OF UINT;\r\nEND_VAR\r\n]]></ITEM>\r\n    </GLOBAL>"));
             MDIForm m = Open(file);
             Assert.True(m.BuildProject(false));
             PastCompileView v = m.MdiChildren.OfType<PastCompileView>().Single();
@@ -159,6 +159,12 @@ namespace CPDev.Tests
             Assert.Equal((mat + 12).ToString(), rows["MAT[1, 2]"].Cells[2].Value);
             Assert.Equal((mat + 14).ToString(), rows["MAT[1, 2].VALID"].Cells[2].Value);
             Assert.Equal("0", rows["STARTBUTTON"].Cells[2].Value);
+            int tmr = int.Parse((string)rows["TMR[1]"].Cells[2].Value), ton = int.Parse((string)rows["TMR[1]"].Cells[3].Value);
+            Assert.True(ton > 0);
+            Assert.Equal((tmr + 2 * ton).ToString(), rows["TMR[3]"].Cells[2].Value);
+            Assert.Equal((tmr + 2 * ton).ToString(), rows["TMR[3].IN"].Cells[2].Value);
+            Assert.Equal(new object[] { (int.Parse((string)rows["U[1]"].Cells[2].Value) + 2).ToString(), "2" }, rows["U[2]"].Cells.Cast<DataGridViewCell>().Skip(2).Take(2).Select(c => c.Value));
+            Assert.DoesNotContain(m.lvMessages.Items.Cast<ListViewItem>(), i => i.Text.Contains("size"));
             DataGridViewRow task = Find<DataGridView>(v, "dgvTaskView").Rows[0];
             Assert.Equal(new object[] { "MAINTASK", "SAMPLE.MAINTASK", CPDevShared.msg_c172, "100 ms" }, task.Cells.Cast<DataGridViewCell>().Select(c => c.Value));
             Assert.Equal(new FileInfo(m.CurrentProject.XCPFileLocation).Length.ToString(), Find<TextBox>(v, "CodeAreaUsedValue").Text);

@@ -426,6 +426,7 @@ namespace CPDev.Viewers
                                 case "$DEFAULT.REAL":
                                 case "$DEFAULT.DWORD":
                                 case "$DEFAULT.DINT":
+                                case "$DEFAULT.UDINT":
                                 case "$DEFAULT.TIME":
                                 case "$DEFAULT.DATE":
                                 case "$DEFAULT.TIME_OF_DAY":
@@ -434,15 +435,18 @@ namespace CPDev.Viewers
                                 case "$DEFAULT.BYTE":
                                 case "$DEFAULT.BOOL":
                                 case "$DEFAULT.SINT":
+                                case "$DEFAULT.USINT":
                                     ElemTypeSize = 1;
                                     break;
                                 case "$DEFAULT.INT":
+                                case "$DEFAULT.UINT":
                                 case "$DEFAULT.WORD":
                                     ElemTypeSize = 2;
                                     break;
                                 case "$DEFAULT.LREAL":
                                 case "$DEFAULT.LWORD":
                                 case "$DEFAULT.LINT":
+                                case "$DEFAULT.ULINT":
                                 case "$DEFAULT.DATE_AND_TIME":
                                     ElemTypeSize = 8;
                                     break;

@@ -966,7 +966,7 @@ namespace CPDev.Editors.ST
         {
             // zresetuj aktualny stan maszyny
             printState = 0;
-            pds.FitCodeFont(e.Graphics, axSTCPD_Editor1.ShowText.Split(new char[] { '\n' }));
+            pds.FitCodeFont(e.Graphics, axSTCPD_Editor1.ShowText.Replace("\r", string.Empty).Split(new char[] { '\n' }));
             base.CurrentPOU_PrintSettings(sender, e, pds);
         }
 
@@ -978,7 +978,7 @@ namespace CPDev.Editors.ST
         {
             
             // ustaw obszar ciecia rysowania dla calego dokumentu przez nastepne metody
-            e.Graphics.Clip = new Region(pds.border);
+            e.Graphics.Clip = new Region(Rectangle.Inflate(pds.border, 1, 1));
 
             if (pds.IsBorder)
                 e.Graphics.DrawRectangle(pds.borderPen, pds.border);
@@ -990,7 +990,7 @@ namespace CPDev.Editors.ST
                 if (printState == 0)
                 {
                     // odczytaj tekst do wydrukowania na podstawie tekstu edytora
-                    printLines = axSTCPD_Editor1.ShowText.Split(new char[] { '\n' });
+                    printLines = axSTCPD_Editor1.ShowText.Replace("\r", string.Empty).Split(new char[] { '\n' });
                     printLinesNum = 0;
                     printState = 1;
                 }
