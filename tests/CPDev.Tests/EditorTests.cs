@@ -182,8 +182,8 @@ namespace CPDev.Tests
             try
             {
                 STIdentificator sti = Pou(main, "Main");
-                string[] lines = Enumerable.Range(1, 120).Select(i => "(* line " + i + " *)\r").ToArray();
-                sti.PhysCodeKbd = string.Join("\n", lines);
+                string[] lines = Enumerable.Range(1, 120).Select(i => "(* line " + i + " *)").ToArray();
+                sti.PhysCodeKbd = string.Join("\r\n", lines);
                 CPDIChild child = main.OpenEditorFor(sti);
                 using (PrintDocument pd = child.CreatePreviewDocument())
                     for (int run = 0; run < 2; run++)
