@@ -40,6 +40,8 @@ namespace CPDev.Tests
             string saved = SavedGlobals(file);
             Assert.Contains("Speed2 AT %MD4 : REAL;", saved);
             Assert.DoesNotContain("Lamp", saved);
+            SCPDev_VarInfo twice = new SCPDev_VarInfo { UserVarName = "speed2", UserTypeName = "INT" };
+            Assert.False(api.AddGlobalVariable(ref twice, out msg));
             Assert.Equal(new[] { "StartButton", "Level", "MaxCount", "Speed2" }, api.GetGlobalVariables().Select(g => g.UserVarName));
             Assert.True(main.CloseProject());
         }

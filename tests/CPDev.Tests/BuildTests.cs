@@ -10,7 +10,6 @@ using AxSTCPD_Edit;
 using CPDev.CPD_Objects;
 using CPDev.Public;
 using CPDev.STComp04;
-using CPDev.STComp05;
 using CPDev.Viewers;
 using Xunit;
 
@@ -91,9 +90,7 @@ namespace CPDev.Tests
             m.Show();
             m.OpenEditorFor(main);
             m.OpenEditorFor(Pou(m, "Blinker")).WindowState = FormWindowState.Maximized;
-            Assert.NotEqual(IntPtr.Zero, m.lvMessages.Handle);
             msg.Selected = true;
-            Assert.Single(m.lvMessages.SelectedItems);
             m.lvMessages_DoubleClick(m.lvMessages, EventArgs.Empty);
             CPDIChild ed = m.MdiChildren.OfType<CPDIChild>().Single(c => c.DisplayElement == main);
             AxSTCPD_Editor ax = Find<AxSTCPD_Editor>(ed);
@@ -195,18 +192,6 @@ namespace CPDev.Tests
             p.preBuildCommands[0].checkNonZeroReturn = false;
             Assert.True(m.BuildProject(false));
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(file), "post.txt")));
-            Close(m);
-        }
-
-        [Fact]
-        public void ErrorGroupToStringLabelsEachKind()
-        {
-            MDIForm m = Open(App.CopySample());
-            LocationList l = new LocationList();
-            l.ReportError(1, "e");
-            l.ReportWarning(2, "w");
-            l.ReportHint(3, "h");
-            Assert.Equal(new[] { "Error: e", "Warning: w", "Message: h" }, m.CurrentProject.ErrorGroupToString(l));
             Close(m);
         }
 

@@ -182,10 +182,11 @@ VAR_GLOBAL
 (*$ENDIF*)
 END_VAR
 ";
-            Assert.NotNull(Compile(text, "SIM").GlobalRoot.Find("P.SIMVAL"));
-            Assert.Null(Compile(text, "SIM").GlobalRoot.Find("P.REALVAL"));
-            Assert.NotNull(Compile(text).GlobalRoot.Find("P.REALVAL"));
-            Assert.Null(Compile(text).GlobalRoot.Find("P.SIMVAL"));
+            STParser.ParserArguments sim = Compile(text, "SIM"), real = Compile(text);
+            Assert.NotNull(sim.GlobalRoot.Find("P.SIMVAL"));
+            Assert.Null(sim.GlobalRoot.Find("P.REALVAL"));
+            Assert.NotNull(real.GlobalRoot.Find("P.REALVAL"));
+            Assert.Null(real.GlobalRoot.Find("P.SIMVAL"));
         }
 
         [Fact]

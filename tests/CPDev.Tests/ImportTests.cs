@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -124,15 +123,15 @@ namespace CPDev.Tests
         [Fact]
         public void LoopParamOutsideTaskGivesMessageAndEachTaskIsKept()
         {
-            Assert.NotNull(App.Main);
-            CPD_Project p = new CPD_Project();
+            MDIForm main = App.Main;
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".cst");
             File.WriteAllText(file, "PROGRAM P\nVAR x : INT; END_VAR\nx := 1;\nEND_PROGRAM\n(*$TASKS \n.LOOPPARAM 1 10\n.TASK A\nP\n.END_TASK\n.TASK B\n.END_TASK\n*)\n");
-            List<MessageNotifier> errors = new List<MessageNotifier>();
-            Assert.True(p.ImportProjFromCSTFile(file, errors));
-            Assert.Equal(CPDevShared.Messages__Parser_E20E, errors.Single().Message);
+            Assert.True(main.ImportProject(false, file));
+            CPD_Project p = main.CurrentProject;
+            Assert.Contains(main.lvMessages.Items.Cast<ListViewItem>(), i => i.Text.Contains(CPDevShared.Messages__Parser_E20E));
             Assert.Equal(new[] { "A", "B" }, Names(p.Tasks));
             Assert.Equal("P", ((STTask)p.Tasks.Lista[0]).CallProgram.Single().LNazwa);
+            Close(main);
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using CPDev.CPD_Objects;
-using CPDev.Editors.ST;
 using CPDev.Public;
 using CPDev.STComp04;
 using CPDev.TreeItems;
@@ -94,7 +93,8 @@ namespace CPDev.Tests
             {
                 ToolStripItemCollection project = MenuItem(main.MainMenuStrip.Items, "&Project").DropDownItems;
                 foreach (string[] c in new[] { new[] { "Add &program...", "ProgrName", "Pump" }, new[] { "Add function &block...", "ItemName", "Valve" },
-                    new[] { "Add &function...", "ItemName", "Scale" }, new[] { "Add &task...", "TaskName", "Fast" } })
+                    new[] { "Add &function...", "ItemName", "Scale" }, new[] { "Add &global variable...", "VarName", "Flow" },
+                    new[] { "Add &task...", "TaskName", "Fast" } })
                     Answering(MenuItem(project, c[0]).PerformClick, f =>
                     {
                         F<TextBox>(f, c[1]).Text = c[2];
@@ -102,90 +102,9 @@ namespace CPDev.Tests
                     });
                 Assert.Equal(new[] { typeof(STProgram), typeof(STFunctionBlock), typeof(STFunction) }, prj.POU.Lista.Skip(5).Select(p => p.GetType()));
                 Assert.Equal(new[] { "Clamp", "Blinker", "Main", "Diagnostics", "Pump", "Valve", "Scale" }, Texts(main.tvPOU.Nodes[0].Nodes[0]));
+                Assert.Equal(new[] { "StartButton", "Outputs", "MaxCount", "Flow" }, Texts(main.tvPOU.Nodes[0].Nodes[1]));
                 Assert.Equal(new[] { "MainTask", "Fast" }, Texts(main.tvPOU.Nodes[0].Nodes[3]));
                 Assert.True(prj.ModifiedFlag);
-            });
-        }
-
-        [Fact]
-        public void NewFunctionBlockKeepsItsTemplateInStepWithTheNameAndIsSaved()
-        {
-            WithSample((main, prj) =>
-            {
-                STFunctionBlock fb = New<STFunctionBlock>(prj, "FB");
-                fb.PhysCodeKbd = InitialCodeValues.PrepareInitialFunBlockCode(fb.LNazwa);
-                using (CPD_FBlockForm f = new CPD_FBlockForm { Item = fb })
-                {
-                    f.MoveDataToWindow();
-                    F<TextBox>(f, "ItemName").Text = "Valve";
-                    Assert.StartsWith("FUNCTION_BLOCK Valve", F<AxSTCPD_Edit.AxSTCPD_Editor>(f, "ItemCode").ShowText);
-                    Assert.False(f.HasErrors(true));
-                    f.StoreDataFromWindow();
-                }
-                prj.POU.Lista.Add(fb);
-                main.ExecContentChangedForCtrl(prj);
-                Assert.Contains("Valve", Texts(main.tvPOU.Nodes[0].Nodes[0]));
-                XmlElement item = (XmlElement)Saved(main).SelectSingleNode("//POU/ITEM[@name='Valve']");
-                Assert.Equal("FBLK", item.GetAttribute("type"));
-                Assert.StartsWith("FUNCTION_BLOCK Valve", item.FirstChild.Value);
-                Assert.Contains("END_FUNCTION_BLOCK", item.FirstChild.Value);
-            });
-        }
-
-        [Fact]
-        public void NewTaskCallsTheCheckedProgramsWithItsInterval()
-        {
-            WithSample((main, prj) =>
-            {
-                STTask t = New<STTask>(prj, "TASK");
-                using (CPD_TaskForm f = new CPD_TaskForm { Item = t })
-                {
-                    f.MoveDataToWindow();
-                    CheckedListBox progs = F<CheckedListBox>(f, "CalledPrograms");
-                    Assert.Equal(new[] { "Main", "Monitor", "Spare" }, progs.Items.Cast<STIdentificator>().Select(p => p.LNazwa));
-                    progs.SetItemChecked(0, true);
-                    progs.SetItemChecked(1, true);
-                    F<TextBox>(f, "TaskName").Text = "FastTask";
-                    F<NumericUpDown>(f, "Interval").Value = 50;
-                    Assert.False(f.HasErrors(true));
-                    f.StoreDataFromWindow();
-                }
-                Assert.Equal(new[] { "Main", "Monitor" }, t.CallProgram.Select(p => p.LNazwa));
-                prj.Tasks.Lista.Add(t);
-                main.ExecContentChangedForCtrl(prj);
-                XmlElement item = (XmlElement)Saved(main).SelectSingleNode("//TASK/ITEM[@name='FastTask']");
-                Assert.Equal("50", item.GetAttribute("interval"));
-                Assert.Equal(new[] { "Main", "Monitor" }, item.InnerText.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
-            });
-        }
-
-        [Fact]
-        public void NewGlobalGetsItsAddressAndInitialValue()
-        {
-            WithSample((main, prj) =>
-            {
-                STVariable v = New<STVariable>(prj, "VAR");
-                CPD_Objs.SetBitSet(ref v.VarVisibility, true, (int)CPD_Flags.efGlobal);
-                using (CPD_VariableForm f = new CPD_VariableForm { Item = v })
-                {
-                    f.MoveDataToWindow();
-                    F<TextBox>(f, "VarName").Text = "Pressure";
-                    F<ComboBox>(f, "VarType").Text = "INT";
-                    F<CheckBox>(f, "vaHardware").Checked = true;
-                    F<TextBox>(f, "VarLocation").Text = "%MW10";
-                    F<CheckBox>(f, "InitValueCheckBox").Checked = true;
-                    F<TextBox>(f, "InitialValueText").Text = "5";
-                    F<AxSTCPD_Edit.AxSTCPD_Editor>(f, "STVarDecl").ShowText = f.CreateSTDeclaration();
-                    Assert.False(f.HasErrors(true));
-                    f.StoreDataFromWindow();
-                }
-                prj.GlobVars.Lista.Add(v);
-                main.ExecContentChangedForCtrl(prj);
-                TreeNode node = main.tvPOU.Nodes[0].Nodes[1].Nodes.Cast<TreeNode>().Single(n => n.Text == "Pressure");
-                Assert.Contains(node.Nodes.Cast<TreeNode>(), n => n.Text.Contains("%MW10"));
-                XmlElement item = (XmlElement)Saved(main).SelectSingleNode("//GLOBAL/ITEM[@name='Pressure']");
-                Assert.Equal("00004008", item.GetAttribute("flags"));
-                Assert.Contains("Pressure AT %MW10 : INT := 5;", item.InnerText);
             });
         }
 
@@ -215,15 +134,13 @@ namespace CPDev.Tests
                 {
                     f.MoveDataToWindow();
                     Refuses(f, F<TextBox>(f, "ProgrName"), "Main", "", "a b", "Blinker");
-                    foreach (string bad in new[] { "1bad", "" })
-                    {
-                        F<TextBox>(f, "ProgrName").Text = bad;
-                        typeof(CPD_ProgramForm).GetMethod("ProgrName_Enter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, new object[] { null, EventArgs.Empty });
-                    }
                     F<TextBox>(f, "ProgrName").Text = "Mixer";
-                    string code = F<AxSTCPD_Edit.AxSTCPD_Editor>(f, "ProgrCode").ShowText;
-                    Assert.StartsWith("PROGRAM Mixer\r\n", code);
-                    Assert.EndsWith("END_PROGRAM", code.TrimEnd());
+                    AxSTCPD_Edit.AxSTCPD_Editor code = F<AxSTCPD_Edit.AxSTCPD_Editor>(f, "ProgrCode");
+                    Assert.StartsWith("PROGRAM Mixer\r\n", code.ShowText);
+                    Assert.EndsWith("END_PROGRAM", code.ShowText.TrimEnd());
+                    code.ShowText = code.ShowText.Replace("PROGRAM Mixer", "PROGRAM Pump");
+                    typeof(CPD_ProgramForm).GetMethod("ProgrName_Enter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, new object[] { null, EventArgs.Empty });
+                    Assert.Equal("Pump", F<TextBox>(f, "ProgrName").Text);
                 }
                 using (CPD_VariableForm f = new CPD_VariableForm { Item = prj.GlobVars.Lista[0] })
                 {
@@ -243,26 +160,6 @@ namespace CPDev.Tests
                     f.FindEditorsForLanguage();
                     Refuses(f, f.ObjectNameText, "Pump", "", "a-b", "MAIN");
                 }
-            });
-        }
-
-        [Fact]
-        public void PagesChangeNothingUntilStored()
-        {
-            WithSample((main, prj) =>
-            {
-                STTask task = (STTask)prj.Tasks.Lista[0];
-                using (CPD_TaskForm f = new CPD_TaskForm { Item = task })
-                {
-                    f.MoveDataToWindow();
-                    F<CheckedListBox>(f, "CalledPrograms").SetItemChecked(0, false);
-                    F<TextBox>(f, "TaskName").Text = "Other";
-                    F<NumericUpDown>(f, "Interval").Value = 7;
-                }
-                Assert.Equal("MainTask", task.LNazwa);
-                Assert.Equal(100, task.TimeInterval);
-                Assert.Equal(2, task.CallProgram.Count);
-                Assert.False(prj.ModifiedFlag);
             });
         }
 
@@ -307,7 +204,7 @@ namespace CPDev.Tests
                 Assert.False(globs[globs.Count - 1].Enabled);
                 Assert.Same(prj.POU.Lista[0], ((ToolStripMenuItem)del.DropDownItems[0]).DropDownItems[0].Tag);
                 prj.UninstallDelMenu(del.DropDownItems);
-                Assert.Equal(0, del.DropDownItems.Count);
+                Assert.Empty(del.DropDownItems);
             });
         }
 

@@ -78,12 +78,11 @@ namespace CPDev.Tests
         }
 
         [Fact]
-        public void MenuCommandOkReachesOpenEditor()
+        public void MenuCommandOkReachesOpenEditorAndSettingsSurviveRestart()
         {
             MDIForm main = App.Main;
             Assert.True(main.OpenProjectFile(App.CopySample()));
-            object main_ = main.CurrentProject.POU.Lista.Find(p => p.Nazwa == "Main");
-            Form editor = (Form)typeof(MDIForm).GetMethod("OpenEditorFor", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new[] { main_ });
+            Form editor = main.OpenEditorFor(main.CurrentProject.POU.Lista.Find(p => p.Nazwa == "Main"));
             AxSTCPD_Editor shown = (AxSTCPD_Editor)editor.GetType().GetField("axSTCPD_Editor1", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(editor);
             Timer t = new Timer { Interval = 100 };
             t.Tick += (s, e) =>
@@ -93,6 +92,10 @@ namespace CPDev.Tests
                     {
                         t.Stop();
                         Assert.Equal("tpCompiler", F<TabControl>(d, "tabControl1").SelectedTab.Name);
+                        F<ListBox>(d, "lbTokenTypes").SelectedIndex = 0;
+                        Call(d, "lbTokenTypes_SelectedIndexChanged");
+                        F<ComboBox>(d, "cbxFontColor").SelectedIndex = Array.IndexOf(CPDevShared.CPDevConfigRegionalStdColors.Split(','), "Fuchsia");
+                        Call(d, "cbxFontColor_SelectionChangeCommitted");
                         F<AxSTCPD_Editor>(d, "axSTCPD_Editor1").HighlightFontString = "\"Courier New\",-19,1";
                         F<TextBox>(d, "STColorTabSize").Text = "6";
                         Call(d, "UpdateSpaceSize");
@@ -109,6 +112,11 @@ namespace CPDev.Tests
             editor.Close();
             main.CurrentProject.ResetModifiedFlag();
             Assert.True(main.CloseProject());
+            Assert.True(Usr.FinishConfigManager());
+            Assert.True(Usr.InitializeConfigManager());
+            Assert.StartsWith("$00FF00FF, clNone, 1", Usr.ReadConfigString("Global.STHighLightSet", ""));
+            Assert.Equal(6, Usr.ReadConfigInt("Global.STColorized_TabSize", 4));
+            Assert.Equal("\"Courier New\",-19,1", Usr.ReadConfigString("Global.STColorized_Font", ""));
         }
 
         [Fact]
@@ -136,31 +144,6 @@ namespace CPDev.Tests
             Assert.Equal(4, (int)main.CurrentProject.BuildFlags.DebugInfoGenFlags & 4);
             main.CurrentProject.ResetModifiedFlag();
             Assert.True(main.CloseProject());
-        }
-
-        [Fact]
-        public void ColourFontAndTabShowInPreviewAndSurviveRestart()
-        {
-            CPDevConfig d = Open();
-            AxSTCPD_Editor preview = F<AxSTCPD_Editor>(d, "axSTCPD_Editor1");
-            ListBox tokens = F<ListBox>(d, "lbTokenTypes");
-            ComboBox fg = F<ComboBox>(d, "cbxFontColor");
-            tokens.SelectedIndex = 0;
-            Call(d, "lbTokenTypes_SelectedIndexChanged");
-            fg.SelectedIndex = Array.IndexOf(CPDevShared.CPDevConfigRegionalStdColors.Split(','), "Fuchsia");
-            Call(d, "cbxFontColor_SelectionChangeCommitted");
-            preview.HighlightFontString = "\"Courier New\",-21,1";
-            TextBox tab = F<TextBox>(d, "STColorTabSize");
-            tab.Text = "8";
-            Call(d, "UpdateSpaceSize");
-            Assert.Equal(8, preview.EmuTabSize);
-            Assert.Null(PressOK(d));
-            Close(d);
-            Assert.True(Usr.FinishConfigManager());
-            Assert.True(Usr.InitializeConfigManager());
-            Assert.StartsWith("$00FF00FF, clNone, 1", Usr.ReadConfigString("Global.STHighLightSet", ""));
-            Assert.Equal(8, Usr.ReadConfigInt("Global.STColorized_TabSize", 4));
-            Assert.Equal("\"Courier New\",-21,1", Usr.ReadConfigString("Global.STColorized_Font", ""));
         }
 
         [Fact]
