@@ -533,7 +533,7 @@ namespace AxSTCPD_Edit
                 for (int m = j; m < tok.Count && tok[m].s < l1; m++)
                 {
                     int s = Math.Max(tok[m].s, l0);
-                    PaintRun(t, s, Math.Min(tok[m].s + tok[m].l, l1) - s, tok[m].k, ln == fHlLine);
+                    PaintRun(t, s, Math.Min(tok[m].s + tok[m].l, LineEnd(t, l0)) - s, tok[m].k, ln == fHlLine);
                 }
             }
             Select(ss, sl);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using CPDev.Public;
 using CPDev.STComp04;
@@ -81,13 +82,40 @@ namespace CPDev.Tests
             Assert.True(main.OpenProjectFile(file));
             STIdentificator sti = Pou(main, "Main");
             Assert.Equal("GALROLIN.ST-I2", sti.EditorCompilerGUID);
+            main.Show();
             CPDIChild child = main.OpenEditorFor(sti);
             Assert.Equal("STColorized", child.GetType().Name);
             TextBoxBase box = Boxes(child).Single();
             box.Text = box.Text.Replace("Lamp := Blink.Out;", "Lamp := NOT Blink.Out;");
+            // Insert > Template > ife, then > for from the menu (MakeCodePaste), keys typed at the cursor mark, then Ctrl+Z
+            ToolStripMenuItem templates = (ToolStripMenuItem)child.GetType().GetField("miCodeSnipset", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(child);
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic), cmdKey = box.GetType().GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
+            Action<string, string> template = (key, typed) =>
+            {
+                templates.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text.StartsWith(key + " ")).PerformClick();
+                foreach (char c in typed)
+                {
+                    wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x0102 /* WM_CHAR */, (IntPtr)c, IntPtr.Zero) });
+                    Application.DoEvents();
+                }
+            };
+            box.Select(box.Text.IndexOf("END_PROGRAM"), 0);
+            template("ife", "Start");
+            Assert.EndsWith("\nIF Start THEN\n\nELSE\n\nEND_IF;END_PROGRAM\n", box.Text);
+            box.Select(box.Text.IndexOf("THEN\n") + 5, 0);
+            template("for", "Jdx");
+            Assert.EndsWith("\nIF Start THEN\nFOR Jdx := 0 TO 10 DO\n\nEND_FOR;\nELSE\n\nEND_IF;END_PROGRAM\n", box.Text);
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True((bool)cmdKey.Invoke(box, new object[] { new Message(), Keys.Control | Keys.Z }));
+                Application.DoEvents();
+            }
+            Assert.Contains("\nFOR J := 0 TO 10 DO\n", box.Text);
+            Assert.True(child.Modified);
             Assert.True(main.SaveProject(false));
             Assert.False(child.Modified);
             Assert.Contains("Lamp := NOT Blink.Out;", System.IO.File.ReadAllText(file));
+            Assert.Contains(box.Text, System.IO.File.ReadAllText(file).Replace("\r\n", "\n"));
             Close(main);
         }
 
