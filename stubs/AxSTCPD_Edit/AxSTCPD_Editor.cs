@@ -528,12 +528,12 @@ namespace AxSTCPD_Edit
             j = 0;
             for (int ln = a; ln < nl - b; ln++)
             {
-                int l0 = ls[ln], l1 = ln + 1 < nl ? ls[ln + 1] : t.Length;
+                int l0 = ls[ln], l1 = LineEnd(t, l0);
                 while (j < tok.Count && tok[j].s + tok[j].l <= l0) j++;
                 for (int m = j; m < tok.Count && tok[m].s < l1; m++)
                 {
                     int s = Math.Max(tok[m].s, l0);
-                    PaintRun(t, s, Math.Min(tok[m].s + tok[m].l, LineEnd(t, l0)) - s, tok[m].k, ln == fHlLine);
+                    PaintRun(t, s, Math.Min(tok[m].s + tok[m].l, l1) - s, tok[m].k, ln == fHlLine);
                 }
             }
             Select(ss, sl);
