@@ -228,6 +228,9 @@ namespace CPDev.STComp05
             {
                 fPou = p;
                 p.CodeAddress = CodeBlock.Position;
+                if (p.TypeCat == STTypeCat.tcUserFunction)   // a function's locals take their initial values on each call
+                    foreach (STVariable m in p.Members.Where(m => (m.VarVisibility & (STVariable.vvInpFunPar | STVariable.vvInOutFunPar)) == 0))
+                        InitData(m, p.InstanceAddress + m.fMemLocale.OffsetVaue);
                 foreach (STStmt s in p.Code)
                     Stmt(s);
                 Emit("RET", 0x34);
@@ -393,19 +396,22 @@ namespace CPDev.STComp05
                 else
                     Emit("LDA " + (p.InstanceAddress + par.fMemLocale.OffsetVaue).ToString("X4"), 0x04, p.InstanceAddress + par.fMemLocale.OffsetVaue);
             };
-            foreach (STArg g in c.Args.Where(g => !g.IsOutput && g.Param != null))
+            List<STArg> ins = c.Args.Where(g => !g.IsOutput && g.Param != null).ToList();
+            foreach (STArg g in ins)
             {
                 parAddr(g.Param);
                 if ((g.Param.VarVisibility & STVariable.vvInOutFunPar) != 0)
-                {
                     Addr((STVarRef)g.Value);
-                    Emit("STORE 4", 0x07, (byte)4);
-                }
                 else
-                {
                     Value(g.Value, g.Param.VarType);
-                    Store(g.Param.VarType);
-                }
+            }
+            // stored once all are computed (last first): a call among the arguments may reuse the same parameters
+            for (int i = ins.Count - 1; i >= 0; i--)
+            {
+                if ((ins[i].Param.VarVisibility & STVariable.vvInOutFunPar) != 0)
+                    Emit("STORE 4", 0x07, (byte)4);
+                else
+                    Store(ins[i].Param.VarType);
             }
             if (!fb)
                 foreach (STVariable par in p.Params(STVariable.vvInpFunPar).Where(m => m.InitExpr != null && !c.Args.Any(g => g.Param == m)))

@@ -247,5 +247,26 @@ END_PROGRAM
             Assert.Contains("OP <= 0\nLDAI 2\nLOAD 2\nOP NEG 0\nPUSHI 0\nOP >= 0\nOP AND 0", main);
             Assert.Contains("OP >= 0\nLDAI 2\nLOAD 2\nOP NEG 0\nPUSHI 0\nOP < 0\nOP AND 0\nOP OR 0", main);
         }
+
+        [Fact]
+        public void NestedCallKeepsTheOuterArgumentsAndFunctionLocalsGetTheirInitialValue()
+        {
+            STParser.ParserArguments a = Compile(@"(*$LIBRARY P*)
+FUNCTION F : INT
+VAR_INPUT A : INT; B : INT; END_VAR
+VAR K : INT := 7; END_VAR
+F := A - B + K;
+END_FUNCTION
+PROGRAM MAIN
+VAR X : INT; END_VAR
+X := F(1, F(2, 3));
+END_PROGRAM
+");
+            VMCodeGenerator gen = new VMCodeGenerator();
+            Assert.True(gen.BeginGenerateCode(a), Messages(a));
+            Func<string, string> code = p => string.Join("\n", gen.GlobalCodeInstr.Where(i => i.Pou == a.GlobalRoot.Find(p)).Select(i => i.Text));
+            Assert.StartsWith("LDA 1006\nPUSHI 7\nSTORE 2\nLDA 1000", code("P.F"));
+            Assert.Contains("LDA 1002\nPUSHI 1\nLDA 1004\nLDA 1002\nPUSHI 2\nLDA 1004\nPUSHI 3\nSTORE 2\nSTORE 2\nCALL P.F\nLDA 1000\nLOAD 2\nSTORE 2\nSTORE 2\nCALL P.F", code("P.MAIN"));
+        }
     }
 }
