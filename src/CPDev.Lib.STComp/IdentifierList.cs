@@ -99,7 +99,10 @@ namespace CPDev.STComp04
 			{
 				for (int i=0; i<Lista.Count; i++)
 					if (Lista[i].PNazwa.Equals(RegID.PNazwa, StringComparison.InvariantCultureIgnoreCase))
+					{
+						Lista.RemoveAt(i);
 						return true;
+					}
 			}
 
 			return false;
@@ -236,7 +239,7 @@ namespace CPDev.STComp04
 					}
 					else
 					{
-						if (e.PNazwa.Equals(String.Format("{0}.{1}", Prefix[i], e.Nazwa)))
+						if (e.PNazwa.Equals(String.Format("{0}.{1}", Prefix[i], e.Nazwa), StringComparison.InvariantCultureIgnoreCase))
 							Result.Lista.Add(e);
 					}
 				}
