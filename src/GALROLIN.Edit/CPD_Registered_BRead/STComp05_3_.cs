@@ -887,6 +887,7 @@ namespace CPDev.STComp04
 			this.VarType = v.VarType;
 			this.VarTypeAsString = v.VarTypeAsString;
 			this.VarVisibility = v.VarVisibility;
+			this.VarLocDescr = v.VarLocDescr;
 		}
 
 		public override string CreateSTDeclaration()
