@@ -494,7 +494,9 @@ namespace CPDev.STComp04
 			CPD_ListOrderForm dlg = new CPD_ListOrderForm();
 			dlg.Item = this;
 
-			return dlg.ShowDialog(parent);
+			DialogResult r = dlg.ShowDialog(parent);
+			dlg.Dispose();
+			return r;
 		}
 
 

@@ -134,7 +134,9 @@ namespace CPDev.STComp04
         {
             CPD_FunctionForm fn = new CPD_FunctionForm();
             fn.Item = this;
-            return fn.ShowDialog(parent);
+            DialogResult r = fn.ShowDialog(parent);
+            fn.Dispose();
+            return r;
         }
 
         public override void UpdateNodes(System.Windows.Forms.TreeNodeCollection Kolekcja, System.Windows.Forms.TreeNode Parent, bool IsUpdate)
@@ -624,7 +626,9 @@ namespace CPDev.STComp04
         {
             CPD_TaskForm fn = new CPD_TaskForm();
             fn.Item = this;
-            return fn.ShowDialog(parent);
+            DialogResult r = fn.ShowDialog(parent);
+            fn.Dispose();
+            return r;
         }
 
         public override ContextMenuStrip ReturnPopupMenu()

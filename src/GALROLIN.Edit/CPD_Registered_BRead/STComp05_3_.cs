@@ -34,7 +34,9 @@ namespace CPDev.STComp04
 		{
 			CPD_ProgramForm f = new CPD_ProgramForm();
 			f.Item = this;
-			return f.ShowDialog(parent);
+			DialogResult r = f.ShowDialog(parent);
+			f.Dispose();
+			return r;
 		}
 
 		public override ContextMenuStrip ReturnPopupMenu()
@@ -256,7 +258,9 @@ namespace CPDev.STComp04
 		{
 			CPD_FBlockForm f = new CPD_FBlockForm();
 			f.Item = this;
-			return f.ShowDialog(parent);
+			DialogResult r = f.ShowDialog(parent);
+			f.Dispose();
+			return r;
 		}
 
 		public override void UpdateNodes(TreeNodeCollection Kolekcja, TreeNode Parent, bool IsUpdate)
@@ -944,7 +948,9 @@ namespace CPDev.STComp04
 			f.Item = this;
 			f.DisableFeatures(DisableOKKey);
 
-			return f.ShowDialog(Parent);
+			DialogResult r = f.ShowDialog(Parent);
+			f.Dispose();
+			return r;
 		}
 	}
 }

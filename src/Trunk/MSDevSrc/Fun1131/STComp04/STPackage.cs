@@ -1070,7 +1070,9 @@ namespace CPDev.STComp04
             form.lvObjects.SmallImageList = CPDev.Program.MainForm.MessageNotiferIcons;
             form.WykOper = TreeItems.CPD_LibraryForm.CurrentOperation.coShowContentLib;
 
-            return form.ShowDialog(parent);
+            DialogResult r = form.ShowDialog(parent);
+            form.Dispose();
+            return r;
         }
 
         public override ContextMenuStrip ReturnPopupMenu()
