@@ -414,7 +414,7 @@ namespace CPDev.STComp04
             int idx = 0;
             while (idx < Values.Count && !found)
             {
-                if (Values[idx].Nazwa.Equals(fstr))
+                if (Values[idx].Nazwa.Equals(fstr, StringComparison.CurrentCultureIgnoreCase))
                     found = true;
                 else
                     idx++;
@@ -539,6 +539,7 @@ namespace CPDev.STComp04
         public void SetStringMaxLength(int newLen)
         {
             SpaceSize = newLen;
+            AllocBytes = newLen + InternalStringSize;
         }
 
         public int GetStringMaxLength()
@@ -694,8 +695,9 @@ namespace CPDev.STComp04
 
         public override bool GetDataFromXmlSrc(XmlDocument doc, XmlElement elm, int Flags)
         {
-            int.TryParse(elm.GetAttribute("loop_kind"), out TaskType);
-            int.TryParse(elm.GetAttribute("interval"), out TimeInterval);
+            int v;
+            if (int.TryParse(elm.GetAttribute("loop_kind"), out v)) TaskType = v;
+            if (int.TryParse(elm.GetAttribute("interval"), out v)) TimeInterval = v;
             return base.GetDataFromXmlSrc(doc, elm, Flags);
         }
 
