@@ -753,7 +753,7 @@ namespace CPDev.STComp05
             if (Accept(a, ":="))
             {
                 int st = tl.nit, depth = 0;
-                if ((tl.it.Is("[") || tl.it.Is("(")) && !(Base(type) is STArrayType || Base(type) is STStructType))
+                if ((tl.it.Is("[") || tl.it.Is("(")) && (type == null || Base(type) is STPouDef))
                 {
                     for (; !tl.AtEnd && !(depth == 0 && tl.it.Is(";")) && !IsTopLevel(tl.it) && !tl.it.Is("END_VAR"); tl.NextTo())
                         depth += tl.it.Is("[") || tl.it.Is("(") ? 1 : tl.it.Is("]") || tl.it.Is(")") ? -1 : 0;

@@ -169,7 +169,7 @@ namespace CPDev.STComp05
             {
                 // No name on the keyword's line: an empty one where that line ends.
                 prefix = Join(l, 0, k + 1) + (eol < 0 ? gap : gap.Substring(0, eol));
-                middle = resultType = string.Empty;
+                name = middle = resultType = string.Empty;
                 rest = (eol < 0 ? string.Empty : gap.Substring(eol)) + (n < 0 ? string.Empty : Join(l, n, l.Count));
                 return;
             }
