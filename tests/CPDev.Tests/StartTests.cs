@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
 using Xunit;
@@ -41,6 +42,29 @@ namespace CPDev.Tests
             Run("--resetconfig");
             Assert.Null(Setting("Global.RFL_MaxEntries"));
             Assert.NotNull(Setting("Global.DefaultVMSpec"));
+        }
+
+        [Fact]
+        public void StartWaitsForAnotherStartHoldingItsMutex()
+        {
+            // mono keeps named mutexes per process: the first start is a thread here, the second an AppDomain
+            ManualResetEvent held = new ManualResetEvent(false);
+            Thread first = new Thread(() => { using (Mutex m = new Mutex(true, "CPDev.RomCreator")) { held.Set(); Thread.Sleep(500); m.ReleaseMutex(); } });
+            first.Start();
+            held.WaitOne();
+            string cfg = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            AppDomain second = AppDomain.CreateDomain("second");
+            try
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+                second.ExecuteAssembly(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CPDev.exe"), new[] { "--quiet", "--exit" });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", cfg);
+                AppDomain.Unload(second);
+                first.Join();
+            }
         }
     }
 }

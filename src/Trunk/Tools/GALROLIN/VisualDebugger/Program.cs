@@ -65,8 +65,11 @@ namespace CPDev
             ueehexc = new UnhandledExceptionEventHandler(MyAllExceptionHandler);
             AppDomain.CurrentDomain.UnhandledException += ueehexc;
 
-            using (Mutex mtx = new Mutex(true, "CPDev.RomCreator"))
+            bool mtxOwned;
+            using (Mutex mtx = new Mutex(true, "CPDev.RomCreator", out mtxOwned))
             {
+                if (!mtxOwned)
+                    mtx.WaitOne();
                 try
                 {
                     if (!ConfigManager.ConfigManager.ROM.InitializeConfigManager())
