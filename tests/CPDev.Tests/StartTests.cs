@@ -45,6 +45,13 @@ namespace CPDev.Tests
         }
 
         [Fact]
+        public void StartsWithARecentListShorterThanItsCount()
+        {
+            Run("--set-save-exit", "Global.RFL_List=3,/tmp/a.cpdev,0");
+            Run("--quiet", "--exit");
+        }
+
+        [Fact]
         public void StartWaitsForAnotherStartHoldingItsMutex()
         {
             // mono keeps named mutexes per process: the first start is a thread here, the second an AppDomain

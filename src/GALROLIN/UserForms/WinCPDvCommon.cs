@@ -146,7 +146,7 @@ namespace CPDev
                     count = 0;
                 }
                 index++;
-                for (int x = 0; x < count; x++)
+                for (int x = 0; x < count && index + 1 < Strl.Count; x++)
                 {
                     MenuEntry me = new MenuEntry();
                     me.FileName = Strl[index];
