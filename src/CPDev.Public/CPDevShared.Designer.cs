@@ -60,6 +60,7 @@ namespace CPDev.Public
         public static string CPDevConfig_InvalidTextAsTab => ResourceManager.GetString("CPDevConfig_InvalidTextAsTab", Culture);
         public static string CPDevConfig_NoneChBB_Text => ResourceManager.GetString("CPDevConfig_NoneChBB_Text", Culture);
         public static string CPDevConfig_NoneChBF_Text => ResourceManager.GetString("CPDevConfig_NoneChBF_Text", Culture);
+        public static string CPDevConfig_SettingsNotSaved => ResourceManager.GetString("CPDevConfig_SettingsNotSaved", Culture);
         public static string CPDevConfig_STColorizedSTSample => ResourceManager.GetString("CPDevConfig_STColorizedSTSample", Culture);
         public static string CPDevConfig_STColorizedTokenNames => ResourceManager.GetString("CPDevConfig_STColorizedTokenNames", Culture);
         public static string CPDevConfig_SelectAdvEditOpt_Text => ResourceManager.GetString("CPDevConfig_SelectAdvEditOpt_Text", Culture);

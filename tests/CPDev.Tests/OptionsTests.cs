@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using AxSTCPD_Edit;
 using CPDev.Public;
@@ -169,6 +171,25 @@ namespace CPDev.Tests
             Assert.Equal(10, Usr.ReadConfigInt("Global.AutoSaveInterval", 0));
             Assert.Equal(upcase, Usr.ReadConfigInt("Global.KeepIdentsInUpCase", 1));
             Assert.Equal(flags, App.Main.CurrentProject.BuildFlags.CompilerFlags);
+            Close(d);
+        }
+
+        [Fact]
+        public void OkWhenSettingsCannotBeSavedStopsAndKeepsTheChanges()
+        {
+            Usr.WriteConfigInt("Global.AutoSaveInterval", 10);
+            Assert.True(Usr.CommitCachedChanges());
+            CPDevConfig d = Open();
+            F<TextBox>(d, "tbAutoSaveMinutes").Text = "7";
+            string dir = Path.Combine(App.SettingsHome, "CPDev");
+            Directory.Move(dir, dir + ".away");
+            File.WriteAllText(dir, "");  // a file where the settings folder should be
+            Task back = Task.Delay(3000).ContinueWith(t => { File.Delete(dir); Directory.Move(dir + ".away", dir); });
+            string shown = PressOK(d);
+            back.Wait();
+            Assert.Contains("Global.AutoSaveInterval = 7", shown);
+            Assert.Equal(7, Usr.ReadConfigInt("Global.AutoSaveInterval", 0));
+            Assert.True(Usr.CommitCachedChanges());
             Close(d);
         }
 

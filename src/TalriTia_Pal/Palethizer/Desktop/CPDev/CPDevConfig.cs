@@ -505,7 +505,11 @@ namespace CPDev
                     IsConfigChangeSuccessfull = ConfigManager.ConfigManager.DefaultUsr.CommitCachedChanges();
 
                     if( !IsConfigChangeSuccessfull )
-                        ConfigManager.ConfigManager.DefaultUsr.AbortCachedChanges();
+                    {
+                        // the changes stay cached: in effect now, saved again when CPDev closes
+                        MessageBox.Show( this, string.Format( CPDevShared.CPDevConfig_SettingsNotSaved, ConfigManager.ConfigManager.DefaultUsr.ReportUnsavedChanges() ), CPDevShared.gCPDevUserError, MessageBoxButtons.OK, MessageBoxIcon.Hand );
+                        break;
+                    }
                 }
                 while( !IsConfigChangeSuccessfull );
 
