@@ -111,10 +111,13 @@ namespace CPDev.SADlg
         /// <summary>Drops every setting, so that each reader gets its default again.</summary>
         public bool ClearConfiguration()
         {
-            Cached.Clear();
             Dictionary<string, string> old = Values;
             Values = new Dictionary<string, string>(InstallDefaults);
-            if (Save()) return true;
+            if (Save())
+            {
+                Cached.Clear();
+                return true;
+            }
             Values = old;
             return false;
         }
