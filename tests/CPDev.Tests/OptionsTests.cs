@@ -194,6 +194,15 @@ namespace CPDev.Tests
         }
 
         [Fact]
+        public void ColorsLoadFromASetWithMoreEntriesThanTokenTypes()
+        {
+            Usr.WriteConfigString("Global.STHighLightSet", string.Join("|", Enumerable.Repeat("clRed, clNone, 1, 0, 0", 16)));
+            CPDevConfig d = Open();
+            Assert.Equal(CPDevShared.CPDevConfig_STColorizedTokenNames.Split(',').Length, F<ListBox>(d, "lbTokenTypes").Items.Count);
+            Close(d);
+        }
+
+        [Fact]
         public void ResetToDefaultsReloadsFromUserDefaults()
         {
             Assert.True(App.Main.OpenProjectFile(App.CopySample()));

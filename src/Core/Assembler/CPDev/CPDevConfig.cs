@@ -260,10 +260,10 @@ namespace CPDev
             string[] myTokColors = ColorString.Split('|');
             string[] myTokenTypes = ColorNames.Split(',');
             CustomDispColor[] myColors =
-                new CustomDispColor[Math.Max(myTokColors.Length, myTokenTypes.Length)];
+                new CustomDispColor[myTokenTypes.Length];
 
-            // the array is sized for whichever of colors and token names is longer
-            for (int i = 0; i < myTokColors.Length; i++) {
+            // the array holds one entry per token name
+            for (int i = 0; i < Math.Min(myTokColors.Length, myTokenTypes.Length); i++) {
                 myColors[i] = new CustomDispColor();
                 myColors[i].Foreground = new Color();
                 myColors[i].Background = new Color();
