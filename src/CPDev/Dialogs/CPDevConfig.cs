@@ -388,6 +388,7 @@ namespace CPDev
       {
         lbAutoAddLibs.Items.AddRange(aOFD.FileNames);
       }
+      aOFD.Dispose();
     }
 
     private void DelLibItem_Click(object sender, EventArgs e)

@@ -60,6 +60,7 @@ namespace CPDev
             e.Graphics.FillRectangle(br, recColor);
             e.Graphics.DrawRectangle(Pens.Black, recColor);
             e.Graphics.DrawString(txtToDraw, e.Font, Brushes.Black, ptText);
+            br.Dispose();
 
         }
 
