@@ -175,6 +175,25 @@ namespace CPDev.Tests
         }
 
         [Fact]
+        public void CompletionAtTheStartOfALineOpensTheList()
+        {
+            MDIForm main = App.Main;
+            Assert.True(main.OpenProjectFile(App.CopySample()));
+            main.Show();
+            try
+            {
+                TextBoxBase box = Boxes(main.OpenEditorFor(Pou(main, "Main"))).Single();
+                box.Select(box.Text.IndexOf("\nLamp := Blink.Out;") + 1, 0);
+                box.GetType().GetMethod("ShowPrime", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, null);
+                Assert.Contains("Lamp", (List<string>)box.GetType().GetField("fIns", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+            }
+            finally
+            {
+                Close(main);
+            }
+        }
+
+        [Fact]
         public void CompletionDataOffersGlobalsFunctionsAndFbParameters()
         {
             MDIForm main = App.Main;

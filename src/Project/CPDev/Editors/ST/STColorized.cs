@@ -382,6 +382,7 @@ namespace CPDev.Editors.ST
 
             // wyznaczyc zakres odczytu i odczytac slowo
             while ((CurrPos > 0) && STCharConsts.ReadAheadChars(LineString[CurrPos])) CurrPos--;
+            if ((CurrPos < 0) || !STCharConsts.ReadAheadChars(LineString[CurrPos])) CurrPos++;
 
             int EndPos = CurrPos;
             Prefix = 0;
