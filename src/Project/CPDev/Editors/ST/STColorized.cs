@@ -662,6 +662,7 @@ namespace CPDev.Editors.ST
         private void MakeCodePaste(CodeTemplateMenuItem cti)
         {
             int Prefix = cti.CodeToInsert.IndexOf(cti.CursorPos);
+            if (Prefix < 0) Prefix = cti.CodeToInsert.Length;
             int pIndex = axSTCPD_Editor1.TextCursorIndex;
             if (Prefix > 0) 
                 InsertThisCode(cti.CodeToInsert.Substring(0, Prefix));
