@@ -786,7 +786,7 @@ namespace CPDev.Editors.ST
                     kLine.AppendFormat("{0} := ", mFBlkInfo.InputPar[i].UserVarName);
             }
 
-            if (i != 0) kLine.Append(", ");
+            if (i != 0 && mFBlkInfo.InOutPar.Length + mFBlkInfo.OutputPar.Length != 0) kLine.Append(", ");
 
             for (i = 0; i < mFBlkInfo.InOutPar.Length; i++)
             {
@@ -794,7 +794,7 @@ namespace CPDev.Editors.ST
                 kLine.AppendFormat("{0} := ", mFBlkInfo.InOutPar[i].UserVarName);
             }
 
-            if (i != 0) kLine.Append(", ");
+            if (i != 0 && mFBlkInfo.OutputPar.Length != 0) kLine.Append(", ");
 
             for (i = 0; i < mFBlkInfo.OutputPar.Length; i++)
             {
