@@ -941,10 +941,12 @@ namespace CPDev.Editors.ST
                 return;
             }
             String tempFilePath = MDIForm.CreateTempFileName("ieprint", "html");
-            StreamWriter eStr = new StreamWriter(new FileStream(tempFilePath, FileMode.Create), Encoding.UTF8);
-            CreateHtmlDocumentToPrint(eStr);
-            eStr.Flush();
-            eStr.Close();
+            using (StreamWriter eStr = new StreamWriter(new FileStream(tempFilePath, FileMode.Create), Encoding.UTF8))
+            {
+                CreateHtmlDocumentToPrint(eStr);
+                eStr.Flush();
+                eStr.Close();
+            }
             if (!Program.PrintHTMLDocument(tempFilePath, ShowSelectPrinterDialog))
             {
                 MessageBox.Show(Program.MainForm, CPDevShared.msg_c253, ConfigManager.ConfigManager.ROM.gCPDevRootConstFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
