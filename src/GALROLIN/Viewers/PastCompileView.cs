@@ -651,7 +651,7 @@ namespace CPDev.Viewers
  <head>
   <meta http-equiv=""content-type"" content=""text/html; charset=UTF-8"">
   <title>");
-            bild.Write(String.Format("CPDev - {0}", this.Text));
+            bild.Write(String.Format("CPDev - {0}", System.Net.WebUtility.HtmlEncode(this.Text)));
             bild.Write(@"</title>
   <style type=""text/css"">
    <!-- 
@@ -667,7 +667,7 @@ namespace CPDev.Viewers
  </head>
  <body class=""big""><div align=""center"" style=""padding-bottom: 2px;"">");
 
-            bild.Write(this.Text.Trim());
+            bild.Write(System.Net.WebUtility.HtmlEncode(this.Text.Trim()));
             bild.Write(@"</div><br><div><FIELDSET><LEGEND>");
 
             bild.Write(this.gbStdProjectInfo.Text);
@@ -682,7 +682,7 @@ namespace CPDev.Viewers
                 bild.Write(@"<tr class=""src"">");
                 ListViewItem item = this.lvProjectInfo.Items[i];
                 for (int j = 0; j < item.SubItems.Count; j++)
-                    bild.Write(String.Format("<td>{0}</td>", item.SubItems[j].Text));
+                    bild.Write(String.Format("<td>{0}</td>", System.Net.WebUtility.HtmlEncode(item.SubItems[j].Text)));
 
                 bild.Write(@"</tr>");
             }
@@ -707,7 +707,7 @@ namespace CPDev.Viewers
                 DataGridViewRow row = this.dgvVariablesList.Rows[i];
                 for (int j = 0; j < row.Cells.Count; j++)
                     if (row.Cells[j].Visible == true)
-                        bild.Write(String.Format("<td>{0}</td>", row.Cells[j].Value));
+                        bild.Write(String.Format("<td>{0}</td>", System.Net.WebUtility.HtmlEncode(Convert.ToString(row.Cells[j].Value))));
 
                 bild.Write(@"</tr>");
             }
@@ -747,7 +747,7 @@ namespace CPDev.Viewers
                 bild.Write(@"<tr class=""src"">");
                 DataGridViewRow row = this.dgvTaskView.Rows[i];
                 for (int j = 0; j < row.Cells.Count; j++)
-                    bild.Write(String.Format("<td>{0}</td>", row.Cells[j].Value));
+                    bild.Write(String.Format("<td>{0}</td>", System.Net.WebUtility.HtmlEncode(Convert.ToString(row.Cells[j].Value))));
 
                 bild.Write(@"</tr>");
             }
