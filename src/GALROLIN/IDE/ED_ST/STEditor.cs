@@ -29,9 +29,9 @@ namespace CPDev
     		//
 			// prepare dynamic html files to display .ST
     		//
-            LocalVarHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dvar$"+Environment.TickCount+".html");
+            LocalVarHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dvar$"+Guid.NewGuid().ToString("N")+".html");
             NavigateVarURL = "file://"+LocalVarHTMLFileName.Replace(':','|');
-            LocalCodeHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dcode$"+Environment.TickCount+".html");
+            LocalCodeHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dcode$"+Guid.NewGuid().ToString("N")+".html");
             NavigateCodeURL = "file://"+LocalCodeHTMLFileName.Replace(':','|');
             UserIntializeComponents();
         }

@@ -41,7 +41,7 @@ namespace CPDev
 
       IsContentLocked = true;
 
-      LocalCodeHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dcode$" + Environment.TickCount + ".html");
+      LocalCodeHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dcode$" + Guid.NewGuid().ToString("N") + ".html");
 
       NavigateCodeURL = "file://" + LocalCodeHTMLFileName.Replace(':', '|');
 
