@@ -99,7 +99,7 @@ namespace CPDev
         public void ClearAllDataInForm()
         {
             webBrowser1.DocumentText = "<html><body bgcolor=\"#FFFFFF\"></body></html>";
-            webBrowser2.DocumentText = webBrowser1.DocumentText;
+            webBrowser2.DocumentText = "<html><body bgcolor=\"#FFFFFF\"></body></html>";
             richTextBox1.Text = "";
             richTextBox2.Text = "";
         }
