@@ -117,7 +117,7 @@ namespace CPDev
             dlg.ObjectTypeCombo.SelectedIndex = 0;
             dlg.LanguageCombo.SelectedIndex = 0;
             dlg.FindEditorsForLanguage();
-            if (dlg.ShowDialog(this) != DialogResult.OK) return;
+            if (dlg.ShowDialog(this) != DialogResult.OK) { dlg.Dispose(); return; }
             string name = dlg.ObjectNameText.Text;
             bool preFill = ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseAutoPreFillST", 1) != 0;
             STIdentificator pou;
@@ -131,6 +131,7 @@ namespace CPDev
             pou.SetParentCPD_Object(CurrentProject);
             pou.DefinedSourceLanguage = (int)dlg.LanguageCombo.SelectedItem;
             pou.EditorCompilerGUID = ((CPDevLangEditorCompiler)dlg.EditorCombo.SelectedItem).CPDevEditorGUID;
+            dlg.Dispose();
             CurrentProject.POU.Lista.Add(pou);
             ExecContentChangedForCtrl(pou);
             OpenEditorFor(pou);

@@ -244,6 +244,7 @@ namespace CPDev
                         if (richTextBox2.Focused)
                             PasteToRichEditor(dlg.listBox1.SelectedItem.ToString(), richTextBox2,0);
                    }
+                    dlg.Dispose();
                }
                else MessageBox.Show(CPDevShared.msg_c083);
             }
@@ -275,6 +276,7 @@ namespace CPDev
                         if (richTextBox2.Focused)
                             PasteToRichEditor(" "+dlg.listBox1.SelectedItem.ToString()+" ", richTextBox2,0);
                    }
+                    dlg.Dispose();
                }
                else MessageBox.Show(CPDevShared.msg_c083);
             }
@@ -290,6 +292,7 @@ namespace CPDev
                     dlg.Text=CPDevShared.msg_c086;
                     dlg.label1.Text=CPDevShared.msg_c087;
                     MessageBox.Show(CPDevShared.msg_d000,CPDevShared.msg_d001,MessageBoxButtons.OK,MessageBoxIcon.Warning);
+                    dlg.Dispose();
                 }
                 else MessageBox.Show(CPDevShared.msg_c083);
             }

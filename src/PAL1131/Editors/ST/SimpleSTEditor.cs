@@ -420,6 +420,7 @@ namespace CPDev
           {
             PasteToRichEditor(userDialogForm1.listBox1.SelectedItem.ToString(), richTextBox1, 0);
           }
+          userDialogForm1.Dispose();
         }
         else
         {
@@ -457,6 +458,7 @@ namespace CPDev
           {
             PasteToRichEditor(string.Format(" {0} ", userDialogForm1.listBox1.SelectedItem.ToString()), richTextBox1, 0);
           }
+          userDialogForm1.Dispose();
         }
         else
         {
