@@ -39,7 +39,8 @@ namespace CPDev.Public
             var cfg = ConfigManager.ConfigManager.DefaultUsr;
             int fit = cfg.ReadConfigInt("CPDev.Printing.FitType", 0);
             if (fit == 4)
-                printCodeFont = new Font(printCodeFont.FontFamily, Math.Max(1f, printCodeFont.Size * (float)cfg.ReadConfigDouble("CPDev.Printing.UserScale", 1.0)));
+                using (Font old = printCodeFont)
+                    printCodeFont = new Font(old.FontFamily, Math.Max(1f, old.Size * (float)cfg.ReadConfigDouble("CPDev.Printing.UserScale", 1.0)));
             for (int pass = 0; pass < 4 && fit > 0 && fit < 4 && printCodeFont.Size > 1f; pass++)
             {
                 float wide = 1f, high = 2f * printCodeFont.GetHeight(g);
@@ -53,7 +54,8 @@ namespace CPDev.Public
                 float scale = fit == 1 ? w : fit == 2 ? v : Math.Min(w, v);
                 if (scale >= 1f)
                     break;
-                printCodeFont = new Font(printCodeFont.FontFamily, Math.Max(1f, printCodeFont.Size * scale));
+                using (Font old = printCodeFont)
+                    printCodeFont = new Font(old.FontFamily, Math.Max(1f, old.Size * scale));
             }
         }
     }
