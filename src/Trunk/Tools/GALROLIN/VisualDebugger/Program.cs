@@ -364,15 +364,15 @@ namespace CPDev
             int i = 0; int j = 0;
 
             // skipping zero length tokens
-            while (retVal == 0 && ((i < toks1.Length) && (j < toks2.Length)))
+            while (retVal == 0 && ((i < toks1.Length) || (j < toks2.Length)))
             {
-                if (toks1[i] == null || toks1[i].Length == 0) { i += 1; continue; }
-                if (toks2[j] == null || toks2[j].Length == 0) { j += 1; continue; }
+                if (i < toks1.Length && (toks1[i] == null || toks1[i].Length == 0)) { i += 1; continue; }
+                if (j < toks2.Length && (toks2[j] == null || toks2[j].Length == 0)) { j += 1; continue; }
 
                 int v1;
-                if (!int.TryParse(toks1[i], out v1)) v1 = 0;
+                if (i >= toks1.Length || !int.TryParse(toks1[i], out v1)) v1 = 0;
                 int v2;
-                if (!int.TryParse(toks2[j], out v2)) v2 = 0;
+                if (j >= toks2.Length || !int.TryParse(toks2[j], out v2)) v2 = 0;
 
                 if (v1 > v2) retVal = -1;
                 else if (v2 > v1) retVal = 1;
