@@ -29,9 +29,9 @@ namespace CPDev
     		//
 			// prepare dynamic html files to display .ST
     		//
-            LocalVarHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dvar$"+Environment.TickCount+".html");
+            LocalVarHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dvar$"+Guid.NewGuid().ToString("N")+".html");
             NavigateVarURL = "file://"+LocalVarHTMLFileName.Replace(':','|');
-            LocalCodeHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dcode$"+Environment.TickCount+".html");
+            LocalCodeHTMLFileName = Program.MakeFileName(Path.GetTempPath(), "dcode$"+Guid.NewGuid().ToString("N")+".html");
             NavigateCodeURL = "file://"+LocalCodeHTMLFileName.Replace(':','|');
             UserIntializeComponents();
         }
@@ -99,7 +99,7 @@ namespace CPDev
         public void ClearAllDataInForm()
         {
             webBrowser1.DocumentText = "<html><body bgcolor=\"#FFFFFF\"></body></html>";
-            webBrowser2.DocumentText = webBrowser1.DocumentText;
+            webBrowser2.DocumentText = "<html><body bgcolor=\"#FFFFFF\"></body></html>";
             richTextBox1.Text = "";
             richTextBox2.Text = "";
         }
@@ -244,6 +244,7 @@ namespace CPDev
                         if (richTextBox2.Focused)
                             PasteToRichEditor(dlg.listBox1.SelectedItem.ToString(), richTextBox2,0);
                    }
+                    dlg.Dispose();
                }
                else MessageBox.Show(CPDevShared.msg_c083);
             }
@@ -275,6 +276,7 @@ namespace CPDev
                         if (richTextBox2.Focused)
                             PasteToRichEditor(" "+dlg.listBox1.SelectedItem.ToString()+" ", richTextBox2,0);
                    }
+                    dlg.Dispose();
                }
                else MessageBox.Show(CPDevShared.msg_c083);
             }
@@ -290,6 +292,7 @@ namespace CPDev
                     dlg.Text=CPDevShared.msg_c086;
                     dlg.label1.Text=CPDevShared.msg_c087;
                     MessageBox.Show(CPDevShared.msg_d000,CPDevShared.msg_d001,MessageBoxButtons.OK,MessageBoxIcon.Warning);
+                    dlg.Dispose();
                 }
                 else MessageBox.Show(CPDevShared.msg_c083);
             }

@@ -382,6 +382,7 @@ namespace CPDev.Editors.ST
 
             // wyznaczyc zakres odczytu i odczytac slowo
             while ((CurrPos > 0) && STCharConsts.ReadAheadChars(LineString[CurrPos])) CurrPos--;
+            if ((CurrPos < 0) || !STCharConsts.ReadAheadChars(LineString[CurrPos])) CurrPos++;
 
             int EndPos = CurrPos;
             Prefix = 0;
@@ -661,6 +662,7 @@ namespace CPDev.Editors.ST
         private void MakeCodePaste(CodeTemplateMenuItem cti)
         {
             int Prefix = cti.CodeToInsert.IndexOf(cti.CursorPos);
+            if (Prefix < 0) Prefix = cti.CodeToInsert.Length;
             int pIndex = axSTCPD_Editor1.TextCursorIndex;
             if (Prefix > 0) 
                 InsertThisCode(cti.CodeToInsert.Substring(0, Prefix));
@@ -784,7 +786,7 @@ namespace CPDev.Editors.ST
                     kLine.AppendFormat("{0} := ", mFBlkInfo.InputPar[i].UserVarName);
             }
 
-            if (i != 0) kLine.Append(", ");
+            if (i != 0 && mFBlkInfo.InOutPar.Length + mFBlkInfo.OutputPar.Length != 0) kLine.Append(", ");
 
             for (i = 0; i < mFBlkInfo.InOutPar.Length; i++)
             {
@@ -792,7 +794,7 @@ namespace CPDev.Editors.ST
                 kLine.AppendFormat("{0} := ", mFBlkInfo.InOutPar[i].UserVarName);
             }
 
-            if (i != 0) kLine.Append(", ");
+            if (i != 0 && mFBlkInfo.OutputPar.Length != 0) kLine.Append(", ");
 
             for (i = 0; i < mFBlkInfo.OutputPar.Length; i++)
             {
@@ -939,10 +941,12 @@ namespace CPDev.Editors.ST
                 return;
             }
             String tempFilePath = MDIForm.CreateTempFileName("ieprint", "html");
-            StreamWriter eStr = new StreamWriter(new FileStream(tempFilePath, FileMode.Create), Encoding.UTF8);
-            CreateHtmlDocumentToPrint(eStr);
-            eStr.Flush();
-            eStr.Close();
+            using (StreamWriter eStr = new StreamWriter(new FileStream(tempFilePath, FileMode.Create), Encoding.UTF8))
+            {
+                CreateHtmlDocumentToPrint(eStr);
+                eStr.Flush();
+                eStr.Close();
+            }
             if (!Program.PrintHTMLDocument(tempFilePath, ShowSelectPrinterDialog))
             {
                 MessageBox.Show(Program.MainForm, CPDevShared.msg_c253, ConfigManager.ConfigManager.ROM.gCPDevRootConstFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
