@@ -48,6 +48,8 @@ namespace CPDev.CPD_Objects
 				string pmsg;
 				
 				ResValue = STParser.ParseDefineSymbolsFromString(cpd_proj.CompilerDefinitions, Definitions, out pmsg);
+				if (!ResValue)
+					fProjectArg.Errors.ReportError(-4, pmsg);
 				
 				if (ResValue)
 					foreach (string s in Definitions) {
@@ -105,6 +107,8 @@ namespace CPDev.CPD_Objects
 				string pmsg;
 				
 				ResValue = STParser.ParseDefineSymbolsFromString(cpd_proj.CompilerDefinitions, Definitions, out pmsg);
+				if (!ResValue)
+					fProjectArg.Errors.ReportError(-4, pmsg);
 				
 				if (ResValue)
 					//##id89
