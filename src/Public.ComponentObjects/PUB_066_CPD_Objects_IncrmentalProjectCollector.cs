@@ -72,6 +72,8 @@ namespace CPDev.CPD_Objects
 					
 					ResValue = fProjectParser.DoCompilationProcess(fProjectArg, aStreamReader.ReadToEnd());
 				}
+			} catch (MaximumErrorsReachedException) {
+				ResValue = false;
 			} catch (Exception exc) {
 				ResValue = false;
 				fProjectArg.Errors.ReportError((int)CompilerReport.Error, string.Format(CPDevShared.msg_a129, cpd_proj.NazwaProjektu, exc.Message));
@@ -131,6 +133,8 @@ namespace CPDev.CPD_Objects
 				if (!ResValue)
 					cpd_proj.ReturnForNextIteration(iNListaModified);
 					
+			} catch (MaximumErrorsReachedException) {
+				ResValue = false;
 			} catch (Exception exc) {
 				ResValue = false;
 				fProjectArg.Errors.ReportError((int)CompilerReport.Error, string.Format(CPDevShared.msg_a129, cpd_proj.NazwaProjektu, exc.Message));
