@@ -88,7 +88,7 @@ namespace CPDev.CPD_Objects
 			fProjectArg.Errors.Clear();
 			
 			//generate compilation output first
-			List<CPD_Objs> iNListaModified;
+			List<CPD_Objs> iNListaModified = null;
 			MemoryStream intr = new MemoryStream();
 			
 			try {
@@ -99,6 +99,7 @@ namespace CPDev.CPD_Objects
 				LocationList locs = cpd_proj.WriteCSTFileEx(capturer, out Phase2List, false, iNListaModified);
 				fProjectArg.Errors.AppendItems(locs);
 			} catch (Exception exc) {
+				cpd_proj.ReturnForNextIteration(iNListaModified);
 				fProjectArg.Errors.ReportError((int)CompilerReport.Error, exc.Message);
 				return false;
 			}
@@ -135,8 +136,10 @@ namespace CPDev.CPD_Objects
 					
 			} catch (MaximumErrorsReachedException) {
 				ResValue = false;
+				cpd_proj.ReturnForNextIteration(iNListaModified);
 			} catch (Exception exc) {
 				ResValue = false;
+				cpd_proj.ReturnForNextIteration(iNListaModified);
 				fProjectArg.Errors.ReportError((int)CompilerReport.Error, string.Format(CPDevShared.msg_a129, cpd_proj.NazwaProjektu, exc.Message));
 			}
 			

@@ -108,6 +108,32 @@ namespace CPDev.Tests
         }
 
         [Fact]
+        public void ProgramChangeOfAnIncrementalBuildStoppedAtTheErrorLimitIsBuiltNextTime()
+        {
+            MDIForm m = Open(App.CopySample());
+            CPD_Project p = m.CurrentProject;
+            STIdentificator main = Pou(m, "Main");
+            Assert.True(m.BuildProject(false));
+            ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("CPDev.STComp05.MaximumNumberOfErrors", 1);
+            try
+            {
+                p.CompilerUndefs = "1X";
+                main.PhysCodeKbd = main.PhysCodeKbd.Replace("PV := 10", "PV := 12");
+                m.ExecContentChangedForCtrl(main);
+                Assert.False(m.BuildProject(false));
+                Assert.Contains(m.lvMessages.Items.Cast<ListViewItem>(), i => i.Text.Contains("'1X'"));
+                p.CompilerUndefs = "";
+                Assert.True(m.BuildProject(false));
+                Assert.Contains("PUSHI 12", File.ReadAllText(p.DCPFileLocation));
+            }
+            finally
+            {
+                ConfigManager.ConfigManager.DefaultUsr.WriteConfigInt("CPDev.STComp05.MaximumNumberOfErrors", 100);
+            }
+            Close(m);
+        }
+
+        [Fact]
         public void ChangeOfAListBuildsTheWholeProject()
         {
             MDIForm m = Open(App.CopySample());
