@@ -108,5 +108,18 @@ namespace CPDev.Tests
             Assert.Contains(infos.Items, i => i.Description == CPDevShared.Messages__Parser_W076);
             Assert.Empty(prj.ImpLibs.ImpPkgList);
         }
+
+        [Fact]
+        public void ProjectLoadsWithoutFileNameConverter()
+        {
+            Main();
+            string file = App.CopySample();
+            CPD_Project prj = new CPD_Project();
+            XmlDocument doc = new XmlDocument();
+            doc.Load(file);
+            prj.FileLocation = file;
+            Assert.True(prj.LoadAppDocument(doc, null, new LocationList(), null, new BuildFlags()));
+            Assert.Equal(5, prj.POU.Lista.Count);
+        }
     }
 }

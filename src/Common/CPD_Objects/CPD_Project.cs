@@ -746,7 +746,7 @@ namespace CPDev.CPD_Objects
                     {
                         sCheckPath = LBlk1.InnerText;
                     }
-                    if (sCheckPath != null)
+                    if (sCheckPath != null && FNameConvert != null)
                     {
                         sCheckPath = FNameConvert.UnfoldApplicationVariable(sCheckPath);
                         if (File.Exists(sCheckPath))
@@ -763,7 +763,7 @@ namespace CPDev.CPD_Objects
                     {
                         sCheckPath = LBlk1.InnerText;
                     }
-                    if (sCheckPath != null)
+                    if (sCheckPath != null && FNameConvert != null)
                     {
                         sCheckPath = FNameConvert.UnfoldEnvironmentVariable(sCheckPath);
                         if (File.Exists(sCheckPath))
@@ -856,7 +856,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldApplicationVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -879,7 +879,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldEnvironmentVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -935,7 +935,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldApplicationVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -958,7 +958,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldEnvironmentVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -1014,7 +1014,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldApplicationVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -1037,7 +1037,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldEnvironmentVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -1094,7 +1094,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldApplicationVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -1117,7 +1117,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldEnvironmentVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
