@@ -187,8 +187,8 @@ namespace CPDev.TreeItems
 
         protected override void OnVisibleChanged(EventArgs e)
         {
-            if (Visible)
-                FillGrid();
+            if (Visible && !DataMoved)
+                MoveDataToWindow();
             base.OnVisibleChanged(e);
         }
 

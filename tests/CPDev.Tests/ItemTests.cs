@@ -191,6 +191,24 @@ namespace CPDev.Tests
         }
 
         [Fact]
+        public void GlobalListEditsOutliveHidingAndShowingThePage()
+        {
+            WithSample((main, prj) =>
+            {
+                using (CPD_ListVarsForm f = new CPD_ListVarsForm { MasterProject = prj, MasterItem = prj.GlobVars })
+                {
+                    f.MoveDataToWindow();
+                    f.Show();
+                    F<DataGridView>(f, "dgvVars").Rows[2].Cells[3].Value = "7";
+                    f.Hide();
+                    f.Show();
+                    f.AssignVarsToProject();
+                }
+                Assert.Contains("Level : INT := 7;", Saved(main).SelectSingleNode("//GLOBAL/ITEM[@name='Level']").InnerText);
+            });
+        }
+
+        [Fact]
         public void DeleteMenuOfALongListEndsWithMoreAndIsRemovedWhole()
         {
             WithSample((main, prj) =>
