@@ -119,6 +119,7 @@ namespace CPDev.TreeItems
 			set
 			{
 				this.fList[index] = value;
+				value.ItemParent = this.fParent; // garantee proper hierachy...
 			}
 		}
 	}
