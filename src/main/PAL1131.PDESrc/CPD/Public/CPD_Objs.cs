@@ -380,6 +380,10 @@ namespace CPDev.CPD_Objects
       {
         return DefValue;
       }
+      catch(OverflowException)
+      {
+        return DefValue;
+      }
     }
     
     /// <summary>
