@@ -41,9 +41,11 @@ namespace CPDev.CPD_Objects
 
 		public override DialogResult ShowPropPage(Form parent)
 		{
-			CPD_AnySTForm cf = new CPD_AnySTForm();
-			cf.Item = this;
-			return cf.ShowDialog(parent);
+			using (CPD_AnySTForm cf = new CPD_AnySTForm())
+			{
+				cf.Item = this;
+				return cf.ShowDialog(parent);
+			}
 		}
 
 		public override ContextMenuStrip ReturnPopupMenu()

@@ -353,11 +353,13 @@ namespace CPDev.CPD_Objects
         ///  </returns>
         public override DialogResult ShowPropPage(System.Windows.Forms.Form parent)
         {
-            CPD_ProjectForm CPD_Project_New = new CPD_ProjectForm();
-            CPD_Project_New.Item = this;
-            CPD_Project_New.ProjectItem = this;
-            CPD_Project_New.MoveDataToWindow();
-            return CPD_Project_New.ShowDialog(parent);
+            using (CPD_ProjectForm CPD_Project_New = new CPD_ProjectForm())
+            {
+                CPD_Project_New.Item = this;
+                CPD_Project_New.ProjectItem = this;
+                CPD_Project_New.MoveDataToWindow();
+                return CPD_Project_New.ShowDialog(parent);
+            }
         }
         /// <summary>
         /// Gest  tree (tree view) node popup menu
