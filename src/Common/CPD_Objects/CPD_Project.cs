@@ -3157,8 +3157,9 @@ namespace CPDev.CPD_Objects
 
             try
             {
-                FileStream fs = new FileStream(FileName, FileMode.Open);
-                TokenList Tokens = LTok.TokenizeSTStream(fs);
+                TokenList Tokens;
+                using (FileStream fs = new FileStream(FileName, FileMode.Open, FileAccess.Read))
+                    Tokens = LTok.TokenizeSTStream(fs);
                 if (Tokens.AdjustToZeroItem())
                 {
                     if (Tokens.it.Typ == STTokenType.TypWinDispComments ||
@@ -3890,7 +3891,6 @@ namespace CPDev.CPD_Objects
                         #endregion
                     } while (Tokens.NextImportant());
                 }
-                fs.Close();
             }
             catch (Exception exc)
             {
