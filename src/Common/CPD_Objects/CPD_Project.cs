@@ -2876,9 +2876,10 @@ namespace CPDev.CPD_Objects
         #region Metrics .cpm file
         public bool WriteMetricsFile(string output_file, int Flags)
         {
+            BinaryWriter bwr = null;
             try
             {
-                BinaryWriter bwr = new BinaryWriter(new FileStream(output_file,
+                bwr = new BinaryWriter(new FileStream(output_file,
                     FileMode.Create), Encoding.Default);
 
                 // Length calculation
@@ -2934,6 +2935,11 @@ namespace CPDev.CPD_Objects
                     ConfigManager.ConfigManager.ROM.gCPDevRootConstFriendlyName,
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
+            }
+            finally
+            {
+                if (bwr != null)
+                    bwr.Close();
             }
         }
 
