@@ -1209,7 +1209,7 @@ namespace CPDev.CPD_Objects
                     if (LBlk1 != null && !DateTimeFromXml(LBlk1, out dtCreated))
                     {
                         Infos.ReportWarning(string.Format(
-                            CPDevShared.Messages__Parser_W06F, stpkgLib.PNazwa, stpkgLib.Lib_DiskFileName));
+                            CPDevShared.Messages__Parser_W06F, sAttrLName, item.GetAttribute("filename")));
                     }
                     stpkgLib.Lib_DiskFileName = item.GetAttribute("filename");
                     // If library doesn't exist and unfold functions are available ... (ex. CPDev.CPDCompilerSP.dll)
