@@ -1278,7 +1278,7 @@ namespace CPDev.CPD_Objects
                             ModifiedFlag = true;
                             bObsoleteReference = true;
                         }
-                        if (LBlk1 != null && stpkgLib.CreatedStamp != dtCreated)
+                        if (item.SelectSingleNode("CREATED") != null && stpkgLib.CreatedStamp != dtCreated)
                         {
                             Infos.ReportWarning(
                                 string.Format(CPDevShared.Messages__Parser_W072, STComp05.STUtils.DateTimeToString(dtCreated),
