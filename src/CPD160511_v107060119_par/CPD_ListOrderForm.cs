@@ -111,7 +111,7 @@ namespace CPDev.TreeItems {
         {
             int i = p;
             i--;
-            if ((i >= 0) && (i < lvListItems.Items.Count))
+            if ((i >= 0) && (i < lvListItems.Items.Count) && !lvListItems.Items[i].Selected)
             {
                 ListViewItem lvi = lvListItems.Items[i];
                 ListViewItem lvi2 = lvListItems.Items[p];
@@ -139,7 +139,7 @@ namespace CPDev.TreeItems {
         {
             int i = p;
             i++;
-            if ((i >= 0) && (i < lvListItems.Items.Count))
+            if ((i >= 0) && (i < lvListItems.Items.Count) && !lvListItems.Items[i].Selected)
             {
                 ListViewItem lvi = lvListItems.Items[p];
                 ListViewItem lvi2 = lvListItems.Items[i];
