@@ -33,6 +33,7 @@ namespace CPDev
                 prc.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(CurrentProject.FileLocation);
                 DiagnoseStartProcess(prc, "Build");
                 ReportMessage(new MessageNotifier(MessageNotifier.mnType.mnProgress, cmd.command));
+                using (prc)
                 try
                 {
                     prc.Start();
