@@ -48,6 +48,8 @@ namespace CPDev.CPD_Objects
 				string pmsg;
 				
 				ResValue = STParser.ParseDefineSymbolsFromString(cpd_proj.CompilerDefinitions, Definitions, out pmsg);
+				if (!ResValue)
+					fProjectArg.Errors.ReportError(-4, pmsg);
 				
 				if (ResValue)
 					foreach (string s in Definitions) {
@@ -70,6 +72,8 @@ namespace CPDev.CPD_Objects
 					
 					ResValue = fProjectParser.DoCompilationProcess(fProjectArg, aStreamReader.ReadToEnd());
 				}
+			} catch (MaximumErrorsReachedException) {
+				ResValue = false;
 			} catch (Exception exc) {
 				ResValue = false;
 				fProjectArg.Errors.ReportError((int)CompilerReport.Error, string.Format(CPDevShared.msg_a129, cpd_proj.NazwaProjektu, exc.Message));
@@ -84,7 +88,7 @@ namespace CPDev.CPD_Objects
 			fProjectArg.Errors.Clear();
 			
 			//generate compilation output first
-			List<CPD_Objs> iNListaModified;
+			List<CPD_Objs> iNListaModified = null;
 			MemoryStream intr = new MemoryStream();
 			
 			try {
@@ -95,6 +99,7 @@ namespace CPDev.CPD_Objects
 				LocationList locs = cpd_proj.WriteCSTFileEx(capturer, out Phase2List, false, iNListaModified);
 				fProjectArg.Errors.AppendItems(locs);
 			} catch (Exception exc) {
+				cpd_proj.ReturnForNextIteration(iNListaModified);
 				fProjectArg.Errors.ReportError((int)CompilerReport.Error, exc.Message);
 				return false;
 			}
@@ -105,6 +110,8 @@ namespace CPDev.CPD_Objects
 				string pmsg;
 				
 				ResValue = STParser.ParseDefineSymbolsFromString(cpd_proj.CompilerDefinitions, Definitions, out pmsg);
+				if (!ResValue)
+					fProjectArg.Errors.ReportError(-4, pmsg);
 				
 				if (ResValue)
 					//##id89
@@ -127,8 +134,12 @@ namespace CPDev.CPD_Objects
 				if (!ResValue)
 					cpd_proj.ReturnForNextIteration(iNListaModified);
 					
+			} catch (MaximumErrorsReachedException) {
+				ResValue = false;
+				cpd_proj.ReturnForNextIteration(iNListaModified);
 			} catch (Exception exc) {
 				ResValue = false;
+				cpd_proj.ReturnForNextIteration(iNListaModified);
 				fProjectArg.Errors.ReportError((int)CompilerReport.Error, string.Format(CPDevShared.msg_a129, cpd_proj.NazwaProjektu, exc.Message));
 			}
 			

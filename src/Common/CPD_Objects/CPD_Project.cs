@@ -353,11 +353,13 @@ namespace CPDev.CPD_Objects
         ///  </returns>
         public override DialogResult ShowPropPage(System.Windows.Forms.Form parent)
         {
-            CPD_ProjectForm CPD_Project_New = new CPD_ProjectForm();
-            CPD_Project_New.Item = this;
-            CPD_Project_New.ProjectItem = this;
-            CPD_Project_New.MoveDataToWindow();
-            return CPD_Project_New.ShowDialog(parent);
+            using (CPD_ProjectForm CPD_Project_New = new CPD_ProjectForm())
+            {
+                CPD_Project_New.Item = this;
+                CPD_Project_New.ProjectItem = this;
+                CPD_Project_New.MoveDataToWindow();
+                return CPD_Project_New.ShowDialog(parent);
+            }
         }
         /// <summary>
         /// Gest  tree (tree view) node popup menu
@@ -746,7 +748,7 @@ namespace CPDev.CPD_Objects
                     {
                         sCheckPath = LBlk1.InnerText;
                     }
-                    if (sCheckPath != null)
+                    if (sCheckPath != null && FNameConvert != null)
                     {
                         sCheckPath = FNameConvert.UnfoldApplicationVariable(sCheckPath);
                         if (File.Exists(sCheckPath))
@@ -763,7 +765,7 @@ namespace CPDev.CPD_Objects
                     {
                         sCheckPath = LBlk1.InnerText;
                     }
-                    if (sCheckPath != null)
+                    if (sCheckPath != null && FNameConvert != null)
                     {
                         sCheckPath = FNameConvert.UnfoldEnvironmentVariable(sCheckPath);
                         if (File.Exists(sCheckPath))
@@ -856,7 +858,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldApplicationVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -879,7 +881,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldEnvironmentVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -935,7 +937,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldApplicationVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -958,7 +960,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldEnvironmentVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -1014,7 +1016,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldApplicationVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -1037,7 +1039,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldEnvironmentVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -1094,7 +1096,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldApplicationVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -1117,7 +1119,7 @@ namespace CPDev.CPD_Objects
                         {
                             sCheckPath = LBlk1.InnerText;
                         }
-                        if (sCheckPath != null)
+                        if (sCheckPath != null && FNameConvert != null)
                         {
                             sCheckPath = FNameConvert.UnfoldEnvironmentVariable(sCheckPath);
                             if (CheckValidPath(sCheckPath, out exCheckPath))
@@ -1207,7 +1209,7 @@ namespace CPDev.CPD_Objects
                     if (LBlk1 != null && !DateTimeFromXml(LBlk1, out dtCreated))
                     {
                         Infos.ReportWarning(string.Format(
-                            CPDevShared.Messages__Parser_W06F, stpkgLib.PNazwa, stpkgLib.Lib_DiskFileName));
+                            CPDevShared.Messages__Parser_W06F, sAttrLName, item.GetAttribute("filename")));
                     }
                     stpkgLib.Lib_DiskFileName = item.GetAttribute("filename");
                     // If library doesn't exist and unfold functions are available ... (ex. CPDev.CPDCompilerSP.dll)
@@ -1276,7 +1278,7 @@ namespace CPDev.CPD_Objects
                             ModifiedFlag = true;
                             bObsoleteReference = true;
                         }
-                        if (LBlk1 != null && stpkgLib.CreatedStamp != dtCreated)
+                        if (item.SelectSingleNode("CREATED") != null && stpkgLib.CreatedStamp != dtCreated)
                         {
                             Infos.ReportWarning(
                                 string.Format(CPDevShared.Messages__Parser_W072, STComp05.STUtils.DateTimeToString(dtCreated),
@@ -2874,9 +2876,10 @@ namespace CPDev.CPD_Objects
         #region Metrics .cpm file
         public bool WriteMetricsFile(string output_file, int Flags)
         {
+            BinaryWriter bwr = null;
             try
             {
-                BinaryWriter bwr = new BinaryWriter(new FileStream(output_file,
+                bwr = new BinaryWriter(new FileStream(output_file,
                     FileMode.Create), Encoding.Default);
 
                 // Length calculation
@@ -2932,6 +2935,11 @@ namespace CPDev.CPD_Objects
                     ConfigManager.ConfigManager.ROM.gCPDevRootConstFriendlyName,
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
+            }
+            finally
+            {
+                if (bwr != null)
+                    bwr.Close();
             }
         }
 
@@ -3155,8 +3163,9 @@ namespace CPDev.CPD_Objects
 
             try
             {
-                FileStream fs = new FileStream(FileName, FileMode.Open);
-                TokenList Tokens = LTok.TokenizeSTStream(fs);
+                TokenList Tokens;
+                using (FileStream fs = new FileStream(FileName, FileMode.Open, FileAccess.Read))
+                    Tokens = LTok.TokenizeSTStream(fs);
                 if (Tokens.AdjustToZeroItem())
                 {
                     if (Tokens.it.Typ == STTokenType.TypWinDispComments ||
@@ -3888,7 +3897,6 @@ namespace CPDev.CPD_Objects
                         #endregion
                     } while (Tokens.NextImportant());
                 }
-                fs.Close();
             }
             catch (Exception exc)
             {
