@@ -49,7 +49,7 @@ namespace CPDev.CPD_Objects
 				
 				ResValue = STParser.ParseDefineSymbolsFromString(cpd_proj.CompilerDefinitions, Definitions, out pmsg);
 				if (!ResValue)
-					fProjectArg.Errors.ReportError(pmsg);
+					fProjectArg.Errors.ReportError(-4, pmsg);
 				
 				if (ResValue)
 					foreach (string s in Definitions) {
@@ -111,7 +111,7 @@ namespace CPDev.CPD_Objects
 				
 				ResValue = STParser.ParseDefineSymbolsFromString(cpd_proj.CompilerDefinitions, Definitions, out pmsg);
 				if (!ResValue)
-					fProjectArg.Errors.ReportError(pmsg);
+					fProjectArg.Errors.ReportError(-4, pmsg);
 				
 				if (ResValue)
 					//##id89
