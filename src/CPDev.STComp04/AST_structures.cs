@@ -216,7 +216,7 @@ namespace CPDev.STComp04
                 if (found is STVariable)
                 {
                     STVariable sf = found as STVariable;
-                    if ((sf.VarVisibility & ((int)STTempVis01.visProtected | (int)STTempVis01.visPrivate | (int)STTempVis01.visPublic)) != 0)
+                    if ((sf.VarVisibility & ((int)STVisibility.visProtected | (int)STVisibility.visPrivate | (int)STVisibility.visPublic)) != 0)
                         return sf;
                     else return null;
                 }
