@@ -270,7 +270,7 @@ namespace CPDev.STComp04
 
 		public override int ReturnClassID()
 		{
-			return 9;
+			return clsid_ListContent;
 		}
 
 		public override void Assign(CPD_Objs src, int Flags)
@@ -436,7 +436,7 @@ namespace CPDev.STComp04
             else
 			{
                 TreeNode currentParent = Parent.Nodes.Add(InternalListName);
-				SetIconsForNode(currentParent, 8);
+				SetIconsForNode(currentParent, clsid_Directory);
 
                 currentParent.Tag = this;
 				currentParent.ContextMenuStrip = fInstanceMenu;

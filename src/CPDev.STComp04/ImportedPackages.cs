@@ -61,7 +61,7 @@ namespace CPDev.STComp04
             else
             {
                 TreeNode new_node = Parent.Nodes.Add(DefaultNodeText);
-                SetIconsForNode(new_node, 8);
+                SetIconsForNode(new_node, clsid_Directory);
                 new_node.Tag = this;
                 new_node.ContextMenuStrip = ReturnPopupMenu();
                 

@@ -27,7 +27,7 @@ namespace CPDev.STComp04
 			PhysCodeKbd = string.Empty;
 		}
 
-		public override int ReturnClassID() { return 3;}
+		public override int ReturnClassID() { return clsid_Program;}
 
 		/// Wyswietlenie okien w celu ustawienia parametrow identyfikatora.
 		public override DialogResult ShowPropPage(Form parent)
@@ -297,7 +297,7 @@ namespace CPDev.STComp04
 			return Program.MainForm.pmPropertyCtx;
 		}
 
-		public override int ReturnClassID() { return 4;}
+		public override int ReturnClassID() { return clsid_FunctionBlock;}
 
 		/// Funkcja pozwala utworzyc liste zmiennych dane wywolania danego bloku funkcyjnego.
 		public List<STVariable> SelectParameterList(int vvParType)
@@ -409,7 +409,7 @@ namespace CPDev.STComp04
 		///	Zwraca wartosc stalaj, ktora identyfikuje klasa obietku (klasa obietku w postaci liczby calkowitej).
 		public override int ReturnClassID()
 		{
-			return 7;
+			return clsid_Type;
 		}
 
 		protected STAbstractType()
@@ -871,7 +871,7 @@ namespace CPDev.STComp04
 			return Program.MainForm.pmSingleGlobVarCtx;
 		}
 
-		public override int ReturnClassID() { return 6;}
+		public override int ReturnClassID() { return clsid_Variable;}
 
 		public bool IsConstant()
 		{
