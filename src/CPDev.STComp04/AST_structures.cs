@@ -103,17 +103,17 @@ namespace CPDev.STComp04
             if (CrFrXMLSrc) return null;
             
             XmlElement item = doc.CreateElement("FUNCTION");
-            object attrib;
+            XmlAttribute attrib;
             XmlElement ce;
 
-            attrib = doc.CreateAttribute("LName"); ((XmlAttribute)attrib).Value = this.Nazwa;
-            item.Attributes.Append((XmlAttribute)attrib);
+            attrib = doc.CreateAttribute("LName"); attrib.Value = this.Nazwa;
+            item.Attributes.Append(attrib);
             
-            attrib = doc.CreateAttribute("PName"); ((XmlAttribute)attrib).Value =this.PNazwa;
-            item.Attributes.Append((XmlAttribute)attrib);
+            attrib = doc.CreateAttribute("PName"); attrib.Value =this.PNazwa;
+            item.Attributes.Append(attrib);
 
-            attrib = doc.CreateAttribute("Type"); ((XmlAttribute)attrib).Value = this.ReturnTypeAsString;
-            item.Attributes.Append((XmlAttribute)attrib);
+            attrib = doc.CreateAttribute("Type"); attrib.Value = this.ReturnTypeAsString;
+            item.Attributes.Append(attrib);
                            
             ce = doc.CreateElement("CODE");
             ce.AppendChild(CPD_Objects.CPD_Objs.CreateCDataSection(doc, ce, this.PhysCodeKbd));
@@ -659,10 +659,10 @@ namespace CPDev.STComp04
         public override XmlElement SetDataToXmlSrc(XmlDocument doc, XmlElement parent)
         {
             XmlElement item = doc.CreateElement("TASK");
-            object attrib;
+            XmlAttribute attrib;
 
-            attrib = doc.CreateAttribute("pname"); ((XmlAttribute)attrib).Value = this.PNazwa; item.Attributes.Append((XmlAttribute)attrib);
-            attrib = doc.CreateAttribute("lname"); ((XmlAttribute)attrib).Value = this.Nazwa; item.Attributes.Append((XmlAttribute)attrib);
+            attrib = doc.CreateAttribute("pname"); attrib.Value = this.PNazwa; item.Attributes.Append(attrib);
+            attrib = doc.CreateAttribute("lname"); attrib.Value = this.Nazwa; item.Attributes.Append(attrib);
             item.SetAttribute("loop_kind", Convert.ToString(TaskType));
             item.SetAttribute("interval", Convert.ToString(TimeInterval));
 
@@ -673,9 +673,9 @@ namespace CPDev.STComp04
             {
                 XmlElement prog = doc.CreateElement("TASK_NAME");
                 programs.AppendChild(prog);
-                attrib = doc.CreateAttribute("pname"); ((XmlAttribute)attrib).Value = sti.PNazwa; prog.Attributes.Append((XmlAttribute)attrib);
-                attrib = doc.CreateAttribute("lname"); ((XmlAttribute)attrib).Value = sti.Nazwa; prog.Attributes.Append((XmlAttribute)attrib);
-                attrib = doc.CreateAttribute("ord"); ((XmlAttribute)attrib).Value = Convert.ToString(count++); prog.Attributes.Append((XmlAttribute)attrib);
+                attrib = doc.CreateAttribute("pname"); attrib.Value = sti.PNazwa; prog.Attributes.Append(attrib);
+                attrib = doc.CreateAttribute("lname"); attrib.Value = sti.Nazwa; prog.Attributes.Append(attrib);
+                attrib = doc.CreateAttribute("ord"); attrib.Value = Convert.ToString(count++); prog.Attributes.Append(attrib);
             }
 
             // zak³adam ¿e do zewnêtrznego pliku nie musi byæ zapisywane powi¹zanie z programami 

@@ -394,7 +394,7 @@ namespace CPDev.STComp04
 
 					for (int i = 0; i < Lista.Count; i++)
 					{
-						STIdentificator stid = Lista[i] as STIdentificator;
+						STIdentificator stid = Lista[i];
 						TreeNode stidn;
 						reuseMap.TryGetValue(stid, out stidn);
 

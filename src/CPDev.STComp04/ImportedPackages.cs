@@ -94,7 +94,7 @@ namespace CPDev.STComp04
             for (int ii = 0; ii < ImpPkgList.Count; ii++)
             {
                 STPackage cur = ImpPkgList[ii];
-                if ((object)cur != (object)IdentToSkip && 
+                if (cur != IdentToSkip && 
                     cur.PNazwa.Equals(PakcageName, StringComparison.CurrentCultureIgnoreCase)) return cur;
             }
 
