@@ -128,11 +128,11 @@ namespace CPDev.STComp04
 
                 swr.WriteLine("(* CUSTOM TYPES *)");
 
-                foreach (STIdentificator obj_2 in Members.Lista)
+                foreach (STIdentificator Obj in Members.Lista)
                 {
-                    if (obj_2.TypeCat == STTypeCat.tcCustomTypes && !obj_2.CrFrXMLSrc)
+                    if (Obj.TypeCat == STTypeCat.tcCustomTypes && !Obj.CrFrXMLSrc)
                     {
-                        swr.Write(obj_2.PhysCodeKbd);
+                        swr.Write(Obj.PhysCodeKbd);
                         swr.WriteLine(); 
                     }
                 }
@@ -140,40 +140,40 @@ namespace CPDev.STComp04
 
                 swr.WriteLine("(* GLOBAL VARIABLES *)");
 
-                foreach (STIdentificator obj_3 in Members.Lista)
+                foreach (STIdentificator Obj in Members.Lista)
                 {
-                    if (obj_3.TypeCat == STTypeCat.tcVariable && !obj_3.CrFrXMLSrc)
+                    if (Obj.TypeCat == STTypeCat.tcVariable && !Obj.CrFrXMLSrc)
                     {
-                        swr.Write(obj_3.PhysCodeKbd);
+                        swr.Write(Obj.PhysCodeKbd);
                         swr.WriteLine(); 
                     }
                 }
 
                 swr.WriteLine("(* USER POUs *)");
                 
-                foreach (STIdentificator obj_4 in Members.Lista)
+                foreach (STIdentificator Obj in Members.Lista)
                 {
-                    if (obj_4.TypeCat == STTypeCat.tcUserFunction && !obj_4.CrFrXMLSrc)
+                    if (Obj.TypeCat == STTypeCat.tcUserFunction && !Obj.CrFrXMLSrc)
                     {
-                        swr.Write(obj_4.PhysCodeKbd);
+                        swr.Write(Obj.PhysCodeKbd);
                         swr.WriteLine();
                     }
                 }
 
-                foreach (STIdentificator obj_4 in Members.Lista)
+                foreach (STIdentificator Obj in Members.Lista)
                 {
-                    if (obj_4.TypeCat == STTypeCat.tcFunctionBlock && !obj_4.CrFrXMLSrc)
+                    if (Obj.TypeCat == STTypeCat.tcFunctionBlock && !Obj.CrFrXMLSrc)
                     {
-                        swr.Write(obj_4.PhysCodeKbd);
+                        swr.Write(Obj.PhysCodeKbd);
                         swr.WriteLine();
                     }
                 }
 
-                foreach (STIdentificator obj_4 in Members.Lista)
+                foreach (STIdentificator Obj in Members.Lista)
                 {
-                    if (obj_4.TypeCat == STTypeCat.tcProgram && !obj_4.CrFrXMLSrc)
+                    if (Obj.TypeCat == STTypeCat.tcProgram && !Obj.CrFrXMLSrc)
                     {
-                        swr.Write(obj_4.PhysCodeKbd);
+                        swr.Write(Obj.PhysCodeKbd);
                         swr.WriteLine();
                     }
                 }
@@ -264,9 +264,9 @@ namespace CPDev.STComp04
 
                             StringBuilder builder = null;
 
-                            foreach (STIdentificator obj_4 in Fj.Members.Lista)
+                            foreach (STIdentificator Obj in Fj.Members.Lista)
                             {
-                                STVariable v = obj_4 as STVariable;
+                                STVariable v = Obj as STVariable;
                                 if (v != null && (v.VarVisibility & VAR_VISIBILITY.vv_FUN_INPUT) == VAR_VISIBILITY.vv_FUN_INPUT)
                                 {
                                     if (builder == null)
@@ -316,9 +316,9 @@ namespace CPDev.STComp04
 
                             StringBuilder builder = null;
 
-                            foreach (STIdentificator obj_4 in Fb.Members.Lista)
+                            foreach (STIdentificator Obj in Fb.Members.Lista)
                             {
-                                STVariable v = obj_4 as STVariable;
+                                STVariable v = Obj as STVariable;
                                 if (v != null && CPD_Objs.HasBitSet(v.VarVisibility, VAR_VISIBILITY.vv_FB_INPUT))
                                 {
                                     if (builder == null)
@@ -348,9 +348,9 @@ namespace CPDev.STComp04
                                 builder = null;
                             }
 
-                            foreach (STIdentificator obj_4 in Fb.Members.Lista)
+                            foreach (STIdentificator Obj in Fb.Members.Lista)
                             {
-                                STVariable v = obj_4 as STVariable;
+                                STVariable v = Obj as STVariable;
                                 if (v != null && CPD_Objs.HasBitSet(v.VarVisibility, VAR_VISIBILITY.vv_FB_INOUT))
                                 {
                                     if (builder == null)
@@ -380,9 +380,9 @@ namespace CPDev.STComp04
                                 builder = null;
                             }
 
-                            foreach (STIdentificator obj_4 in Fb.Members.Lista)
+                            foreach (STIdentificator Obj in Fb.Members.Lista)
                             {
-                                STVariable v = obj_4 as STVariable;
+                                STVariable v = Obj as STVariable;
                                 if (v != null && CPD_Objs.HasBitSet(v.VarVisibility, VAR_VISIBILITY.vv_FB_OUTPUT))
                                 {
                                     if (builder == null)
@@ -687,8 +687,8 @@ namespace CPDev.STComp04
 
                                     Var.UserComment = element3.GetCommentValue();
 
-                                    string typevazar = element3.GetAttribute("kind");
-                                    switch (typevazar)
+                                    string kind = element3.GetAttribute("kind");
+                                    switch (kind)
                                     {
                                     case "INPUT":
                                         Var.VarVisibility |= VAR_VISIBILITY.vv_FUN_INPUT;
@@ -747,8 +747,8 @@ namespace CPDev.STComp04
                                     Var.SetParentCPD_Object(Result);
                                     Var.UserComment = element3.GetCommentValue();
 
-                                    string typevazar = element3.GetAttribute("kind");
-                                    switch (typevazar)
+                                    string kind = element3.GetAttribute("kind");
+                                    switch (kind)
                                     {
                                         case "INPUT":
                                             Var.VarVisibility |= VAR_VISIBILITY.vv_FB_INPUT;
@@ -879,15 +879,15 @@ namespace CPDev.STComp04
                                     if (!int.TryParse(fChild.GetAttribute("no"), out outint))
                                         return Infos.ReportError(string.Format(CPDevShared.Messages__Parser_E1E2, Result.PNazwa));
 
-                                    STArrayLevel argin = new STArrayLevel(outint, 0, 0);
+                                    STArrayLevel Level = new STArrayLevel(outint, 0, 0);
 
-                                    if (!int.TryParse(fChild.GetAttribute("LowBound"), out argin.LowBound))
+                                    if (!int.TryParse(fChild.GetAttribute("LowBound"), out Level.LowBound))
                                         return Infos.ReportError(string.Format(CPDevShared.Messages__Parser_E1E3, Result.PNazwa));
 
-                                    if (!int.TryParse(fChild.GetAttribute("UprBound"), out argin.UprBound))
+                                    if (!int.TryParse(fChild.GetAttribute("UprBound"), out Level.UprBound))
                                         return Infos.ReportError(string.Format(CPDevShared.Messages__Parser_E1E4, Result.PNazwa));
 
-                                    Result.Levels.Add(argin);
+                                    Result.Levels.Add(Level);
                                 }
 
                                 ArrayList = ChildArray.SelectNodes("INIT");
@@ -959,20 +959,20 @@ namespace CPDev.STComp04
                                     if (!int.TryParse(ff.GetAttribute("no"), out outint))
                                         return Infos.ReportError(string.Format(CPDevShared.Messages__Parser_E22D, Result.PNazwa));
 
-                                    STVariable r_2_VAR_TEMP = new STVariable();
+                                    STVariable FieldVar = new STVariable();
 
-                                    r_2_VAR_TEMP.PNazwa = ff.GetAttribute("name");
-                                    r_2_VAR_TEMP.VarTypeAsString = ff.GetAttribute("type");
+                                    FieldVar.PNazwa = ff.GetAttribute("name");
+                                    FieldVar.VarTypeAsString = ff.GetAttribute("type");
                                     if (ff.HasAttribute("InitVal"))
-                                        r_2_VAR_TEMP.InitValue = ff.GetAttribute("InitVal");
+                                        FieldVar.InitValue = ff.GetAttribute("InitVal");
 
                                     XmlNode comment = ff.SelectSingleNode("COMMENT");
                                     if (comment != null) 
-                                        r_2_VAR_TEMP.UserComment = comment.ExtractTextContentEx();
+                                        FieldVar.UserComment = comment.ExtractTextContentEx();
 
                                     if (!FieldList.ContainsKey(outint))
                                     {
-                                        FieldList.Add(outint, r_2_VAR_TEMP);
+                                        FieldList.Add(outint, FieldVar);
                                     }
                                     else
                                     {
@@ -980,13 +980,13 @@ namespace CPDev.STComp04
                                     }
                                 }
 
-                                List<int> BUFFER2 = new List<int>(FieldList.Keys);
-                                BUFFER2.Sort();
+                                List<int> FieldNumbers = new List<int>(FieldList.Keys);
+                                FieldNumbers.Sort();
 
                                 Result.Fields.Clear();
-                                foreach (int r_4_INTEGER in BUFFER2)
+                                foreach (int FieldNo in FieldNumbers)
                                 {
-                                    Result.Fields.Add(FieldList[r_4_INTEGER]);
+                                    Result.Fields.Add(FieldList[FieldNo]);
                                 }
 
                                 StructList = ChildArray.SelectNodes("INIT");
@@ -1007,23 +1007,23 @@ namespace CPDev.STComp04
                     case "STRING":
                         {
                             string strname = element.GetAttribute("name");
-                            STBIStringType r_4_STSTRING = new STBIStringType(strname, 255, "''");
-                            r_4_STSTRING.PNazwa = string.Format("{0}.{1}", PNazwa, strname);
-                            r_4_STSTRING.UserComment = element.GetCommentValue();
+                            STBIStringType Result = new STBIStringType(strname, 255, "''");
+                            Result.PNazwa = string.Format("{0}.{1}", PNazwa, strname);
+                            Result.UserComment = element.GetCommentValue();
 
-                            r_4_STSTRING.DefinedSourceLanguage = (byte)ProgrammingLanguage.plST;
-                            r_4_STSTRING.EditorCompilerGUID = DefaultSTEditorProvider.GetEditorProvider().CPDevEditorGUID;
+                            Result.DefinedSourceLanguage = (byte)ProgrammingLanguage.plST;
+                            Result.EditorCompilerGUID = DefaultSTEditorProvider.GetEditorProvider().CPDevEditorGUID;
 
-                            r_4_STSTRING.IsCompiled = true;
+                            Result.IsCompiled = true;
 
-                            r_4_STSTRING.VirtualFolder = element.GetAttribute("virtualFolder");
+                            Result.VirtualFolder = element.GetAttribute("virtualFolder");
 
-                            if (r_4_STSTRING.Nazwa.IndexOf('?') == -1)
+                            if (Result.Nazwa.IndexOf('?') == -1)
                             {
-                                r_4_STSTRING.SetParentCPD_Object(this);
+                                Result.SetParentCPD_Object(this);
 
-                                if (!this.Members.RegisterIdentifier(r_4_STSTRING, PNazwa))
-                                    Infos.ReportWarning(string.Format(CPDevShared.msg_c293, r_4_STSTRING.PNazwa, FileName));
+                                if (!this.Members.RegisterIdentifier(Result, PNazwa))
+                                    Infos.ReportWarning(string.Format(CPDevShared.msg_c293, Result.PNazwa, FileName));
                             }
                             break;
                         }
