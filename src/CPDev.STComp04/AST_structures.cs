@@ -241,19 +241,19 @@ namespace CPDev.STComp04
 
         public override string DumpData()
         {
-	        System.Text.StringBuilder  bdg = new System.Text.StringBuilder(this.Nazwa);
+	        System.Text.StringBuilder  sb = new System.Text.StringBuilder(this.Nazwa);
 	        
-	        bdg.Append(" : wbud.typ; ");
-            bdg.Append(" alok.pam: ");
-	        bdg.Append(AllocBytes);
+	        sb.Append(" : wbud.typ; ");
+            sb.Append(" alok.pam: ");
+	        sb.Append(AllocBytes);
 	        
-	        bdg.Append("; ograniczona : ");
-            bdg.Append(Constrained);
-            bdg.Append("; wart.pocz : \"");
-            bdg.Append(this.InitVal);
-            bdg.Append("\";");
+	        sb.Append("; ograniczona : ");
+            sb.Append(Constrained);
+            sb.Append("; wart.pocz : \"");
+            sb.Append(this.InitVal);
+            sb.Append("\";");
             
-	        return(bdg.ToString());
+	        return(sb.ToString());
             
         }
 
@@ -275,36 +275,36 @@ namespace CPDev.STComp04
 
         public override string DumpData()
         {
-	        System.Text.StringBuilder abdg = new System.Text.StringBuilder(this.Nazwa);
+	        System.Text.StringBuilder sb = new System.Text.StringBuilder(this.Nazwa);
 	        
-	        abdg.Append(" : alias.typ; ");
+	        sb.Append(" : alias.typ; ");
 	        
-	        abdg.Append(" typ.podst: ");
-	        abdg.Append(BasicName);
+	        sb.Append(" typ.podst: ");
+	        sb.Append(BasicName);
 	        
-	        abdg.Append("; alok.pam: ");
-	        abdg.Append(AllocBytes);
+	        sb.Append("; alok.pam: ");
+	        sb.Append(AllocBytes);
 	        
-	        abdg.Append("; ograniczona: ");
-	        abdg.Append(Constrained);
+	        sb.Append("; ograniczona: ");
+	        sb.Append(Constrained);
 	        
-            abdg.Append("; wart.pocz: \"");
-	        abdg.Append(InitVal);
+            sb.Append("; wart.pocz: \"");
+	        sb.Append(InitVal);
 
-	        abdg.Append("\"; ");
+	        sb.Append("\"; ");
 
 	        if (Constrained)
 	        {
-	            abdg.Append(" dol.ogr: \"");
-	            abdg.Append(LowConstraint.InitValue);
+	            sb.Append(" dol.ogr: \"");
+	            sb.Append(LowConstraint.InitValue);
 	            
-	            abdg.Append("\"; gór.ogr: \"");
-	            abdg.Append(HighConstraint.InitValue);
+	            sb.Append("\"; gór.ogr: \"");
+	            sb.Append(HighConstraint.InitValue);
 
-	            abdg.Append("\";");
+	            sb.Append("\";");
             }
 	        
-            return(abdg.ToString());
+            return(sb.ToString());
         }
 
         public void CopyParamFrom(STAbstractType basicType)
@@ -368,31 +368,31 @@ namespace CPDev.STComp04
         
         public override string DumpData()
         {
-	        System.Text.StringBuilder abdge = new System.Text.StringBuilder(this.Nazwa);
+	        System.Text.StringBuilder sb = new System.Text.StringBuilder(this.Nazwa);
 	        
-	        abdge.Append(" : struktura; rozmiar: ");
-	        abdge.Append(AllocBytes);
+	        sb.Append(" : struktura; rozmiar: ");
+	        sb.Append(AllocBytes);
 	        
-	        abdge.Append("; ogr: ");
-            abdge.Append(Constrained);
+	        sb.Append("; ogr: ");
+            sb.Append(Constrained);
 	        
-            abdge.Append("; wart.pocz: \"");
-	        abdge.Append(this.InitVal);
-            abdge.Append("\"; pola: ");
+            sb.Append("; wart.pocz: \"");
+	        sb.Append(this.InitVal);
+            sb.Append("\"; pola: ");
 	        
-	        foreach(STVariable sitt in this.Fields)
+	        foreach(STVariable fld in this.Fields)
 	        {
-	            abdge.Append("<*> ord: ");
-	            abdge.Append(sitt.Reserved1);
-	            abdge.Append("; nazw: ");
-                abdge.Append(sitt.Nazwa);
-	            abdge.Append("; typ: ");
-	            abdge.Append(sitt.VarType.PNazwa);
-	            abdge.Append("; <*>, ");
+	            sb.Append("<*> ord: ");
+	            sb.Append(fld.Reserved1);
+	            sb.Append("; nazw: ");
+                sb.Append(fld.Nazwa);
+	            sb.Append("; typ: ");
+	            sb.Append(fld.VarType.PNazwa);
+	            sb.Append("; <*>, ");
             }
 
-	        abdge.Append(';');
-            return (abdge.ToString());
+	        sb.Append(';');
+            return (sb.ToString());
         }
     
 
@@ -424,28 +424,28 @@ namespace CPDev.STComp04
 
         public override string DumpData()
         {
-	        System.Text.StringBuilder abdge = new System.Text.StringBuilder(this.Nazwa);
+	        System.Text.StringBuilder sb = new System.Text.StringBuilder(this.Nazwa);
 
-	        abdge.Append(" : enum.typ; ");
+	        sb.Append(" : enum.typ; ");
 	        
-	        abdge.Append(" alok.pam : ");
-	        abdge.Append(AllocBytes);
+	        sb.Append(" alok.pam : ");
+	        sb.Append(AllocBytes);
 	        
-	        abdge.Append("; ograniczona: ");
-	        abdge.Append(Constrained);
+	        sb.Append("; ograniczona: ");
+	        sb.Append(Constrained);
 	        
-            abdge.Append("; wart.pocz: \"");
-	        abdge.Append(this.InitVal);
-	        abdge.Append("\"; wartoœci: ");
+            sb.Append("; wart.pocz: \"");
+	        sb.Append(this.InitVal);
+	        sb.Append("\"; wartoœci: ");
 	        
 	        foreach(STIdentificator vident in this.Values)
 	        {
-	            abdge.Append("<*>");
-	            abdge.Append(vident.DumpData());
-	            abdge.Append("<*>, ");
+	            sb.Append("<*>");
+	            sb.Append(vident.DumpData());
+	            sb.Append("<*>, ");
 	        }
-	        abdge.Append(';');
-	        return(abdge.ToString());
+	        sb.Append(';');
+	        return(sb.ToString());
         }
         
     }; // STEnumType
@@ -467,35 +467,35 @@ namespace CPDev.STComp04
 
         public override string DumpData()
         {
-	        System.Text.StringBuilder bdge = new System.Text.StringBuilder(this.Nazwa);
+	        System.Text.StringBuilder sb = new System.Text.StringBuilder(this.Nazwa);
 	        
-	        bdge.Append(" : tablica; wymiar: ");
-	        bdge.Append(Levels.Count);
+	        sb.Append(" : tablica; wymiar: ");
+	        sb.Append(Levels.Count);
 	        
-	        bdge.Append("; podst.typ: ");
-            bdge.Append(TypeOf.Nazwa);
+	        sb.Append("; podst.typ: ");
+            sb.Append(TypeOf.Nazwa);
 	        
-	        bdge.Append("; rozm.pam: ");
-	        bdge.Append(AllocBytes);
+	        sb.Append("; rozm.pam: ");
+	        sb.Append(AllocBytes);
 	        
-	        bdge.Append("; zakr: ");
+	        sb.Append("; zakr: ");
 	        foreach(STArrayLevel al in Levels)
 	        {
-	            bdge.Append("<*> poz: ");
-	            bdge.Append(al.LevelNo);
-	            bdge.Append("; doln: ");
-	            bdge.Append(al.LowBound);
-	            bdge.Append("; gór: ");
-	            bdge.Append(al.UprBound);
+	            sb.Append("<*> poz: ");
+	            sb.Append(al.LevelNo);
+	            sb.Append("; doln: ");
+	            sb.Append(al.LowBound);
+	            sb.Append("; gór: ");
+	            sb.Append(al.UprBound);
 	            
-	            bdge.Append("<*>, ");
+	            sb.Append("<*>, ");
 	        }
 	        
-	        bdge.Append("; init: <*>");
-	        bdge.Append(InitVal);
-	        bdge.Append("<*>;");
+	        sb.Append("; init: <*>");
+	        sb.Append(InitVal);
+	        sb.Append("<*>;");
 	        
-	        return(bdge.ToString());
+	        return(sb.ToString());
         }
 
     } // STArrayType
