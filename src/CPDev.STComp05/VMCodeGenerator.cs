@@ -1,4 +1,4 @@
-// Stand-in for the CPDev VM code generator: the VM instruction set is not in the tree, so code is emitted in the simple stack encoding below.
+// Stand-in for the CPDev VM code generator: the VM instruction set is not part of this program, so code is emitted in the simple stack encoding below.
 using System;
 using System.Collections.Generic;
 using System.IO;
