@@ -94,7 +94,7 @@ namespace CPDev.CPD_Objects
         public ICPDev_ProjectManager CurrentManager;
 
         internal ProjectParserUpdater fProjectParserUpdater;
-        internal IncrmentalProjectCollector fProjectCollector;
+        internal IncrementalProjectCollector fProjectCollector;
 
         public int MaxCodeAddress, MaxDataAddress;
 

@@ -9,7 +9,7 @@ using CPDev.STComp05;
 
 namespace CPDev.CPD_Objects
 {	
-	public class IncrmentalProjectCollector
+	public class IncrementalProjectCollector
 	{
 		public STParser fProjectParser;
 		public STParser.ParserArguments fProjectArg;

@@ -82,7 +82,7 @@ namespace CPDev
             }
             Cursor = Cursors.WaitCursor;
             bool ok;
-            IncrmentalProjectCollector col = p.fProjectCollector;
+            IncrementalProjectCollector col = p.fProjectCollector;
             List<Map_FileLine_POU> map;
             List<CPD_Objs> pending = p.ObtainAndClearElementsForNextIncrementalCompilation();
             // only programs and tasks build incrementally: a global, a type, a function (block) or a library is bound into the code of the POUs that use it
@@ -92,7 +92,7 @@ namespace CPDev
             {
                 if (full)
                 {
-                    col = p.fProjectCollector = new IncrmentalProjectCollector();
+                    col = p.fProjectCollector = new IncrementalProjectCollector();
                     col.fProjectParser = CreateParserInstance();
                     col.fCodeGen = new VMCodeGenerator();
                     ok = col.BuildProjectPhase0(p.VMachineFileDescription, p.CSTFileLocation, GetCompilerSettingForProject(2, p),
