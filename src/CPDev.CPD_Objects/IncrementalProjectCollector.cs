@@ -114,12 +114,10 @@ namespace CPDev.CPD_Objects
 					fProjectArg.Errors.ReportError(-4, pmsg);
 				
 				if (ResValue)
-					//##id89
 					foreach (string s in Definitions) {
 						ResValue &= fProjectParser.DefineSingleSymbolFromString(fProjectArg, s, -4);
 					}
 				
-				//##id88
 				if (ResValue)
 					ResValue = fProjectParser.UndefineSymbolFromString(fProjectArg, cpd_proj.CompilerUndefs, -4);
 				

@@ -70,7 +70,6 @@ namespace CPDev.CPD_Objects
 			try {
 				fProjectArg = fProjectParser.PrepareCompilationArguments(ItsProj.VMachineFileDescription, out ResValue, fBackgroundTempFileName, parserparams, TokenizerParameters, optimizationLevel, GeneratorParams);
 				if (ResValue) {
-					//##id89
 					List<string> Definitions = new List<string>();
 					string pmsg;
 					
