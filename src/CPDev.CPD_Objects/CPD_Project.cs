@@ -2571,11 +2571,11 @@ namespace CPDev.CPD_Objects
             swr.WriteLine(String.Format("(*$LIBRARY {0}*)", NazwaProjektu));
             ++LineIdx;
             #region Libraries mapping
-            Map_FileLine_POU Lfm_36 = new Map_FileLine_POU();
-            Lfm_36.MinRange = 0;
-            Lfm_36.MaxRange = 0;
-            Lfm_36.ItemContent = this;
-            Mapping.Add(Lfm_36);
+            Map_FileLine_POU LfmPreamble = new Map_FileLine_POU();
+            LfmPreamble.MinRange = 0;
+            LfmPreamble.MaxRange = 0;
+            LfmPreamble.ItemContent = this;
+            Mapping.Add(LfmPreamble);
 
             foreach (STPackage LImpLib in ImpLibs.ImpPkgList)
             {
@@ -3355,23 +3355,23 @@ namespace CPDev.CPD_Objects
                                                         sTim = sTim.Substring(1);
                                                     while (sTim.EndsWith("'"))
                                                         sTim = sTim.Substring(0, sTim.Length - 1);
-                                                    string[] RjjTm = sTim.Split(new char[] { '.', '-', ':' });
-                                                    int[] TmkVal = new int[7];
-                                                    for (int k = 0; k < TmkVal.Length; ++k)
+                                                    string[] TmParts = sTim.Split(new char[] { '.', '-', ':' });
+                                                    int[] TmVals = new int[7];
+                                                    for (int k = 0; k < TmVals.Length; ++k)
                                                     {
-                                                        bool bIsCorruption = false;
-                                                        if (k < RjjTm.Length && !string.IsNullOrEmpty(RjjTm[k]))
-                                                            bIsCorruption = int.TryParse(RjjTm[k], out TmkVal[k]);
-                                                        if (!bIsCorruption)
+                                                        bool bIsParsed = false;
+                                                        if (k < TmParts.Length && !string.IsNullOrEmpty(TmParts[k]))
+                                                            bIsParsed = int.TryParse(TmParts[k], out TmVals[k]);
+                                                        if (!bIsParsed)
                                                         {
                                                             Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
                                                                 string.Format(CPDevShared.Messages__Parser_W07C,
-                                                                k < RjjTm.Length ? RjjTm[k] : sTim)));
-                                                            TmkVal[k] = k < 3 ? 1 : 0;
+                                                                k < TmParts.Length ? TmParts[k] : sTim)));
+                                                            TmVals[k] = k < 3 ? 1 : 0;
                                                         }
                                                     }
                                                     // Prepare date time
-                                                    dtSta = new DateTime(TmkVal[0], TmkVal[1], TmkVal[2], TmkVal[3], TmkVal[4], TmkVal[5], TmkVal[6]);
+                                                    dtSta = new DateTime(TmVals[0], TmVals[1], TmVals[2], TmVals[3], TmVals[4], TmVals[5], TmVals[6]);
                                                 }
                                                 else
                                                 {
