@@ -253,7 +253,7 @@ namespace CPDev.CPD_Objects
         /// <summary>
         /// Returns Tree (tree view) node icon id
         /// </summary>
-        public override int ReturnClassID() { return 1; }
+        public override int ReturnClassID() { return clsid_Document; }
         /// <summary>
         /// Updates tree (tree view) nodes
         /// </summary>
@@ -270,7 +270,7 @@ namespace CPDev.CPD_Objects
             if (IsUpdate)
             {
                 Parent.Text = NazwaProjektu;
-                SetIconsForNode(Parent, 1);
+                SetIconsForNode(Parent, clsid_Document);
                 Parent.ContextMenuStrip = ReturnPopupMenu();
 
                 TreeNode sub = Parent.FirstNode;
@@ -302,7 +302,7 @@ namespace CPDev.CPD_Objects
                 CurNode.Tag = this;
                 CurNode.ContextMenuStrip = ReturnPopupMenu();
 
-                SetIconsForNode(CurNode, 1);
+                SetIconsForNode(CurNode, clsid_Document);
 
                 POU.UpdateNodes(Kolekcja, CurNode, false);
 
@@ -328,7 +328,7 @@ namespace CPDev.CPD_Objects
             if (IsUpdate)
             {
                 Parent.Text = NazwaProjektu;
-                SetIconsForNode(Parent, 1);
+                SetIconsForNode(Parent, clsid_Document);
                 Parent.ContextMenuStrip = ReturnPopupMenu();
             }
             else
@@ -339,7 +339,7 @@ namespace CPDev.CPD_Objects
                 CurNode.Tag = this;
                 CurNode.ContextMenuStrip = Program.MainForm.pmDocumentTypes;
 
-                SetIconsForNode(CurNode, 1);
+                SetIconsForNode(CurNode, clsid_Document);
             }
         }
 

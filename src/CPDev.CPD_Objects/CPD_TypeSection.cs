@@ -28,12 +28,12 @@ namespace CPDev.CPD_Objects
 
 		public override int ReturnClassID()
 		{
-			return 7;
+			return clsid_Type;
 		}
 
 		public override void UpdateNodes(TreeNodeCollection Kolekcja, TreeNode Parent, bool IsUpdate)
 		{
-			SetIconsForNode(Parent, 7);
+			SetIconsForNode(Parent, clsid_Type);
 			Parent.Text = CPD_Project.DefaultTypesName;
 			Parent.ContextMenuStrip = ReturnPopupMenu();
 		}

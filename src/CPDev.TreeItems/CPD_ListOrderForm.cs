@@ -52,16 +52,16 @@ namespace CPDev.TreeItems {
                     CPD_Objects.CPD_Objs.SetIconsForItem(lvi, cid);
                 switch (cid)
                 {
-                    case 5:
+                    case CPD_Objects.CPD_Objs.clsid_Function:
                         lvi.SubItems.Add(CPDevShared.msg_c144);
                         break;
-                    case 4:
+                    case CPD_Objects.CPD_Objs.clsid_FunctionBlock:
                         lvi.SubItems.Add(CPDevShared.msg_c145);
                         break;
-                    case 3:
+                    case CPD_Objects.CPD_Objs.clsid_Program:
                         lvi.SubItems.Add(CPDevShared.msg_c146);
                         break;
-                    case 6:
+                    case CPD_Objects.CPD_Objs.clsid_Variable:
                         lvi.SubItems.Add(CPDevShared.msg_c209);
                         break;
                 }

@@ -74,7 +74,7 @@ namespace CPDev.TreeItems
                 if(node == null)
                 {
                     parent = parent.Nodes.Add(s);
-                    CPD_Objs.SetIconsForNode(parent, 8);
+                    CPD_Objs.SetIconsForNode(parent, CPD_Objs.clsid_Directory);
 
                     ContextMenuStrip nCtx = new ContextMenuStrip();
                     TreeNode identifirlistNode = GetParentIdentifierListNode(parent.Parent);
