@@ -1409,22 +1409,22 @@ namespace CPDev.CPD_Objects
                     switch (item.GetAttribute("lang"))
                     {
                         case "ST":
-                            defLang = 2;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_ST;
                             break;
                         case "IL":
-                            defLang = 3;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_IL;
                             break;
                         case "FBD":
-                            defLang = 4;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_FBD;
                             break;
                         case "LD":
-                            defLang = 6;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_LD;
                             break;
                         case "SFC":
-                            defLang = 5;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_SFC;
                             break;
                         case "VMASM":
-                            defLang = 7;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_ASM;
                             break;
                         default:
                             defLang = ParseInteger(item.GetAttribute("lang"), 1);
@@ -1447,7 +1447,7 @@ namespace CPDev.CPD_Objects
                             fblk.PhysCodeKbd = ExtractTextContent(item);
                             if (defLang == 1)
                             {
-                                defLang = 2;
+                                defLang = (int)LanguageIDs.LANGUAGE_ID_ST;
                             }
                             fblk.DefinedSourceLanguage = defLang;
                             POU.Lista.Add(fblk);
@@ -1468,7 +1468,7 @@ namespace CPDev.CPD_Objects
                             prog.PhysCodeKbd = ExtractTextContent(item);
                             if (defLang == 1)
                             {
-                                defLang = 2;
+                                defLang = (int)LanguageIDs.LANGUAGE_ID_ST;
                             }
                             prog.DefinedSourceLanguage = defLang;
                             POU.Lista.Add(prog);
@@ -1489,7 +1489,7 @@ namespace CPDev.CPD_Objects
                             func.PhysCodeKbd = ExtractTextContent(item);
                             if (defLang == 1)
                             {
-                                defLang = 2;
+                                defLang = (int)LanguageIDs.LANGUAGE_ID_ST;
                             }
                             func.DefinedSourceLanguage = defLang;
                             POU.Lista.Add(func);
@@ -2120,22 +2120,22 @@ namespace CPDev.CPD_Objects
                     XmlAttribute atra = doc.CreateAttribute("lang");
                     switch (fsti.DefinedSourceLanguage)
                     {
-                        case 2:
+                        case (int)LanguageIDs.LANGUAGE_ID_ST:
                             atra.Value = "ST";
                             break;
-                        case 3:
+                        case (int)LanguageIDs.LANGUAGE_ID_IL:
                             atra.Value = "IL";
                             break;
-                        case 4:
+                        case (int)LanguageIDs.LANGUAGE_ID_FBD:
                             atra.Value = "FBD";
                             break;
-                        case 6:
+                        case (int)LanguageIDs.LANGUAGE_ID_LD:
                             atra.Value = "LD";
                             break;
-                        case 5:
+                        case (int)LanguageIDs.LANGUAGE_ID_SFC:
                             atra.Value = "SFC";
                             break;
-                        case 7:
+                        case (int)LanguageIDs.LANGUAGE_ID_ASM:
                             atra.Value = "VMASM";
                             break;
                         default:
@@ -4518,15 +4518,15 @@ namespace CPDev.CPD_Objects
 
                                 if (editorName.Equals("ST", StringComparison.Ordinal))
                                 {
-                                    cur_ST_POU.DefinedSourceLanguage = 2;
+                                    cur_ST_POU.DefinedSourceLanguage = (int)LanguageIDs.LANGUAGE_ID_ST;
                                 }
                                 else if (editorName.Equals("IL", StringComparison.Ordinal))
                                 {
-                                    cur_ST_POU.DefinedSourceLanguage = 3;
+                                    cur_ST_POU.DefinedSourceLanguage = (int)LanguageIDs.LANGUAGE_ID_IL;
                                 }
                                 else
                                 {
-                                    cur_ST_POU.DefinedSourceLanguage = 0;
+                                    cur_ST_POU.DefinedSourceLanguage = (int)LanguageIDs.LANGUAGE_ID_UNK;
                                     Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
                                         string.Format(CPDevShared.msg_c268, editorName, cur_ST_POU.Nazwa)));
 
