@@ -77,7 +77,7 @@ namespace CPDev.TreeItems
            }
          }
 
-         bool isGlobalVariable = CPD_Objs.HasBitSet(MyItem.VarVisibility, 0x4000);
+         bool isGlobalVariable = CPD_Objs.HasBitSet(MyItem.VarVisibility, (int)CPD_Flags.efGlobal);
          vaGlobal.Checked           = isGlobalVariable;
 
 			// filling combo box with variable type:
@@ -108,21 +108,21 @@ namespace CPDev.TreeItems
          VarComment.Text            = MyItem.UserComment;
 
          // flags:
-         vaHardware.Checked         = CPD_Objs.HasBitSet(MyItem.VarVisibility, 0x0008);
-         vaRetain.Checked           = CPD_Objs.HasBitSet(MyItem.VarVisibility, 0x0001);
-         vaConstant.Checked         = CPD_Objs.HasBitSet(MyItem.VarVisibility, 0x0004);
-         vaChannel.Checked          = CPD_Objs.HasBitSet(MyItem.VarVisibility, 0x800000);
+         vaHardware.Checked         = CPD_Objs.HasBitSet(MyItem.VarVisibility, (int)CPD_Flags.hfGVAccess);
+         vaRetain.Checked           = CPD_Objs.HasBitSet(MyItem.VarVisibility, (int)CPD_Flags.efRetain);
+         vaConstant.Checked         = CPD_Objs.HasBitSet(MyItem.VarVisibility, (int)CPD_Flags.efIsConstant);
+         vaChannel.Checked          = CPD_Objs.HasBitSet(MyItem.VarVisibility, (int)CPD_Flags.efCMultipGVApi);
          if (isGlobalVariable)
          {
            vaInputMark.Visible = true;
            vaOutputMark.Visible = true;
 
-           vaInputMark.Checked = CPD_Objs.HasBitSet(MyItem.VarVisibility, 0x0010);
+           vaInputMark.Checked = CPD_Objs.HasBitSet(MyItem.VarVisibility, (int)CPD_Flags.efInput);
            if (vaInputMark.Checked)
            { vaOutputMark.Checked = false; }
            else
            {
-             vaOutputMark.Checked = CPD_Objs.HasBitSet(MyItem.VarVisibility, 0x0020);
+             vaOutputMark.Checked = CPD_Objs.HasBitSet(MyItem.VarVisibility, (int)CPD_Flags.efOutput);
            }
          }
          else
@@ -162,16 +162,16 @@ namespace CPDev.TreeItems
          MyItem.VarLocDescr = VarLocation.Text;
          MyItem.UserComment = VarComment.Text;
 
-         CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaHardware.Checked, 0x0008);
-         CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaRetain.Checked, 0x0001);
-         CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaConstant.Checked, 0x0004);
-         CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaGlobal.Checked , 0x4000);
-         CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaChannel.Checked, 0x800000);
+         CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaHardware.Checked, (int)CPD_Flags.hfGVAccess);
+         CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaRetain.Checked, (int)CPD_Flags.efRetain);
+         CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaConstant.Checked, (int)CPD_Flags.efIsConstant);
+         CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaGlobal.Checked , (int)CPD_Flags.efGlobal);
+         CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaChannel.Checked, (int)CPD_Flags.efCMultipGVApi);
 
          if (vaGlobal.Checked)
          {
-           CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaInputMark.Checked, 0x0010);
-           CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaOutputMark.Checked, 0x0020);
+           CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaInputMark.Checked, (int)CPD_Flags.efInput);
+           CPD_Objs.SetBitSet(ref MyItem.VarVisibility, vaOutputMark.Checked, (int)CPD_Flags.efOutput);
          }
 
 			if (InitValueCheckBox.Checked)
