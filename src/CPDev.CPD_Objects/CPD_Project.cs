@@ -4104,10 +4104,10 @@ namespace CPDev.CPD_Objects
                 fProjectParserUpdater.ProjectParser.PrepareTokensBeforeParsing(parg))
             {
                 parg.CurrentPrefix = NazwaProjektu;
-                int parseFlags = 3;
+                int parseFlags = STParser.pfCollect | STParser.pfResolveTypes;
                 if (parg.BeginKeyword.Equals("VAR_GLOBAL", StringComparison.CurrentCultureIgnoreCase))
                 {
-                    parseFlags |= 8;
+                    parseFlags |= STParser.pfGlobal;
                 }
 
                 if (fProjectParserUpdater.ProjectParser.ParseVariableBlock_Level1(

@@ -193,13 +193,13 @@ namespace CPDev.CPD_Objects
 						
 						fProjectArg.BeginKeyword = fProjectArg.Tokens.it.Tekst;
 						
-						int vFlags = 3;
+						int vFlags = STParser.pfCollect | STParser.pfResolveTypes;
 						switch (fProjectArg.Tokens.it.Tekst) {
 							case "VAR": 			fProjectArg.InitFlag = 0; break;
-							case "VAR_INPUT": 		fProjectArg.InitFlag = 16; break;
-							case "VAR_OUTPUT": 		fProjectArg.InitFlag = 32; break;
-							case "VAR_IN_OUT": 		fProjectArg.InitFlag = 64; break;
-							case "VAR_GLOBAL": 		fProjectArg.InitFlag = 16384; vFlags |= 8; break;
+							case "VAR_INPUT": 		fProjectArg.InitFlag = STVariable.vvInpFunPar; break;
+							case "VAR_OUTPUT": 		fProjectArg.InitFlag = STVariable.vvOutFunPar; break;
+							case "VAR_IN_OUT": 		fProjectArg.InitFlag = STVariable.vvInOutFunPar; break;
+							case "VAR_GLOBAL": 		fProjectArg.InitFlag = STVariable.vvGlobal; vFlags |= STParser.pfGlobal; break;
 						}
 						
 						if (fProjectArg.Errors == null)
