@@ -18,8 +18,7 @@ namespace CPDev.CPD_Objects
 
 		public override void Assign(CPD_Objs src, int Flags)
 		{
-			CPD_TypeSection src_TypeSections = src as CPD_TypeSection;
-			if (!(src_TypeSections is CPD_TypeSection))
+			if (!(src is CPD_TypeSection))
 				throw new Exception("Try to assign non CPD_TypeSection to CPD_TypeSection");
 			
 			base.Assign(src, Flags);

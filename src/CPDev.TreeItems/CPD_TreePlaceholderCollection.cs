@@ -114,7 +114,7 @@ namespace CPDev.TreeItems
 		{
 			get
 			{
-				return (CPD_TreePlaceholder)this.fList[index];
+				return this.fList[index];
 			}
 			set
 			{
