@@ -3,7 +3,6 @@ using System.Text;
 using System.IO;
 using System.Windows.Forms;
 using CPDev.CPD_Objects;
-using CPDev.GUICode;
 using CPDev.STComp04;
 
 namespace CPDev.TreeItems
