@@ -2222,9 +2222,9 @@ namespace CPDev.CPD_Objects
                         CurrentAttr.Value = string.Format("{0:X08}", cur_glb.VarVisibility);
                         Blok2.Attributes.Append(CurrentAttr);
                     }
-                    XmlAttribute semieDisabledStatus = doc.CreateAttribute("disabled");
-                    semieDisabledStatus.Value = fsti.DisabledItem ? "1" : "0";
-                    Blok2.Attributes.Append(semieDisabledStatus);
+                    XmlAttribute disabledStatus = doc.CreateAttribute("disabled");
+                    disabledStatus.Value = fsti.DisabledItem ? "1" : "0";
+                    Blok2.Attributes.Append(disabledStatus);
                     // Virtual Folder
                     CurrentAttr = doc.CreateAttribute("virtualFolder");
                     CurrentAttr.Value = fsti.VirtualFolder;
@@ -2363,8 +2363,7 @@ namespace CPDev.CPD_Objects
             }
 
             // Blok Build Environment Flags
-            XmlElement Blok3zct = BuildFlags.SaveToXml(doc);
-            Current.AppendChild(Blok3zct);
+            Current.AppendChild(BuildFlags.SaveToXml(doc));
 
             // Leave
             ModifiedFlag = false;
