@@ -18,8 +18,7 @@ namespace CPDev.CPD_Objects
 
 		public override void Assign(CPD_Objs src, int Flags)
 		{
-			CPD_TypeSection src_TypeSections = src as CPD_TypeSection;
-			if (!(src_TypeSections is CPD_TypeSection))
+			if (!(src is CPD_TypeSection))
 				throw new Exception("Try to assign non CPD_TypeSection to CPD_TypeSection");
 			
 			base.Assign(src, Flags);
@@ -28,12 +27,12 @@ namespace CPDev.CPD_Objects
 
 		public override int ReturnClassID()
 		{
-			return 7;
+			return clsid_Type;
 		}
 
 		public override void UpdateNodes(TreeNodeCollection Kolekcja, TreeNode Parent, bool IsUpdate)
 		{
-			SetIconsForNode(Parent, 7);
+			SetIconsForNode(Parent, clsid_Type);
 			Parent.Text = CPD_Project.DefaultTypesName;
 			Parent.ContextMenuStrip = ReturnPopupMenu();
 		}

@@ -94,7 +94,7 @@ namespace CPDev.CPD_Objects
         public ICPDev_ProjectManager CurrentManager;
 
         internal ProjectParserUpdater fProjectParserUpdater;
-        internal IncrmentalProjectCollector fProjectCollector;
+        internal IncrementalProjectCollector fProjectCollector;
 
         public int MaxCodeAddress, MaxDataAddress;
 
@@ -253,7 +253,7 @@ namespace CPDev.CPD_Objects
         /// <summary>
         /// Returns Tree (tree view) node icon id
         /// </summary>
-        public override int ReturnClassID() { return 1; }
+        public override int ReturnClassID() { return clsid_Document; }
         /// <summary>
         /// Updates tree (tree view) nodes
         /// </summary>
@@ -270,7 +270,7 @@ namespace CPDev.CPD_Objects
             if (IsUpdate)
             {
                 Parent.Text = NazwaProjektu;
-                SetIconsForNode(Parent, 1);
+                SetIconsForNode(Parent, clsid_Document);
                 Parent.ContextMenuStrip = ReturnPopupMenu();
 
                 TreeNode sub = Parent.FirstNode;
@@ -302,7 +302,7 @@ namespace CPDev.CPD_Objects
                 CurNode.Tag = this;
                 CurNode.ContextMenuStrip = ReturnPopupMenu();
 
-                SetIconsForNode(CurNode, 1);
+                SetIconsForNode(CurNode, clsid_Document);
 
                 POU.UpdateNodes(Kolekcja, CurNode, false);
 
@@ -328,7 +328,7 @@ namespace CPDev.CPD_Objects
             if (IsUpdate)
             {
                 Parent.Text = NazwaProjektu;
-                SetIconsForNode(Parent, 1);
+                SetIconsForNode(Parent, clsid_Document);
                 Parent.ContextMenuStrip = ReturnPopupMenu();
             }
             else
@@ -339,7 +339,7 @@ namespace CPDev.CPD_Objects
                 CurNode.Tag = this;
                 CurNode.ContextMenuStrip = Program.MainForm.pmDocumentTypes;
 
-                SetIconsForNode(CurNode, 1);
+                SetIconsForNode(CurNode, clsid_Document);
             }
         }
 
@@ -1409,22 +1409,22 @@ namespace CPDev.CPD_Objects
                     switch (item.GetAttribute("lang"))
                     {
                         case "ST":
-                            defLang = 2;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_ST;
                             break;
                         case "IL":
-                            defLang = 3;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_IL;
                             break;
                         case "FBD":
-                            defLang = 4;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_FBD;
                             break;
                         case "LD":
-                            defLang = 6;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_LD;
                             break;
                         case "SFC":
-                            defLang = 5;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_SFC;
                             break;
                         case "VMASM":
-                            defLang = 7;
+                            defLang = (int)LanguageIDs.LANGUAGE_ID_ASM;
                             break;
                         default:
                             defLang = ParseInteger(item.GetAttribute("lang"), 1);
@@ -1447,7 +1447,7 @@ namespace CPDev.CPD_Objects
                             fblk.PhysCodeKbd = ExtractTextContent(item);
                             if (defLang == 1)
                             {
-                                defLang = 2;
+                                defLang = (int)LanguageIDs.LANGUAGE_ID_ST;
                             }
                             fblk.DefinedSourceLanguage = defLang;
                             POU.Lista.Add(fblk);
@@ -1468,7 +1468,7 @@ namespace CPDev.CPD_Objects
                             prog.PhysCodeKbd = ExtractTextContent(item);
                             if (defLang == 1)
                             {
-                                defLang = 2;
+                                defLang = (int)LanguageIDs.LANGUAGE_ID_ST;
                             }
                             prog.DefinedSourceLanguage = defLang;
                             POU.Lista.Add(prog);
@@ -1489,7 +1489,7 @@ namespace CPDev.CPD_Objects
                             func.PhysCodeKbd = ExtractTextContent(item);
                             if (defLang == 1)
                             {
-                                defLang = 2;
+                                defLang = (int)LanguageIDs.LANGUAGE_ID_ST;
                             }
                             func.DefinedSourceLanguage = defLang;
                             POU.Lista.Add(func);
@@ -2120,22 +2120,22 @@ namespace CPDev.CPD_Objects
                     XmlAttribute atra = doc.CreateAttribute("lang");
                     switch (fsti.DefinedSourceLanguage)
                     {
-                        case 2:
+                        case (int)LanguageIDs.LANGUAGE_ID_ST:
                             atra.Value = "ST";
                             break;
-                        case 3:
+                        case (int)LanguageIDs.LANGUAGE_ID_IL:
                             atra.Value = "IL";
                             break;
-                        case 4:
+                        case (int)LanguageIDs.LANGUAGE_ID_FBD:
                             atra.Value = "FBD";
                             break;
-                        case 6:
+                        case (int)LanguageIDs.LANGUAGE_ID_LD:
                             atra.Value = "LD";
                             break;
-                        case 5:
+                        case (int)LanguageIDs.LANGUAGE_ID_SFC:
                             atra.Value = "SFC";
                             break;
-                        case 7:
+                        case (int)LanguageIDs.LANGUAGE_ID_ASM:
                             atra.Value = "VMASM";
                             break;
                         default:
@@ -2222,9 +2222,9 @@ namespace CPDev.CPD_Objects
                         CurrentAttr.Value = string.Format("{0:X08}", cur_glb.VarVisibility);
                         Blok2.Attributes.Append(CurrentAttr);
                     }
-                    XmlAttribute semieDisabledStatus = doc.CreateAttribute("disabled");
-                    semieDisabledStatus.Value = fsti.DisabledItem ? "1" : "0";
-                    Blok2.Attributes.Append(semieDisabledStatus);
+                    XmlAttribute disabledStatus = doc.CreateAttribute("disabled");
+                    disabledStatus.Value = fsti.DisabledItem ? "1" : "0";
+                    Blok2.Attributes.Append(disabledStatus);
                     // Virtual Folder
                     CurrentAttr = doc.CreateAttribute("virtualFolder");
                     CurrentAttr.Value = fsti.VirtualFolder;
@@ -2363,8 +2363,7 @@ namespace CPDev.CPD_Objects
             }
 
             // Blok Build Environment Flags
-            XmlElement Blok3zct = BuildFlags.SaveToXml(doc);
-            Current.AppendChild(Blok3zct);
+            Current.AppendChild(BuildFlags.SaveToXml(doc));
 
             // Leave
             ModifiedFlag = false;
@@ -2571,11 +2570,11 @@ namespace CPDev.CPD_Objects
             swr.WriteLine(String.Format("(*$LIBRARY {0}*)", NazwaProjektu));
             ++LineIdx;
             #region Libraries mapping
-            Map_FileLine_POU Lfm_36 = new Map_FileLine_POU();
-            Lfm_36.MinRange = 0;
-            Lfm_36.MaxRange = 0;
-            Lfm_36.ItemContent = this;
-            Mapping.Add(Lfm_36);
+            Map_FileLine_POU LfmPreamble = new Map_FileLine_POU();
+            LfmPreamble.MinRange = 0;
+            LfmPreamble.MaxRange = 0;
+            LfmPreamble.ItemContent = this;
+            Mapping.Add(LfmPreamble);
 
             foreach (STPackage LImpLib in ImpLibs.ImpPkgList)
             {
@@ -3355,23 +3354,23 @@ namespace CPDev.CPD_Objects
                                                         sTim = sTim.Substring(1);
                                                     while (sTim.EndsWith("'"))
                                                         sTim = sTim.Substring(0, sTim.Length - 1);
-                                                    string[] RjjTm = sTim.Split(new char[] { '.', '-', ':' });
-                                                    int[] TmkVal = new int[7];
-                                                    for (int k = 0; k < TmkVal.Length; ++k)
+                                                    string[] TmParts = sTim.Split(new char[] { '.', '-', ':' });
+                                                    int[] TmVals = new int[7];
+                                                    for (int k = 0; k < TmVals.Length; ++k)
                                                     {
-                                                        bool bIsCorruption = false;
-                                                        if (k < RjjTm.Length && !string.IsNullOrEmpty(RjjTm[k]))
-                                                            bIsCorruption = int.TryParse(RjjTm[k], out TmkVal[k]);
-                                                        if (!bIsCorruption)
+                                                        bool bIsParsed = false;
+                                                        if (k < TmParts.Length && !string.IsNullOrEmpty(TmParts[k]))
+                                                            bIsParsed = int.TryParse(TmParts[k], out TmVals[k]);
+                                                        if (!bIsParsed)
                                                         {
                                                             Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
                                                                 string.Format(CPDevShared.Messages__Parser_W07C,
-                                                                k < RjjTm.Length ? RjjTm[k] : sTim)));
-                                                            TmkVal[k] = k < 3 ? 1 : 0;
+                                                                k < TmParts.Length ? TmParts[k] : sTim)));
+                                                            TmVals[k] = k < 3 ? 1 : 0;
                                                         }
                                                     }
                                                     // Prepare date time
-                                                    dtSta = new DateTime(TmkVal[0], TmkVal[1], TmkVal[2], TmkVal[3], TmkVal[4], TmkVal[5], TmkVal[6]);
+                                                    dtSta = new DateTime(TmVals[0], TmVals[1], TmVals[2], TmVals[3], TmVals[4], TmVals[5], TmVals[6]);
                                                 }
                                                 else
                                                 {
@@ -4104,10 +4103,10 @@ namespace CPDev.CPD_Objects
                 fProjectParserUpdater.ProjectParser.PrepareTokensBeforeParsing(parg))
             {
                 parg.CurrentPrefix = NazwaProjektu;
-                int parseFlags = 3;
+                int parseFlags = STParser.pfCollect | STParser.pfResolveTypes;
                 if (parg.BeginKeyword.Equals("VAR_GLOBAL", StringComparison.CurrentCultureIgnoreCase))
                 {
-                    parseFlags |= 8;
+                    parseFlags |= STParser.pfGlobal;
                 }
 
                 if (fProjectParserUpdater.ProjectParser.ParseVariableBlock_Level1(
@@ -4518,15 +4517,15 @@ namespace CPDev.CPD_Objects
 
                                 if (editorName.Equals("ST", StringComparison.Ordinal))
                                 {
-                                    cur_ST_POU.DefinedSourceLanguage = 2;
+                                    cur_ST_POU.DefinedSourceLanguage = (int)LanguageIDs.LANGUAGE_ID_ST;
                                 }
                                 else if (editorName.Equals("IL", StringComparison.Ordinal))
                                 {
-                                    cur_ST_POU.DefinedSourceLanguage = 3;
+                                    cur_ST_POU.DefinedSourceLanguage = (int)LanguageIDs.LANGUAGE_ID_IL;
                                 }
                                 else
                                 {
-                                    cur_ST_POU.DefinedSourceLanguage = 0;
+                                    cur_ST_POU.DefinedSourceLanguage = (int)LanguageIDs.LANGUAGE_ID_UNK;
                                     Errors.Add(new MessageNotifier(MessageNotifier.mnType.mnWarning,
                                         string.Format(CPDevShared.msg_c268, editorName, cur_ST_POU.Nazwa)));
 

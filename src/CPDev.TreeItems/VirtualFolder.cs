@@ -3,7 +3,6 @@ using System.Text;
 using System.IO;
 using System.Windows.Forms;
 using CPDev.CPD_Objects;
-using CPDev.GUICode;
 using CPDev.STComp04;
 
 namespace CPDev.TreeItems
@@ -74,7 +73,7 @@ namespace CPDev.TreeItems
                 if(node == null)
                 {
                     parent = parent.Nodes.Add(s);
-                    CPD_Objs.SetIconsForNode(parent, 8);
+                    CPD_Objs.SetIconsForNode(parent, CPD_Objs.clsid_Directory);
 
                     ContextMenuStrip nCtx = new ContextMenuStrip();
                     TreeNode identifirlistNode = GetParentIdentifierListNode(parent.Parent);
