@@ -101,7 +101,3 @@ namespace CPDev.CP1131
 namespace CPDev.GUICode
 {
 }
-
-namespace UserControlsCPDev
-{
-}

@@ -8,8 +8,6 @@ using CPDev.ConfigManager;
 using CPDev.STComp05;
 using CPDev.ProcDCP;
 using CPDev.CPD_Objects;
-using CPDev.Transport;
-using CPDev.Tools;
 using CPDev.HelpDispatcher;
 
 #endregion
