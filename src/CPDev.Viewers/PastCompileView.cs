@@ -147,19 +147,19 @@ namespace CPDev.Viewers
                     return;
                 }
 
-                Boolean MyLuckyParse;
+                Boolean ParsedOk;
 
-                XmlNodeList HGrail = xdoc.SelectNodes("/" + ConfigManager.ConfigManager.ROM.gCPDevRootConst + "/TARGET/GLOBAL/TYPE");
+                XmlNodeList TypeNodes = xdoc.SelectNodes("/" + ConfigManager.ConfigManager.ROM.gCPDevRootConst + "/TARGET/GLOBAL/TYPE");
                 Dictionary<String, STIdentifier> Implement = new Dictionary<String, STIdentifier>();
-                foreach (XmlNode Unholy in HGrail)
+                foreach (XmlNode TypeNode in TypeNodes)
                 {
-                    xroot = Unholy as XmlElement;
+                    xroot = TypeNode as XmlElement;
                     if (xroot == null)
                         continue;
 
                     String TypeStatus = xroot.GetAttribute("Status");
                     String TypeName = xroot.GetAttribute("PName");
-                    MyLuckyParse = true;
+                    ParsedOk = true;
 
                     if (TypeStatus == null)
                     {
@@ -171,38 +171,38 @@ namespace CPDev.Viewers
                         case "array":
                             STArrayType aTyp = new STArrayType();
                             aTyp.Nazwa = xroot.GetAttribute("LName");
-                            MyLuckyParse &= Int32.TryParse(xroot.GetAttribute("Size"), out aTyp.fAllocSize);
+                            ParsedOk &= Int32.TryParse(xroot.GetAttribute("Size"), out aTyp.fAllocSize);
                             aTyp.TypeOfAsString = xroot.GetAttribute("PTypeOf");
 
-                            foreach (XmlElement Quest in xroot.SelectNodes("./DIMENSIONS/LEVEL"))
+                            foreach (XmlElement LevelElem in xroot.SelectNodes("./DIMENSIONS/LEVEL"))
                             {
-                                STArrayLevel Task = new STArrayLevel(0);
-                                MyLuckyParse &= Int32.TryParse(Quest.GetAttribute("No"), out Task.LevelNo);
-                                MyLuckyParse &= Int32.TryParse(Quest.GetAttribute("LoBound"), out Task.LowBoundAsInt);
-                                MyLuckyParse &= Int32.TryParse(Quest.GetAttribute("UpBound"), out Task.UprBoundAsInt);
-                                aTyp.Levels.Add(Task);
+                                STArrayLevel Level = new STArrayLevel(0);
+                                ParsedOk &= Int32.TryParse(LevelElem.GetAttribute("No"), out Level.LevelNo);
+                                ParsedOk &= Int32.TryParse(LevelElem.GetAttribute("LoBound"), out Level.LowBoundAsInt);
+                                ParsedOk &= Int32.TryParse(LevelElem.GetAttribute("UpBound"), out Level.UprBoundAsInt);
+                                aTyp.Levels.Add(Level);
                             }
                             aTyp.ReorderParameters();
                             Implement.Add(TypeName, aTyp);
-                            if (!MyLuckyParse)
+                            if (!ParsedOk)
                                 Program.MainForm.ReportMessage(new MessageNotifier(MessageNotifier.mnType.Warning, String.Format(CPDevShared.msg_c300, TypeStatus, TypeName)));
                             break;
                         case "struct type":
                             STStructType sTyp = new STStructType();
                             sTyp.Nazwa = xroot.GetAttribute("LName");
-                            MyLuckyParse &= Int32.TryParse(xroot.GetAttribute("Size"), out sTyp.fAllocSize);
+                            ParsedOk &= Int32.TryParse(xroot.GetAttribute("Size"), out sTyp.fAllocSize);
 
-                            foreach (XmlElement Quest in xroot.SelectNodes("./FIELDS/FIELD"))
+                            foreach (XmlElement FieldElem in xroot.SelectNodes("./FIELDS/FIELD"))
                             {
                                 STVariable Member = new STVariable();
-                                Member.Nazwa = Quest.GetAttribute("LName");
-                                Member.VarTypeAsString = Quest.GetAttribute("PType");
-                                MyLuckyParse &= Int32.TryParse(Quest.GetAttribute("No"), out Member.OrderNumber);
+                                Member.Nazwa = FieldElem.GetAttribute("LName");
+                                Member.VarTypeAsString = FieldElem.GetAttribute("PType");
+                                ParsedOk &= Int32.TryParse(FieldElem.GetAttribute("No"), out Member.OrderNumber);
 
                                 Member.fMemLocale = new STVarLocale();
-                                MyLuckyParse &= Int32.TryParse(Quest.GetAttribute("ParentOffset"), out Member.fMemLocale.OffsetVaue);
+                                ParsedOk &= Int32.TryParse(FieldElem.GetAttribute("ParentOffset"), out Member.fMemLocale.OffsetVaue);
                                 Member.fMemLocale.OffsetRelTo = sTyp;
-                                MyLuckyParse &= Int32.TryParse(Quest.GetAttribute("Size"), out Member.fAllocSize);
+                                ParsedOk &= Int32.TryParse(FieldElem.GetAttribute("Size"), out Member.fAllocSize);
 
                                 if (!sTyp.RegisterMember(Member))
                                     Program.MainForm.ReportMessage(new MessageNotifier(MessageNotifier.mnType.Warning, String.Format(CPDevShared.msg_c303, Member.Nazwa, sTyp.Nazwa)));
@@ -215,9 +215,9 @@ namespace CPDev.Viewers
                     }
                 }
 
-                foreach (XmlNode SherifOfNottingham in xdoc.SelectNodes("/" + ConfigManager.ConfigManager.ROM.gCPDevRootConst + "/TARGET/GLOBAL/VAR"))
+                foreach (XmlNode VarNode in xdoc.SelectNodes("/" + ConfigManager.ConfigManager.ROM.gCPDevRootConst + "/TARGET/GLOBAL/VAR"))
                 {
-                    xroot = SherifOfNottingham as XmlElement;
+                    xroot = VarNode as XmlElement;
                     if (xroot == null)
                         continue;
 
