@@ -501,7 +501,7 @@ namespace CPDev
 
     }
 
-    public class srifArgument
+    public class SourcePositionArgument
     {
         public STComp04.STIdentificator RefObject;
         public int LineNumberInWholeFile;
