@@ -1113,7 +1113,7 @@ namespace CPDev.Editors.ST
                 fEditorProvider.EditorAssemblyClassName = typeof(STColorized).FullName;
                 fEditorProvider.EditorAssemblyModuleName = null;
                 fEditorProvider.CPDevEditorGUID = "GALROLIN.ST-I2";
-                fEditorProvider.SupportedLanguageID = 2;
+                fEditorProvider.SupportedLanguageID = PLCLanguagesID.ST;
                 fEditorProvider.DisplayName = CPDevShared.ConfigEditorNames.Split('|')[2];
             }
             return fEditorProvider;

@@ -273,7 +273,7 @@ namespace CPDev.Editors.ST
 				fEditorProvider.EditorAssemblyClassName = typeof(STDoubleColorized).FullName;
 				fEditorProvider.EditorAssemblyModuleName = null;
 				fEditorProvider.CPDevEditorGUID = "PAL1131.ST-I3";
-				fEditorProvider.SupportedLanguageID = 2;
+				fEditorProvider.SupportedLanguageID = PLCLanguagesID.ST;
 				fEditorProvider.DisplayName = CPDevShared.ConfigEditorNames.Split('|')[3];
 			}
 			return fEditorProvider;

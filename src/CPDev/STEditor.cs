@@ -311,7 +311,7 @@ namespace CPDev
                 fEditorProvider.EditorAssemblyClassName = typeof(STEditor).FullName;
                 fEditorProvider.EditorAssemblyModuleName = null;
                 fEditorProvider.CPDevEditorGUID = "GALROLIN.ST-I1";
-                fEditorProvider.SupportedLanguageID = 2;    // ST language
+                fEditorProvider.SupportedLanguageID = PLCLanguagesID.ST;
                 fEditorProvider.DisplayName = CPDevShared.ConfigEditorNames.Split('|')[1];
             }
             return fEditorProvider;

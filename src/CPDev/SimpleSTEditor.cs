@@ -515,7 +515,7 @@ namespace CPDev
 
         fEditorProvider.CPDevEditorGUID = "PAL1131.ST-I0";
 
-        fEditorProvider.SupportedLanguageID = 2;
+        fEditorProvider.SupportedLanguageID = PLCLanguagesID.ST;
 
         fEditorProvider.DisplayName = CPDevShared.ConfigEditorNames.Split('|')[0];
 
