@@ -959,7 +959,7 @@ namespace CPDev.Editors.ST
             if ((MasterDocument != null) && (MasterDocument.fProjectParserUpdater != null) && (MasterDocument.fProjectParserUpdater.ProjectTokenizer != null))
             {
                 StringBuilder sb;
-                STComp05.STUtils.ProduceHTMLStream(MasterDocument.fProjectParserUpdater.ProjectTokenizer.TokenizeSTStream(axSTCPD_Editor1.ShowText.ToCharArray(), 1), true, out sb);
+                STComp05.STUtils.ProduceHTMLStream(MasterDocument.fProjectParserUpdater.ProjectTokenizer.TokenizeSTStream(axSTCPD_Editor1.ShowText.ToCharArray(), STTokenizer.TokStreamType.Partial), true, out sb);
                 bild.Write(sb.ToString());
             }
         }

@@ -93,7 +93,7 @@ namespace CPDev.Editors.ST
 							STComp05.TokenList dcr;
 							STComp05.TokenList dcc;
 
-							STComp05.TokenList tlSour = MDIForm.DefaultTokenizer.TokenizeSTStream(Obj.PhysCodeKbd.ToCharArray(), 0);
+							STComp05.TokenList tlSour = MDIForm.DefaultTokenizer.TokenizeSTStream(Obj.PhysCodeKbd.ToCharArray(), STTokenizer.TokStreamType.StandAlone);
 
 							if (STComp05.STUtils.SplitTokensToDeclImpl(tlSour, MDIForm.DefaultTokenizer.TokenizerOptions, out dcr, out dcc))
 							{

@@ -147,7 +147,7 @@ namespace CPDev
     {
       STTokenizer fTokenizer = new STTokenizer();
 
-      IList<TokenIDStringPair> CodeAsTokens = fTokenizer.TokenizeSTStream(ST.ToCharArray(), 1);
+      IList<TokenIDStringPair> CodeAsTokens = fTokenizer.TokenizeSTStream(ST.ToCharArray(), STTokenizer.TokStreamType.Partial);
 
       StringBuilder HTMLOut;
 
