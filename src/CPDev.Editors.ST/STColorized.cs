@@ -225,7 +225,7 @@ namespace CPDev.Editors.ST
                 int typid = ShowingElementIdentificator.ReturnClassID();
                 switch (typid)
                 {
-                    case 4:
+                    case CPD_Objs.clsid_FunctionBlock:
                         {
                             string kPrfx;
                             string kCode;
@@ -253,7 +253,7 @@ namespace CPDev.Editors.ST
                             }
                         }
                         break;
-                    case 5:
+                    case CPD_Objs.clsid_Function:
                         {
                             String kPrfx;
                             String kCode;
@@ -290,7 +290,7 @@ namespace CPDev.Editors.ST
                                 Program.MainForm.ExecContentChangedForCtrl(ShowingElementIdentificator);
                         }
                         break;
-                    case 3:
+                    case CPD_Objs.clsid_Program:
                         {
                             string kPrfx;
                             string kCode;
@@ -1188,7 +1188,7 @@ namespace CPDev.Editors.ST
             else
                 return false;
 
-            return LanguageCode == 2;
+            return LanguageCode == (int)LanguageIDs.LANGUAGE_ID_ST;
         }
 
         private void UpdateTitle()

@@ -194,12 +194,12 @@ namespace CPDev
 
         switch (ctrlCID)
         {
-          case 4: // function block
+          case CPDev.CPD_Objects.CPD_Objs.clsid_FunctionBlock:
             {
               string Head, RBody, Vars;
  
               ICPDevAppMainWindow mwin = this.ParentForm as ICPDevAppMainWindow;
-              int lang_settings = mwin.GetCompilerSettingForProject(1, MasterDocument);
+              int lang_settings = mwin.GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument);
 
               STLangHelper.FBlock_SplitToParts(ShowingElementIdentificator.PhysCodeKbd, lang_settings, out Head, out RBody, out Vars);
 
@@ -231,12 +231,12 @@ namespace CPDev
               Program.MainForm.ExecContentChangedForCtrl(ShowingElementIdentificator);
             }
             break;
-          case 5: // function
+          case CPDev.CPD_Objects.CPD_Objs.clsid_Function:
             {
               string FName, RBody, M2CParams, ReturnType, Vars;
 
               ICPDevAppMainWindow mwin = this.ParentForm as ICPDevAppMainWindow;
-              int lang_settings = mwin.GetCompilerSettingForProject(1, MasterDocument);
+              int lang_settings = mwin.GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument);
               STLangHelper.Function_SplitToParts(ShowingElementIdentificator.PhysCodeKbd, lang_settings, out FName, out RBody, out Vars, out ReturnType, out M2CParams);
 
               if (!string.IsNullOrEmpty(RBody))
@@ -272,12 +272,12 @@ namespace CPDev
               Program.MainForm.ExecContentChangedForCtrl(ShowingElementIdentificator);
             }
             break;
-          case 3: // program
+          case CPDev.CPD_Objects.CPD_Objs.clsid_Program:
             {
               string RBody, Vars, DirectVars;
 
               ICPDevAppMainWindow mwin = this.ParentForm as ICPDevAppMainWindow;
-              int lang_settings = mwin.GetCompilerSettingForProject(1, MasterDocument);
+              int lang_settings = mwin.GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument);
               STLangHelper.Program_SplitToParts(ShowingElementIdentificator.PhysCodeKbd, lang_settings, out Vars, out RBody, out DirectVars);
 
               if (!string.IsNullOrEmpty(RBody))
@@ -562,7 +562,7 @@ namespace CPDev
           break;
       }
 
-      return (LanguageCode == 2);
+      return (LanguageCode == (int)LanguageIDs.LANGUAGE_ID_ST);
     }
 
     /// <summary>
