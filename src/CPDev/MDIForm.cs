@@ -205,8 +205,8 @@ namespace CPDev
         public int GetScannerFlagsSetting()
         {
             int flags = 0;
-            if (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.AllowUseCppCommentsInST", 1) != 0) flags |= 1;
-            if (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.AllowUseNestedComments", 1) != 0) flags |= 2;
+            if (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.AllowUseCppCommentsInST", 1) != 0) flags |= STTokenizer.toCppComments;
+            if (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.AllowUseNestedComments", 1) != 0) flags |= STTokenizer.toNestedComments;
             return flags;
         }
 
