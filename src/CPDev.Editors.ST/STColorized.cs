@@ -66,11 +66,11 @@ namespace CPDev.Editors.ST
             NotifyUserConfigurationChanged();
             for (int i = 0; i < miSetBookmarks.DropDownItems.Count; i++)
             {
-                miSetBookmarks.DropDownItems[i].Tag = (Object)i;
+                miSetBookmarks.DropDownItems[i].Tag = i;
             }
             for (int i = 0; i < miGotoBookmark.DropDownItems.Count; i++)
             {
-                miGotoBookmark.DropDownItems[i].Tag = (Object)i;
+                miGotoBookmark.DropDownItems[i].Tag = i;
             }
         }
 
@@ -1253,15 +1253,15 @@ namespace CPDev.Editors.ST
 
         private void SetBookmarkAtCurrentPos(object sender, EventArgs e)
         {
-            int Prefix = (int)((ToolStripMenuItem)sender).Tag;
-            axSTCPD_Editor1.SetBookMark(Prefix, axSTCPD_Editor1.XCoord, axSTCPD_Editor1.YCoord);
+            int Bookmark = (int)((ToolStripMenuItem)sender).Tag;
+            axSTCPD_Editor1.SetBookMark(Bookmark, axSTCPD_Editor1.XCoord, axSTCPD_Editor1.YCoord);
         }
 
         private void GotoToBookmark(object sender, EventArgs e)
         {
-            int Prefix = (int)((ToolStripMenuItem)sender).Tag;
+            int Bookmark = (int)((ToolStripMenuItem)sender).Tag;
             int row = 0, col = 0;
-            if (axSTCPD_Editor1.GetBookMark(Prefix, ref row, ref col) != 0)
+            if (axSTCPD_Editor1.GetBookMark(Bookmark, ref row, ref col) != 0)
             {
                 axSTCPD_Editor1.XCoord = row;
                 axSTCPD_Editor1.YCoord = col;
@@ -1324,12 +1324,11 @@ namespace CPDev.Editors.ST
 
                     ProcDCP.Variable variable = liveWatch.OnlineVariables.FindByName(varname.Trim().ToUpper(), true);
                     System.Drawing.Point pt = this.PointToClient(Cursor.Position);
-                    System.Windows.Forms.IWin32Window obj = this as System.Windows.Forms.IWin32Window;
 
                     if (variable != null)
                     {
                         string tip = string.Format("{0}={1}", variable.Name, variable.DisplayValue);
-                        toolTip1.Show(tip, obj, pt);
+                        toolTip1.Show(tip, this, pt);
                     }
                     else
                     {
