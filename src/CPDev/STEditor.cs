@@ -110,10 +110,8 @@ namespace CPDev
             TokenList tokens = new STTokenizer().TokenizeSTStream(ST.ToCharArray(), STTokenizer.TokStreamType.Partial);
             System.Text.StringBuilder HtmlCode;
             STUtils.ProduceHTMLStream(tokens, true, out HtmlCode);
-            string Str;
-            Str = HtmlCode.ToString();
             StreamWriter file1 = new StreamWriter(Fname,false,System.Text.Encoding.UTF8);
-            file1.Write(Str);
+            file1.Write(HtmlCode.ToString());
             file1.Close();
         }
         

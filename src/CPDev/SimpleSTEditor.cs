@@ -153,11 +153,9 @@ namespace CPDev
 
       CPDev.STComp05.STUtils.ProduceHTMLStream(CodeAsTokens, true, out HTMLOut);
 
-      string HTMLStr = HTMLOut.ToString();
-
       StreamWriter fstream = new StreamWriter(Fname, false, Encoding.UTF8);
 
-      fstream.Write(HTMLStr);
+      fstream.Write(HTMLOut.ToString());
 
       fstream.Close();
 
