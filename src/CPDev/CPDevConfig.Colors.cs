@@ -414,7 +414,7 @@ namespace CPDev
         private void bResetCompilerDefaults_Click(object sender, EventArgs e)
         {
             if(CurrentProject != null) {
-                CurrentProject?.BuildFlags.ResetToCompilerDefaults();
+                CurrentProject.BuildFlags.ResetToCompilerDefaults();
                 CPDevConfig_Load(this, new EventArgs());
             }
         }
@@ -422,7 +422,7 @@ namespace CPDev
         private void bResetDebugDefaults_Click(object sender, EventArgs e)
         {
             if (CurrentProject != null) {
-                CurrentProject?.BuildFlags.ResetToDebugDefaults();
+                CurrentProject.BuildFlags.ResetToDebugDefaults();
                 CPDevConfig_Load(this, new EventArgs());
             }
         }

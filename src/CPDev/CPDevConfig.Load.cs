@@ -47,8 +47,8 @@ namespace CPDev
       else
         TypeSTEditor.SelectedIndex = 0;
 
-      RecentFileListEntries.Value = (Decimal)ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.RFL_MaxEntries", 16);
-      OptimizationLevelSpin.Value = (Decimal)((CurrentProject == null) ? ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.OptimizationLevel", 5) : CurrentProject.BuildFlags.CodeOptimizationLevel);
+      RecentFileListEntries.Value = ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.RFL_MaxEntries", 16);
+      OptimizationLevelSpin.Value = (CurrentProject == null) ? ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.OptimizationLevel", 5) : CurrentProject.BuildFlags.CodeOptimizationLevel;
       cbAutoMakeDefST.Checked = (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseAutoPreFillST", 1) != 0);
       cbAutoSyncNames.Checked = (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseAutoUpdatePropName", 1) != 0);
       cbAutoAllowEditCode.Checked = (ConfigManager.ConfigManager.DefaultUsr.ReadConfigInt("Global.UseAutoUnlockEdit", 1) != 0);
@@ -141,15 +141,15 @@ namespace CPDev
       //
       lbTokenTypes.Items.Clear();
 
-      lbTokenTypes.Items.AddRange((object[])CustomColors);
+      lbTokenTypes.Items.AddRange(CustomColors);
 
       cbxFontColor.Items.Clear();
 
-      cbxFontColor.Items.AddRange((object[])DisplayColorNames);
+      cbxFontColor.Items.AddRange(DisplayColorNames);
 
       cbxBgrColor.Items.Clear();
 
-      cbxBgrColor.Items.AddRange((object[])DisplayColorNames);
+      cbxBgrColor.Items.AddRange(DisplayColorNames);
 
 
       // Idziemy dalej 
