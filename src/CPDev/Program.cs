@@ -22,8 +22,8 @@ namespace CPDev
 
         public static bool ApplicationExitFlag;
         public static bool ApplicationHideSplashScreen;
-        public static ThreadExceptionEventHandler unchexc;
-        public static UnhandledExceptionEventHandler ueehexc;
+        public static ThreadExceptionEventHandler ThreadExceptionHandler;
+        public static UnhandledExceptionEventHandler UnhandledExceptionHandler;
 
         public static string BuildVersion
         {
@@ -59,11 +59,11 @@ namespace CPDev
 
             List<string> startupArgs = new List<string>();
 
-            unchexc = new ThreadExceptionEventHandler(CPDevThreadExceptionHandler);
-            Application.ThreadException += unchexc;
+            ThreadExceptionHandler = new ThreadExceptionEventHandler(CPDevThreadExceptionHandler);
+            Application.ThreadException += ThreadExceptionHandler;
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
-            ueehexc = new UnhandledExceptionEventHandler(MyAllExceptionHandler);
-            AppDomain.CurrentDomain.UnhandledException += ueehexc;
+            UnhandledExceptionHandler = new UnhandledExceptionEventHandler(MyAllExceptionHandler);
+            AppDomain.CurrentDomain.UnhandledException += UnhandledExceptionHandler;
 
             bool mtxOwned;
             using (Mutex mtx = new Mutex(true, "CPDev.RomCreator", out mtxOwned))
