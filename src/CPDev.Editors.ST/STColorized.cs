@@ -231,8 +231,8 @@ namespace CPDev.Editors.ST
                             string kCode;
                             string kSufx;
 
-                            int Ust5RetLanguage = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
-                            STLangHelper.FBlock_SplitToParts(ShowingElementIdentificator.PhysCodeKbd, Ust5RetLanguage, out kPrfx, out kSufx, out kCode);
+                            int kLangSettings = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
+                            STLangHelper.FBlock_SplitToParts(ShowingElementIdentificator.PhysCodeKbd, kLangSettings, out kPrfx, out kSufx, out kCode);
 
                             if (!String.IsNullOrEmpty(kSufx) && !MasterDocument.IsUniqueIdentifier(kSufx, ShowingElementIdentificator))
                             {
@@ -261,8 +261,8 @@ namespace CPDev.Editors.ST
                             String kRetType;
                             String kVarDecl;
 
-                            int Ust5RetLanguage = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
-                            STLangHelper.Function_SplitToParts(ShowingElementIdentificator.PhysCodeKbd, Ust5RetLanguage, out kPrfx, out kSufx, out kVarDecl, out kRetType, out kCode);
+                            int kLangSettings = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
+                            STLangHelper.Function_SplitToParts(ShowingElementIdentificator.PhysCodeKbd, kLangSettings, out kPrfx, out kSufx, out kVarDecl, out kRetType, out kCode);
 
                             if (!String.IsNullOrEmpty(kSufx) && !MasterDocument.IsUniqueIdentifier(kSufx, ShowingElementIdentificator))
                             {
@@ -296,8 +296,8 @@ namespace CPDev.Editors.ST
                             string kCode;
                             string kSufx;
 
-                            int Ust5RetLanguage = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
-                            STLangHelper.Program_SplitToParts(ShowingElementIdentificator.PhysCodeKbd, Ust5RetLanguage, out kPrfx, out kSufx, out kCode);
+                            int kLangSettings = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
+                            STLangHelper.Program_SplitToParts(ShowingElementIdentificator.PhysCodeKbd, kLangSettings, out kPrfx, out kSufx, out kCode);
 
                             if (!String.IsNullOrEmpty(kSufx) && !MasterDocument.IsUniqueIdentifier(kSufx, ShowingElementIdentificator))
                             {
@@ -493,8 +493,7 @@ namespace CPDev.Editors.ST
 
                     bufor.Remove(0, bufor.Length);
                     gAllNames.Add(vari.UserFuncName);
-					FuncImplType Ust4FuncImpl = vari.ImplMethod;
-					switch(Ust4FuncImpl)
+					switch(vari.ImplMethod)
 					{
 						case FuncImplType.BuiltIn_0: bufor.Append(@"\color{$008000}Build-in function"); break;
 						case FuncImplType.InLineC_2: bufor.Append(@"\color{$004000}In-line function"); break;
@@ -1153,8 +1152,8 @@ namespace CPDev.Editors.ST
                             String kCode;
                             String kSufx;
 
-                            int Ust5RetLanguage = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
-                            STLangHelper.FBlock_SplitToParts(axSTCPD_Editor1.ShowText, Ust5RetLanguage, out kPrfx, out kSufx, out kCode);
+                            int kLangSettings = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
+                            STLangHelper.FBlock_SplitToParts(axSTCPD_Editor1.ShowText, kLangSettings, out kPrfx, out kSufx, out kCode);
                             if (String.Compare(kSufx, ContentName, StringComparison.CurrentCultureIgnoreCase) != 0)
                                 axSTCPD_Editor1.ShowText = String.Format("{0}{1}{2}", kPrfx, ContentName, kCode);
                             break;
@@ -1165,8 +1164,8 @@ namespace CPDev.Editors.ST
                             String kVarDecl1;
                             String kRteType1;
 
-                            int pUst5RetLanguage = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
-                            STLangHelper.Function_SplitToParts(axSTCPD_Editor1.ShowText, pUst5RetLanguage, out kPrfx1, out kSufx1, out kVarDecl1, out kRteType1, out kCode1);
+                            int kLangSettings1 = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
+                            STLangHelper.Function_SplitToParts(axSTCPD_Editor1.ShowText, kLangSettings1, out kPrfx1, out kSufx1, out kVarDecl1, out kRteType1, out kCode1);
                             if (String.Compare(kSufx1, ContentName, StringComparison.CurrentCultureIgnoreCase) != 0)
                                 axSTCPD_Editor1.ShowText = String.Format("{0}{1}{2}{3}{4}", kPrfx1, ContentName, kVarDecl1, kRteType1, kCode1);
                             break;
@@ -1175,8 +1174,8 @@ namespace CPDev.Editors.ST
                             String kCode2;
                             String kSufx2;
 
-                            int p2Ust5RetLanguage = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
-                            STLangHelper.Program_SplitToParts(axSTCPD_Editor1.ShowText, p2Ust5RetLanguage, out kPrfx2, out kSufx2, out kCode2);
+                            int kLangSettings2 = ((ParentForm as ICPDevAppMainWindow).GetCompilerSettingForProject((int)CommonTypes.Language_1, MasterDocument));
+                            STLangHelper.Program_SplitToParts(axSTCPD_Editor1.ShowText, kLangSettings2, out kPrfx2, out kSufx2, out kCode2);
                             if (String.Compare(kSufx2, ContentName, StringComparison.CurrentCultureIgnoreCase) != 0)
                                 axSTCPD_Editor1.ShowText = String.Format("{0}{1}{2}", kPrfx2, ContentName, kCode2);
                             break;
