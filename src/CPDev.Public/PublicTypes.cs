@@ -97,7 +97,3 @@ namespace CPDev.Public.PAL1131
 namespace CPDev.CP1131
 {
 }
-
-namespace CPDev.GUICode
-{
-}
