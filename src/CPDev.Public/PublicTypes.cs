@@ -93,7 +93,3 @@ namespace CPDev.Public.PAL1131
         plST = 2
     }
 }
-
-namespace CPDev.CP1131
-{
-}

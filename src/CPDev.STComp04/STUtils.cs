@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Globalization;
 using System.Text;
 using CPDev.CPD_Objects;
-using CPDev.CP1131;
 using System.Xml;
 
 namespace CPDev.STComp04
